@@ -496,7 +496,7 @@ public class AppManager : MonoBehaviour
         LeanTween.alphaCanvas(canvGp, 0f, 0.4f)
             .setOnComplete(callbackOnComplete);
     }
-    public void FadeInCanvasGp(CanvasGroup canvGp, System.Action callbackOnComplete)
+    public void FadeInCanvasGp(CanvasGroup canvGp, System.Action callbackOnComplete = null)
     {
         // Input stays blocked until the fade ends, after a 0.1 s delay and 0.4 s tween, and only
         // then is the callback run.

@@ -364,7 +364,7 @@ public class CanvasController : MonoBehaviour {
         timeInputDialog.HideDialog();
     }
 
-    public void ShowInputHistoryDialog( SelectInputHistoryController.HistoryType historyType, Action<string> callbackChoose, Action callbackCancel ) {
+    public void ShowInputHistoryDialog( SelectInputHistoryController.HistoryType historyType, Action<string> callbackChoose, Action callbackCancel = null ) {
         inputHistoryDialog.ShowDialog( historyType, callbackChoose, callbackCancel );
     }
 

@@ -113,6 +113,18 @@ public class ColorManager : MonoBehaviour
         PlusButton,
         MinusPlusBtnText,
 
+        // セグメントボタン（設定画面のヘッダ／閲覧画面）
+        SegButnForegroundHeader,
+        SegButnBackgroundHeader,
+        SegButnPressedHeader,
+        SegButnForegroundText,
+        SegButnBackgroundText,
+        VwSegButnForegroundHeader,
+        VwSegButnBackgroundHeader,
+        VwSegButnPressedHeader,
+        VwSegButnForegroundText,
+        VwSegButnBackgroundText,
+
 
 
 
@@ -195,6 +207,17 @@ public class ColorManager : MonoBehaviour
     [SerializeField] Color[] clMinusBtn;
     [SerializeField] Color[] clPlusBtn;
     [SerializeField] Color[] clMinusPlusBtnText;
+    [Space(20f)]
+    [SerializeField] Color[] clSegButnForegroundHeader;
+    [SerializeField] Color[] clSegButnBackgroundHeader;
+    [SerializeField] Color[] clSegButnPressedHeader;
+    [SerializeField] Color[] clSegButnForegroundText;
+    [SerializeField] Color[] clSegButnBackgroundText;
+    [SerializeField] Color[] clVwSegButnForegroundHeader;
+    [SerializeField] Color[] clVwSegButnBackgroundHeader;
+    [SerializeField] Color[] clVwSegButnPressedHeader;
+    [SerializeField] Color[] clVwSegButnForegroundText;
+    [SerializeField] Color[] clVwSegButnBackgroundText;
 
 
     /// <summary>
@@ -292,6 +315,16 @@ public class ColorManager : MonoBehaviour
             clMinusBtn,
             clPlusBtn,
             clMinusPlusBtnText,
+            clSegButnForegroundHeader,
+            clSegButnBackgroundHeader,
+            clSegButnPressedHeader,
+            clSegButnForegroundText,
+            clSegButnBackgroundText,
+            clVwSegButnForegroundHeader,
+            clVwSegButnBackgroundHeader,
+            clVwSegButnPressedHeader,
+            clVwSegButnForegroundText,
+            clVwSegButnBackgroundText,
         };
     }
 

@@ -19,6 +19,7 @@ public class GlobalDefine
     public const int            DF_MEMO_LIST_LIMIT              = 30;
     public const int            DF_CHECK_LIST_LIMIT             = 100;
     public const int            DF_SEARCH_LIST_LIMIT            = 100;
+    public const int            DF_LIMIT_FOR_GRID               = 30;
 
     /// <summary>
     /// Animation durations in seconds.
@@ -52,6 +53,19 @@ public class GlobalDefine
     public static readonly string[]   DF_SCREEN_LOCK_TEXTS      = { "None", "Launch", "Resume"};
     public static readonly string[]   DF_DISP_SETTING_GRID_TEXTS    = { "Group Name", "Number of Items", "Number of Warnings", "Number of Warning Dates", "Item Name", "Date Label", "Date", "Current Value", "Suffix"};
     public static readonly string     DF_NONE_DATE = "---";
+
+    // アイテム種別 (DF_ITEMTYPE_*)
+    public enum ItemType
+    {
+        ITEM                     = 0,
+    }
+
+    // 切り抜き形状 (trim-shape segment index)
+    public enum TrimShapeType
+    {
+        NoTrim                   = 0,
+        CircleTrim               = 1,
+    }
 
     // アイコン種別
     public enum IconType
