@@ -82,7 +82,7 @@ namespace UnityEngine
 			try { a(); }
 			catch (Exception e) { Report(e); }
 		}
-		internal static void Report(Exception e)
+		public static void Report(Exception e)
 		{
 			if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
 			Errors.Add(e);
@@ -255,7 +255,7 @@ namespace UnityEngine
 			c.stack.Push(routine);
 			if (!owner.gameObject.activeInHierarchy)
 			{
-				Report(new Exception("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!"));
+				Report(new Exception("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!\n" + Environment.StackTrace));
 				c.done = true;
 				return c;
 			}

@@ -33,7 +33,12 @@ namespace UnityEngine.SceneManagement
 		static readonly List<SceneData> scenes = new List<SceneData>();
 		static readonly List<Action> pending = new List<Action>();
 		static int nextHandle = 1, activeHandle, buildingHandle;
-		internal const int DontDestroyHandle = -1;
+		internal const int DontDestroyHandle = -1, NoSceneHandle = -2;
+
+		/// <summary>The objects kept across loads (DontDestroyOnLoad), as the engine's own scene.</summary>
+		public static Scene dontDestroyOnLoadScene => new Scene(DontDestroyHandle);
+		/// <summary>Keeps a root object (the player's prefab templates) out of every scene.</summary>
+		public static void MoveOutOfScenes(GameObject root) => root.sceneHandle = NoSceneHandle;
 
 		/// <summary>Builds the root objects of the named scene (the player's scene table).</summary>
 		public static Action<string> Builder;
@@ -45,7 +50,6 @@ namespace UnityEngine.SceneManagement
 		}
 		internal static SceneData Find(int handle) => scenes.FirstOrDefault(s => s.handle == handle);
 		internal static int NewObjectHandle => buildingHandle != 0 ? buildingHandle : activeHandle;
-		internal static void RootRemoved(GameObject go) { }
 
 		public static int sceneCount => scenes.Count(s => s.loaded);
 		public static Scene GetSceneAt(int index) => new Scene(scenes.Where(s => s.loaded).ElementAt(index).handle);

@@ -24,7 +24,6 @@ namespace UnityEngine
 			if (parentTf == newParent) return;
 			bool was = go.activeInHierarchy;
 			if (parentTf != null) parentTf.children.Remove(this);
-			else SceneManagement.SceneManager.RootRemoved(go);
 			parentTf = newParent;
 			if (newParent != null) newParent.children.Add(this);
 			else go.sceneHandle = SceneManagement.SceneManager.NewObjectHandle;

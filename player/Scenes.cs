@@ -1,0 +1,49 @@
+// The scene table: for each scene, its root objects and components, and the few facts that the
+// scripts need and can't get by default (SceneBuilder fills every other serialized field).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneBuilder;
+
+public static partial class Scenes
+{
+	public const string BootScene = "Boot";
+
+	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
+	{
+		[BootScene] = Boot,
+		["InitialScene"] = () => Root("NewDBDialog", typeof(NewDBDialog)),
+		["MainScene"] = MainScene,
+	};
+
+	/// <summary>SceneManager's builder: makes the named scene's root objects.</summary>
+	public static void Build(string name)
+	{
+		if (Specs.Count == 0) AddSpecs();
+		if (!table.TryGetValue(name, out var build)) throw new ArgumentException("no scene " + name + " in the table");
+		build();
+	}
+
+	static void Set(string field, Spec spec) => Specs[field] = spec;
+
+	static void AddSpecs()
+	{
+		// Boot scene. AppManager.cs:37-67: the error canvas is authored inactive, the lock canvas
+		// holds its four code markers and the wrong-code message (blank art).
+		Set("AppManager.objCanvasError", new Spec { Active = false, With = new[] { typeof(Canvas) } });
+		Set("AppManager.textErrorMessage", new Spec { Under = "objCanvasError" });
+		Set("AppManager.objCodeDisplay", new Spec { Length = 4, Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
+		Set("AppManager.objErrorPassCode", new Spec { Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
+		Set("AppManager.commonActionPanelCtrl", new Spec { With = new[] { typeof(Canvas) } });
+		AddMainSpecs();
+	}
+
+	static void Boot()
+	{
+		Root("AppManager", typeof(AppManager));
+		Root("DataManager", typeof(DataManager));
+		Root("SettingData", typeof(SettingData));
+		Root("ColorManager", typeof(ColorManager));
+	}
+}
