@@ -37,7 +37,19 @@ public static partial class Scenes
 		Set("AppManager.objErrorPassCode", new Spec { Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.commonActionPanelCtrl", new Spec { With = new[] { typeof(Canvas) } });
 		AddMainSpecs();
+		AddListArea(table);
+		AddCheckSearchArea(table);
+		AddNotesArea(table);
+		AddSettingsArea(table);
+		AddIconArea(table);
 	}
+
+	// Each area of the app adds its scenes and field specs in its own file.
+	static partial void AddListArea(Dictionary<string, Action> scenes);
+	static partial void AddCheckSearchArea(Dictionary<string, Action> scenes);
+	static partial void AddNotesArea(Dictionary<string, Action> scenes);
+	static partial void AddSettingsArea(Dictionary<string, Action> scenes);
+	static partial void AddIconArea(Dictionary<string, Action> scenes);
 
 	static void Boot()
 	{
