@@ -404,7 +404,7 @@ public class TabNotesController : MonoBehaviour
 
     private TabMemoItemRow GetTabMemoItemRowInTfContent(TabMemoModel tabMemoMdl)
     {
-        var rows = tfContent.GetComponentsInChildren<TabMemoItemRow>();
+        var rows = tfContent.GetComponentsInChildren<TabMemoItemRow>(true);
         foreach (var eachRow in rows)
         {
             if (eachRow.tabMemoMdl == tabMemoMdl)

@@ -1,0 +1,74 @@
+// The scene table: the notes tab (TabNotesController and its rows) and the confirm dialog it asks through.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneBuilder;
+
+public static partial class Scenes
+{
+	static partial void AddNotesArea(Dictionary<string, Action> scenes)
+	{
+		// TabNotesController.cs:174/191 instantiate the row; TabMemoItemRow.cs:48 is the row's tap
+		// (its button is added once the row's own button and image fields have their children).
+		Set("TabNotesController.prefabTabMemoRow", new Spec
+		{
+			With = new[] { typeof(TabMemoItemRow) },
+			Then = go => Wire(go.AddComponent<Button>(), go.GetComponent<TabMemoItemRow>(), "OnClick"),
+		});
+		// BaseItemRow.cs:222/231: the row's delete mark and delete button in edit mode.
+		Set("BaseItemRow.btnDelMark", new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<BaseItemRow>(), "OnClickDelMark") });
+		Set("BaseItemRow.btnDelete", new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<BaseItemRow>(), "OnClickDelete") });
+		// TabNotesController.cs:155-158/288-295: the header's Back, Edit and Done buttons.
+		Set("TabNotesController.objBack", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickBack") });
+		Set("TabNotesController.objEdit", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickEdit") });
+		Set("TabNotesController.objDone", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickDone") });
+		// TabNotesController.cs:716 reads the content's layout group, :485 and :87 the images.
+		Set("TabNotesController.tfContent", new Spec { With = new[] { typeof(VerticalLayoutGroup) } });
+		Set("TabNotesController.scrollRect", new Spec { With = new[] { typeof(Image) } });
+		Set("TabNotesController.rectDisplay", new Spec { With = new[] { typeof(Image) } });
+		// TabNotesController.cs:153/501/556: the rows are in the list page, which hides while a note shows.
+		Set("TabNotesController.rectList", new Spec
+		{
+			Then = go => { foreach (Transform t in go.transform.parent) if (t.name == "tfContent") t.SetParent(go.transform, false); },
+		});
+		// TabNotesController.cs:152/455: the note's page is the display; its content fades as one group.
+		Set("TabNotesController.canvGpDisplay", new Spec { Under = "rectDisplay" });
+		Set("TabNotesController.textContent", new Spec { Under = "canvGpDisplay" });
+		Set("TabNotesController.textDateTime", new Spec { Under = "canvGpDisplay" });
+		// TabNotesController.cs:326-429: the display's buttons (btnTextEdit is the tap on the text).
+		foreach (string name in new[] { "TextEdit", "PrevArrow", "NextArrow", "TrashBox", "Share" })
+			Set("TabNotesController.btn" + name, new Spec { Under = "canvGpDisplay", Then = go => WireNotes(go, "OnClick" + name) });
+		// TabNotesController.cs:300: the header's add button.
+		Set("TabNotesController.btnAdd", new Spec { Then = go => WireNotes(go, "OnClickAdd") });
+		// TabNotesController.cs:40: typing into the hidden input ends in OnEndEditing.
+		Set("TabNotesController.inputContentHidden", new Spec
+		{
+			Under = "canvGpDisplay",
+			Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<TabNotesController>(), "OnEndEditing"),
+		});
+
+		// The confirm dialog (boot scene, AppManager.cs:561). CommonActionPanelController.cs:101-105:
+		// without a message, its own yes button shows the text and calls OnClickOK (:189); a cancel
+		// button calls OnClickCancel (:177).
+		Set("CommonActionPanelController.rectDialog", new Spec
+		{
+			Then = go =>
+			{
+				var cancel = Child(go.transform, "btnCancel", typeof(Button)).GetComponent<Button>();
+				Wire(cancel, go.GetComponentInParent<CommonActionPanelController>(), "OnClickCancel");
+			},
+		});
+		Set("CommonActionPanelController.objButtonYesNoMessage", new Spec
+		{
+			Under = "rectDialog", With = new[] { typeof(Button) },
+			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<CommonActionPanelController>(), "OnClickOK"),
+		});
+		Set("CommonActionPanelController.textYesBtnNoMessage", new Spec { Under = "objButtonYesNoMessage" });
+		// :107-110: the message and its yes button's text belong to the other layout, hidden here.
+		Set("CommonActionPanelController.textMessage", new Spec { Under = "rectMesAndYesBtn" });
+		Set("CommonActionPanelController.textYesBtn", new Spec { Under = "rectMesAndYesBtn" });
+	}
+
+	static void WireNotes(GameObject button, string method) => Wire(button.GetComponent<Button>(), button.GetComponentInParent<TabNotesController>(), method);
+}
