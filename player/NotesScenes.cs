@@ -1,4 +1,4 @@
-// The scene table: the notes tab (TabNotesController and its rows) and the confirm dialog it asks through.
+// The scene table: the notes tab (TabNotesController and its rows).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,27 +47,6 @@ public static partial class Scenes
 			Under = "canvGpDisplay",
 			Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<TabNotesController>(), "OnEndEditing"),
 		});
-
-		// The confirm dialog (boot scene, AppManager.cs:561). CommonActionPanelController.cs:101-105:
-		// without a message, its own yes button shows the text and calls OnClickOK (:189); a cancel
-		// button calls OnClickCancel (:177).
-		Set("CommonActionPanelController.rectDialog", new Spec
-		{
-			Then = go =>
-			{
-				var cancel = Child(go.transform, "btnCancel", typeof(Button)).GetComponent<Button>();
-				Wire(cancel, go.GetComponentInParent<CommonActionPanelController>(), "OnClickCancel");
-			},
-		});
-		Set("CommonActionPanelController.objButtonYesNoMessage", new Spec
-		{
-			Under = "rectDialog", With = new[] { typeof(Button) },
-			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<CommonActionPanelController>(), "OnClickOK"),
-		});
-		Set("CommonActionPanelController.textYesBtnNoMessage", new Spec { Under = "objButtonYesNoMessage" });
-		// :107-110: the message and its yes button's text belong to the other layout, hidden here.
-		Set("CommonActionPanelController.textMessage", new Spec { Under = "rectMesAndYesBtn" });
-		Set("CommonActionPanelController.textYesBtn", new Spec { Under = "rectMesAndYesBtn" });
 	}
 
 	static void WireNotes(GameObject button, string method) => Wire(button.GetComponent<Button>(), button.GetComponentInParent<TabNotesController>(), method);

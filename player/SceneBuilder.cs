@@ -141,6 +141,13 @@ public static class SceneBuilder
 
 	static GameObject NewChild(Component owner, string name, Spec spec, Type[] components, int depth)
 	{
+		// An object that another field's Under already made under this name is this field's object.
+		Transform made = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name && t != owner.transform);
+		if (made != null && made.gameObject.GetComponents<Component>().Length == 1)
+		{
+			Finish(made.gameObject, spec, components, depth);
+			return made.gameObject;
+		}
 		var go = new GameObject(name);
 		Transform parent = owner.transform;
 		if (spec?.Under != null)

@@ -36,6 +36,32 @@ public static partial class Scenes
 		Set("AppManager.objCodeDisplay", new Spec { Length = 4, Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.objErrorPassCode", new Spec { Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.commonActionPanelCtrl", new Spec { With = new[] { typeof(Canvas) } });
+		// The confirm dialog (boot scene, AppManager.cs:561). CommonActionPanelController.cs:101-105:
+		// without a message, its own yes button shows the text and calls OnClickOK (:189); a cancel
+		// button calls OnClickCancel (:177).
+		Set("CommonActionPanelController.rectDialog", new Spec
+		{
+			Then = go =>
+			{
+				var cancel = Child(go.transform, "btnCancel", typeof(Button)).GetComponent<Button>();
+				Wire(cancel, go.GetComponentInParent<CommonActionPanelController>(), "OnClickCancel");
+			},
+		});
+		Set("CommonActionPanelController.objButtonYesNoMessage", new Spec
+		{
+			Under = "rectDialog", With = new[] { typeof(Button) },
+			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<CommonActionPanelController>(), "OnClickOK"),
+		});
+		Set("CommonActionPanelController.textYesBtnNoMessage", new Spec { Under = "objButtonYesNoMessage" });
+		// :107-110: with a message, the message and the yes button (OnClickOK) show together.
+		Set("CommonActionPanelController.rectMessage", new Spec { Under = "rectMesAndYesBtn" });
+		Set("CommonActionPanelController.textMessage", new Spec { Under = "rectMessage" });
+		Set("CommonActionPanelController.rectButtonYes", new Spec
+		{
+			Under = "rectMesAndYesBtn", With = new[] { typeof(Button) },
+			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<CommonActionPanelController>(), "OnClickOK"),
+		});
+		Set("CommonActionPanelController.textYesBtn", new Spec { Under = "rectButtonYes" });
 		AddMainSpecs();
 		AddListArea(table);
 		AddCheckSearchArea(table);
