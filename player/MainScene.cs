@@ -15,12 +15,6 @@ public static partial class Scenes
 		Set("CanvasController.canvNotes", new Spec { With = new[] { typeof(Canvas), typeof(TabNotesController) } });
 		Set("CanvasController.canvSearch", new Spec { With = new[] { typeof(Canvas), typeof(InventorySearchController) } });
 		Set("CanvasController.canvSetting", new Spec { With = new[] { typeof(Canvas), typeof(SettingController) } });
-		// InventoryListController.cs:131-140 reads the list's layout padding.
-		Set("InventoryListController.tfContent", new Spec { With = new[] { typeof(VerticalLayoutGroup) } });
-		Set("InventoryListController.tfContentGrid", new Spec { With = new[] { typeof(GridLayoutGroup) } });
-		// InventoryListController.cs:343-344 hides the parent of these two counts.
-		Set("InventoryListController.textCurGpAdvs", new Spec { Under = "objCurGpAdvs" });
-		Set("InventoryListController.textCurGpWarns", new Spec { Under = "objCurGpWarns" });
 	}
 
 	static void MainScene()

@@ -19,7 +19,8 @@ public class Spec
 	public Type[] With = Type.EmptyTypes;
 	/// <summary>The authored active state of the new child object.</summary>
 	public bool Active = true;
-	/// <summary>The owner's child object (by name, at any depth) that the new child goes under; made if missing.</summary>
+	/// <summary>The owner's child object (by name, at any depth) that the new child goes under; made if missing
+	/// (a field of that name filled later then takes that object as its own).</summary>
 	public string Under;
 	/// <summary>A plain value for the field (numbers, bools, strings, textures).</summary>
 	public object Value;
@@ -141,15 +142,24 @@ public static class SceneBuilder
 
 	static GameObject NewChild(Component owner, string name, Spec spec, Type[] components, int depth)
 	{
-		var go = new GameObject(name);
 		Transform parent = owner.transform;
 		if (spec?.Under != null)
 			parent = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == spec.Under)
-				?? NewChild(owner, spec.Under, null, Type.EmptyTypes, depth).transform;
-		go.transform.SetParent(parent, false);
+				?? Holder(NewChild(owner, spec.Under, null, Type.EmptyTypes, depth));
+		// A holder that an earlier field's Under made, named after this field, is this field's object.
+		GameObject go = parent.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && holders.Contains(g));
+		if (go != null) holders.Remove(go);
+		else
+		{
+			go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+		}
 		Finish(go, spec, components, depth);
 		return go;
 	}
+
+	static readonly HashSet<GameObject> holders = new HashSet<GameObject>();
+	static Transform Holder(GameObject go) { holders.Add(go); return go.transform; }
 
 	static GameObject Template(string name, Spec spec, int depth)
 	{
