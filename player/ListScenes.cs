@@ -20,6 +20,10 @@ public static partial class Scenes
 
 	static void AddListTabSpecs()
 	{
+		// InventoryItemRow.cs:122-142, InventoryItemCell.cs:123-223: counts and dates in the attention
+		// and warning colours (the other theme roles keep the placeholder colour).
+		Set("ColorManager.clAttention", new Spec { Value = new[] { new Color(1f, 0.6f, 0f) } });
+		Set("ColorManager.clWarning", new Spec { Value = new[] { new Color(1f, 0f, 0f) } });
 		// InventoryListController.cs:215-239: the row and cell prefabs, tapped through their own button.
 		Set("InventoryListController.prefabInventoryItemRow", Prefab<InventoryItemRow>("OnClick",
 			"textItemCnt", "objAdvCnt", "objWarnCnt", "objDateAdvCnt", "objDateWarnCnt"));
@@ -43,8 +47,8 @@ public static partial class Scenes
 		Set("InventoryItemCell.textDateCapt", new Spec { Under = "dateCapt" });
 		Set("InventoryItemCell.imageDateCaptBG", new Spec { Under = "dateCapt" });
 
-		// InventoryListController.cs:186-193: each view's content lives in its scroll view, whose
-		// Image is the page background of the slides (:101, :729).
+		// InventoryListController.cs:186-193: each view's content (its layout group read at :133)
+		// lives in its scroll view, whose Image is the page background of the slides (:101, :729).
 		Set("InventoryListController.tfContent", new Spec { Under = "scrollRect", With = new[] { typeof(VerticalLayoutGroup) } });
 		Set("InventoryListController.tfContentGrid", new Spec { Under = "scrollRectGrid", With = new[] { typeof(GridLayoutGroup) } });
 		Set("InventoryListController.scrollRect", new Spec { With = new[] { typeof(Image) } });
@@ -89,8 +93,15 @@ public static partial class Scenes
 		foreach (string f in new[] { "textDateCapt", "textBaseDate", "textAdvDate", "textWarnDate", "textCurrentValue",
 			"textCurrentSuffix", "textAdvValue", "textAdvMode", "textWarnValue", "textWarnMode" })
 			Set("InputItemController." + f, new Spec { Under = "hideObjForEditModeOrGroupEdit[0]" });
-		foreach (string f in new[] { "btnSubInfoEdit", "btnSubInfoEditDone", "btnSubInfoAdd", "scrollRect", "objShowAll" })
+		foreach (string f in new[] { "btnSubInfoEdit", "btnSubInfoEditDone", "btnSubInfoAdd", "scrollRect" })
 			Set("InputItemController." + f, new Spec { Under = "hideObjForEditModeOrGroupEdit[1]" });
+		// InputItemController.cs:1439, 1522: "show all", a button below the list.
+		Set("InputItemController.objShowAll", new Spec
+		{
+			Under = "hideObjForEditModeOrGroupEdit[1]",
+			With = new[] { typeof(Button) },
+			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<InputItemController>(), "OnClickSubInfoShowAll")
+		});
 		// InputItemController.cs:1395: the tabs History, Price, Memo, in that order.
 		Set("InputItemController.segmentSubInfo", new Spec { Under = "hideObjForEditModeOrGroupEdit[1]", Then = Segments("segHistory", "segPrice", "segMemo") });
 		// InputItemController.cs:2003: the list's layout group; the rows go under it (:1665).
@@ -132,6 +143,10 @@ public static partial class Scenes
 					Wire(Child(go.transform, name, typeof(Button)).GetComponent<Button>(), cc, method);
 			}
 		});
+		// CommonActionPanelController.cs:100-111: each yes button shows in its own layout (the delete
+		// confirm of InventoryItemRow.cs:390).
+		Set("CommonActionPanelController.textYesBtn", new Spec { Under = "rectMesAndYesBtn" });
+		Set("CommonActionPanelController.textYesBtnNoMessage", new Spec { Under = "objButtonYesNoMessage" });
 		// NumberInputDialog.cs:218, 290-320: the input types number, suffix, step; what each shows.
 		Set("NumberInputDialog.segmentInputType", new Spec { Then = Segments("segNumber", "segSuffix", "segStep") });
 		Set("NumberInputDialog.textValue", new Spec { Under = "objDisplayNumber" });

@@ -32,6 +32,8 @@ public static class SceneBuilder
 {
 	static readonly Assembly app = typeof(AppManager).Assembly;
 	public static readonly Dictionary<string, Spec> Specs = new Dictionary<string, Spec>();
+	/// <summary>The colour of every Color[] the table gives no value (ColorManager's theme roles).</summary>
+	public static readonly Color Placeholder = new Color(0.5f, 0.5f, 0.5f, 1f);
 	static GameObject templates;
 
 	/// <summary>The component made where a field's type can't be made itself.</summary>
@@ -126,7 +128,7 @@ public static class SceneBuilder
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			if (element == typeof(Color)) return new[] { new Color(0.5f, 0.5f, 0.5f, 1f) };
+			if (element == typeof(Color)) return new[] { Placeholder };
 			if (current != null && ((Array)current).Length > 0) return current;
 			int n = IsObjectType(element) ? spec?.Length ?? 0 : 0;
 			var array = Array.CreateInstance(element, n);
