@@ -56,6 +56,7 @@ public static class SceneBuilder
 	/// <summary>A root object of the scene being built, with its components filled.</summary>
 	public static GameObject Root(string name, params Type[] components)
 	{
+		holders.Clear();
 		var go = new GameObject(name);
 		AddAll(go, components);
 		FillAll(go, 0);

@@ -179,7 +179,9 @@ public class ListTests
 		foreach (var (shop, price) in new[] { ("Corner", "120"), ("Market", "99"), ("Mall", "150") })
 			app.Run("call InputItemController.OnClickSubInfoPlus", "type inputStore \"" + shop + "\"", "type inputValue \"" + price + "\"",
 				"call PriceEntryPopup.OnClickOK");
-		app.Run("call InputItemController.OnClickSubInfoEdit", "click 2", "type inputValue \"98\"", "call PriceEntryPopup.OnClickOK",
+		app.Run("call InputItemController.OnClickSubInfoEdit", "click 3", "type inputValue \"1\"", "call PriceEntryPopup.OnClickCancel");
+		Assert.Contains("textValue \"150\"", Row(app.Show(), 3));
+		app.Run("click 2", "type inputValue \"98\"", "call PriceEntryPopup.OnClickOK",
 			"call PriceItemRow[0].OnClickDelMark", "call PriceItemRow[0].OnClickDelete",
 			"call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3", "call InputItemController.OnBeginDragInScrollView",
 			"call InputItemController.OnDragInScrollView @0,40", "call InputItemController.OnEndDragInScrollView");
