@@ -1,0 +1,109 @@
+// The scene table: SelectIconScene (the icon picker) and the item screen's icon view popup.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneBuilder;
+
+public static partial class Scenes
+{
+	static partial void AddIconArea(Dictionary<string, Action> scenes)
+	{
+		// AppManager.cs:536-544, SelectIconController.cs:127/147: the first root carries the picker
+		// and its Canvas (+GraphicRaycaster).
+		scenes["SelectIconScene"] = () => Root("SelectIconController", typeof(Canvas), typeof(SelectIconController));
+
+		// SelectIconController.cs:255-263, 284-287: a cell's Button calls the cell's OnClick.
+		Set("SelectIconController.prefabCategoryCell", IconCell(typeof(IconCategoryCell)));
+		// IconImageCell.cs:85 hides the check mark, its own object (the cell's own Image is the Button's).
+		var cell = IconCell(typeof(IconImageCell));
+		var then = cell.Then;
+		cell.Then = go => { then(go); iconChecked.SetValue(go.GetComponent<IconImageCell>(), Child(go.transform, "imgChecked", typeof(Image)).GetComponent<Image>()); };
+		Set("SelectIconController.prefabIconImageCell", cell);
+		// SelectIconController.cs:160/189/774 colour objIcons' Image; the category list and the icon
+		// grid show and hide with objCategory and objIcons (:244/268/299).
+		Set("SelectIconController.objIcons", new Spec { With = new[] { typeof(Image) } });
+		Set("SelectIconController.tfCategoryContent", new Spec { Under = "objCategory" });
+		// SelectIconController.cs:836 reads the grid's padding; :393-413 move and show the cells that
+		// hold the add and pager buttons, which stay in the grid (:409-414).
+		Set("SelectIconController.tfIconsContent", new Spec
+		{
+			Under = "objIcons", With = new[] { typeof(GridLayoutGroup) },
+			Then = go => { foreach (string cell in new[] { "cellPagePrev", "cellPageNext", "cellAdd" }) Child(go.transform, cell); },
+		});
+		IconButton("btnAdd", "OnClickOrgIconAdd", "cellAdd");
+		IconButton("btnPagePrev", "OnClickOrgIconPagePrev", "cellPagePrev");
+		IconButton("btnPageNext", "OnClickOrgIconPageNext", "cellPageNext");
+		IconButton("objBtnBack", "OnClickBack");
+		IconButton("objBtnClose", "OnClickClose");
+		IconButton("objBtnEdit", "OnClickEdit");
+		IconButton("objBtnDone", "OnClickDone");
+		IconButton("btnDelete", "OnClickDelete");
+		IconButton("btnChange", "OnClickChange");
+		Set("SelectIconController.textDelete", new Spec { Under = "btnDelete" });
+		// SelectIconController.cs:513 shows textDelWarn, whose text the scene gives by key.
+		Set("SelectIconController.textDelWarn", new Spec { Then = go => IconLabel(go, "Cannot Delete Icon Message") });
+		// SelectIconController.cs:216/220: the three icon types, labelled by their keys.
+		Set("SelectIconController.segmentIconType", new Spec { Then = go => IconSegment(go, "Preset Icons", "Custom", "Recent") });
+		// SelectIconController.cs:570-588: the add/edit popup fades its CanvasGroup, which holds the
+		// title, the photo, the file name, the trim shape (0 none, 1 circle) and OK.
+		Set("SelectIconController.canvOrgIconAddEditPopup", new Spec { Under = "objOrgIconAddEditPopup" });
+		foreach (string f in new[] { "textPopTitle", "rawImageThumb", "textFileName" })
+			Set("SelectIconController." + f, new Spec { Under = "canvOrgIconAddEditPopup" });
+		IconButton("btnOrgIconAddEditPopOK", "OnClickOrgIconAddEditOK", "canvOrgIconAddEditPopup");
+		Set("SelectIconController.segTrimShape", new Spec { Under = "canvOrgIconAddEditPopup", Then = go => IconSegment(go, "", "") });
+		// SelectIconController.cs:752/758, DataManager.cs:3064-3076: the circle masks must be
+		// 512x512 and 128x128 (blank placeholder art: opaque, so they trim nothing).
+		Set("SelectIconController.texForTrim", new Spec { Value = OpaqueTexture(512) });
+		Set("SelectIconController.texForTrimMini", new Spec { Value = OpaqueTexture(128) });
+	}
+
+	/// <summary>A cell template whose Button calls the cell's OnClick.</summary>
+	static Spec IconCell(Type cell) => new Spec
+	{
+		With = new[] { cell, typeof(Button) },
+		Then = go => Wire(go.GetComponent<Button>(), go.GetComponent(cell), "OnClick"),
+	};
+
+	/// <summary>A picker button (the field's own object) that calls the picker's method.</summary>
+	static void IconButton(string field, string method, string under = null) => Set("SelectIconController." + field, new Spec
+	{
+		Under = under, With = new[] { typeof(Button) },
+		Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<SelectIconController>(), method),
+	});
+
+	/// <summary>A segment's buttons (SegmentController.cs:45 wires them), each labelled by a key.</summary>
+	static void IconSegment(GameObject go, params string[] keys)
+	{
+		var seg = go.GetComponent<SegmentController>();
+		seg.btnSegItems = new Button[keys.Length];
+		for (int i = 0; i < keys.Length; i++)
+		{
+			seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
+			if (keys[i] != "") IconLabel(Child(seg.btnSegItems[i].transform, "label", typeof(Text)), keys[i]);
+		}
+	}
+
+	static readonly FieldInfo iconChecked = typeof(IconImageCell).GetField("imgChecked", BindingFlags.Instance | BindingFlags.NonPublic);
+	static readonly FieldInfo iconLabelKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	/// <summary>A TextLocalizer that shows a localized key on the object's Text (TextLocalizer.cs:79-90).</summary>
+	static void IconLabel(GameObject go, string key)
+	{
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		iconLabelKey.SetValue(go.AddComponent<TextLocalizer>(), key);
+		go.SetActive(active);
+	}
+
+	/// <summary>Blank opaque art of the given square size.</summary>
+	static Texture2D OpaqueTexture(int size)
+	{
+		var tex = new Texture2D(size, size);
+		var pixels = new Color32[size * size];
+		Array.Fill(pixels, new Color32(255, 255, 255, 255));
+		tex.SetPixels32(pixels);
+		return tex;
+	}
+}
