@@ -2802,6 +2802,11 @@ public class DataManager : MonoBehaviour
         );
         return list;
     }
+    // キャッシュが持つテクスチャか（使う側は破棄しない）
+    public bool IsCachedIconTexture(Texture texture)
+    {
+        return dicCacheIconImageThumbTexture.ContainsValue(texture as Texture2D);
+    }
     // 指定したIconIDサムネイルイメージをキャッシュから削除
     public void RemoveIconThumbTextureFromCacheByIconID(int iconID)
     {

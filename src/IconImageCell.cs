@@ -40,7 +40,7 @@ public class IconImageCell : MonoBehaviour
 
     void OnDisable()
     {
-        if (this.imgThumb.texture != null)
+        if (this.imgThumb.texture != null && !DataManager.Instance.IsCachedIconTexture(this.imgThumb.texture))
         {
             Destroy(this.imgThumb.texture);
         }

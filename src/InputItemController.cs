@@ -374,7 +374,7 @@ public class InputItemController : MonoBehaviour
                 this.gameObject.SetActive(false);
 
                 // 拾ってきたアイコンのテクスチャを解放
-                if( 7 <= itemMdl.iIconID.ToString().Length && imgIcon.texture != null )
+                if( 7 <= itemMdl.iIconID.ToString().Length && imgIcon.texture != null && !DataManager.Instance.IsCachedIconTexture(imgIcon.texture) )
                 {
                     UnityEngine.Object.Destroy(imgIcon.texture);
                     imgIcon.texture = null;
@@ -522,7 +522,7 @@ public class InputItemController : MonoBehaviour
     /// </summary>
     private void SetIcon(int iconID)
     {
-        if( 7 <= itemMdl.iIconID.ToString().Length && imgIcon.texture != null ) // 拾ってきたアイコンであれば、テクスチャは都度生成するので破棄する
+        if( 7 <= itemMdl.iIconID.ToString().Length && imgIcon.texture != null && !DataManager.Instance.IsCachedIconTexture(imgIcon.texture) ) // 拾ってきたアイコンでキャッシュ外のテクスチャであれば破棄する
         {
             UnityEngine.Object.Destroy(imgIcon.texture);
         }
