@@ -14,13 +14,10 @@ public static partial class Scenes
 		// and its Canvas (+GraphicRaycaster).
 		scenes["SelectIconScene"] = () => Root("SelectIconController", typeof(Canvas), typeof(SelectIconController));
 
-		// SelectIconController.cs:255-263, 284-287: a cell's Button calls the cell's OnClick.
-		Set("SelectIconController.prefabCategoryCell", IconCell(typeof(IconCategoryCell)));
-		// IconImageCell.cs:85 hides the check mark, its own object (the cell's own Image is the Button's).
-		var cell = IconCell(typeof(IconImageCell));
-		var then = cell.Then;
-		cell.Then = go => { then(go); iconChecked.SetValue(go.GetComponent<IconImageCell>(), Child(go.transform, "imgChecked", typeof(Image)).GetComponent<Image>()); };
-		Set("SelectIconController.prefabIconImageCell", cell);
+		// SelectIconController.cs:255-263, 284-287: a cell's Button calls the cell's OnClick (the
+		// image cell's check mark is its own object, IconImageCell.cs:85).
+		Set("SelectIconController.prefabCategoryCell", Prefab<IconCategoryCell>("OnClick"));
+		Set("SelectIconController.prefabIconImageCell", Prefab<IconImageCell>("OnClick"));
 		// SelectIconController.cs:160/189/774 colour objIcons' Image; the category list and the icon
 		// grid show and hide with objCategory and objIcons (:244/268/299).
 		Set("SelectIconController.objIcons", new Spec { With = new[] { typeof(Image) } });
@@ -59,13 +56,6 @@ public static partial class Scenes
 		Set("SelectIconController.texForTrimMini", new Spec { Value = OpaqueTexture(128) });
 	}
 
-	/// <summary>A cell template whose Button calls the cell's OnClick.</summary>
-	static Spec IconCell(Type cell) => new Spec
-	{
-		With = new[] { cell, typeof(Button) },
-		Then = go => Wire(go.GetComponent<Button>(), go.GetComponent(cell), "OnClick"),
-	};
-
 	/// <summary>A picker button (the field's own object) that calls the picker's method.</summary>
 	static void IconButton(string field, string method, string under = null) => Set("SelectIconController." + field, new Spec
 	{
@@ -85,7 +75,6 @@ public static partial class Scenes
 		}
 	}
 
-	static readonly FieldInfo iconChecked = typeof(IconImageCell).GetField("imgChecked", BindingFlags.Instance | BindingFlags.NonPublic);
 	static readonly FieldInfo iconLabelKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
 
 	/// <summary>A TextLocalizer that shows a localized key on the object's Text (TextLocalizer.cs:79-90).</summary>
