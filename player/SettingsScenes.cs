@@ -1,0 +1,86 @@
+// The scene table: the settings tab, its sub-screens (ScreenLockSettingScene, DispSettingGridScene,
+// TranslationScene) and what the passcode (number) and reminder-time dialogs need from MainScene.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneBuilder;
+
+public static partial class Scenes
+{
+	static partial void AddSettingsArea(Dictionary<string, Action> scenes)
+	{
+		// SettingController.cs:237/270/345 and AppManager.cs:536-544: the first root carries the page's
+		// controller and its Canvas (+GraphicRaycaster, read in Show/Hide).
+		scenes["ScreenLockSettingScene"] = () => Root("ScreenLockSettingController", typeof(Canvas), typeof(ScreenLockSettingController));
+		scenes["DispSettingGridScene"] = () => Root("DispSettingGridController", typeof(Canvas), typeof(DispSettingGridController));
+		scenes["TranslationScene"] = () => Root("TranslationController", typeof(Canvas), typeof(TranslationController));
+
+		// SettingController.cs:106-145, ScreenLockSettingController.cs:150: the segments' buttons
+		// (SegmentController.cs:45 wires them itself), labelled by their localized keys.
+		Set("SettingController.segDefaultRange", Segments(GlobalDefine.DF_MORE_FEWER_TEXTS));
+		Set("SettingController.segNewItem", Segments("First", "Last"));
+		Set("SettingController.segDateOrder", Segments("YMD", "MDY", "DMY"));
+		Set("SettingController.segShareType", Segments("Screenshot", "Text", "Both"));
+		Set("ScreenLockSettingController.segScreenLock", Segments(GlobalDefine.DF_SCREEN_LOCK_TEXTS));
+
+		// SettingController.cs:113-156: each switch's Button calls OnOffButton.OnClick.
+		foreach (string f in new[] { "btnOnOffConfirmDelete", "btnOnOffClearDate", "btnOnOffCopyDate", "btnOnOffBadge",
+			"btnOnOffNotification", "btnOnOffZeroSuppress", "btnOnOffGridlineInList", "btnOnOffGridlineInGrid",
+			"btnOnOffGridlineInIcon", "btnOnOffEnergySaving" })
+			Set("SettingController." + f, new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponent<OnOffButton>(), "OnClick") });
+
+		// SettingController.cs:172-394: the text fields' end-edit handlers.
+		EndEdit("inputRootGroupName", "EndEditRootGroupName");
+		EndEdit("inputDefaultDateLabel", "EndEditDateLabel");
+		EndEdit("inputDefaultSuffix", "EndEditSuffix");
+		EndEdit("inputDateDelim", "EndEditDateDelim");
+		EndEdit("inputDecimalPoint", "EndEditDecimalPoint");
+
+		// DispSettingGridController.cs:88-92: a row's Button calls CheckItemRow.OnClick; the check
+		// mark is blank art (CheckItemRow.cs:39).
+		Set("DispSettingGridController.prefabCheckItemRow", new Spec
+		{
+			With = new[] { typeof(CheckItemRow), typeof(Button) },
+			Then = go => Wire(go.GetComponent<Button>(), go.GetComponent<CheckItemRow>(), "OnClick"),
+		});
+		Set("CheckItemRow.objCheckMark", new Spec { With = new[] { typeof(RawImage) } });
+		// TranslationController.cs:153-158: one row per UI string.
+		Set("TranslationController.prefabTranslationRow", new Spec { With = new[] { typeof(TranslationRow) } });
+	}
+
+	/// <summary>A segment's buttons, each with a label that shows its localized key.</summary>
+	static Spec Segments(params string[] keys) => new Spec
+	{
+		Then = go =>
+		{
+			var seg = go.GetComponent<SegmentController>();
+			seg.btnSegItems = new Button[keys.Length];
+			for (int i = 0; i < keys.Length; i++)
+			{
+				seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
+				Label(seg.btnSegItems[i].transform, keys[i]);
+			}
+		},
+	};
+
+	static readonly FieldInfo localizerKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	/// <summary>A label whose TextLocalizer shows a localized key (TextLocalizer.cs:79-90).</summary>
+	static void Label(Transform parent, string key)
+	{
+		var go = new GameObject("label");
+		go.SetActive(false);
+		go.transform.SetParent(parent, false);
+		go.AddComponent<Text>();
+		localizerKey.SetValue(go.AddComponent<TextLocalizer>(), key);
+		go.SetActive(true);
+	}
+
+	/// <summary>A SettingController text field whose onEndEdit calls the named handler.</summary>
+	static void EndEdit(string field, string handler) => Set("SettingController." + field, new Spec
+	{
+		Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<SettingController>(), handler),
+	});
+}
