@@ -46,9 +46,20 @@ public static partial class Scenes
 			Then = go => Wire(go.GetComponent<Button>(), go.GetComponent<CheckItemRow>(), "OnClick"),
 		});
 		Set("CheckItemRow.objCheckMark", new Spec { With = new[] { typeof(RawImage) } });
+		// The list's rows and grid cells show the display settings (InventoryListController.cs:215-240);
+		// the gridlines are blank art (InventoryItemRow.cs:69-75, InventoryItemCell.cs:48-55). Issue 4's
+		// list table may set these first.
+		SetIfNone("InventoryListController.prefabInventoryItemRow", new Spec { With = new[] { typeof(InventoryItemRow) } });
+		SetIfNone("InventoryListController.prefabInventoryItemRowGroup", new Spec { With = new[] { typeof(InventoryItemRow) } });
+		SetIfNone("InventoryListController.prefabInventoryItemCell", new Spec { With = new[] { typeof(InventoryItemCell) } });
+		SetIfNone("InventoryListController.prefabInventoryItemCellGroup", new Spec { With = new[] { typeof(InventoryItemCell) } });
+		SetIfNone("InventoryItemRow.objGridline", new Spec { With = new[] { typeof(RawImage) } });
+		SetIfNone("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
 		// TranslationController.cs:153-158: one row per UI string.
 		Set("TranslationController.prefabTranslationRow", new Spec { With = new[] { typeof(TranslationRow) } });
 	}
+
+	static void SetIfNone(string field, Spec spec) { if (!Specs.ContainsKey(field)) Set(field, spec); }
 
 	/// <summary>A segment's buttons, each with a label that shows its localized key.</summary>
 	static Spec Segments(params string[] keys) => new Spec

@@ -3666,8 +3666,8 @@ public class DataManager : MonoBehaviour
             return string.Empty;
 
         DateTime dt = GetDatetimeWithYYYYMMDD(ymd);
-        string MONTHZS = SettingData.Instance.dateFmtZeroSuppres ? "%M" : "%MM";
-        string DAYZS   = SettingData.Instance.dateFmtZeroSuppres ? "%d" : "%dd";
+        string MONTHZS = SettingData.Instance.dateFmtZeroSuppres ? "%M" : "MM";
+        string DAYZS   = SettingData.Instance.dateFmtZeroSuppres ? "%d" : "dd";
         string dateSep = SettingData.Instance.dateFmtDelimiter;
         if(isMD)
         {
