@@ -55,6 +55,9 @@ public static partial class Scenes
 		SetIfNone("InventoryListController.prefabInventoryItemCellGroup", new Spec { With = new[] { typeof(InventoryItemCell) } });
 		SetIfNone("InventoryItemRow.objGridline", new Spec { With = new[] { typeof(RawImage) } });
 		SetIfNone("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
+		// The reminder time dialog's spinners (TimeInputDialog.cs:205-246): each item is a Text and a
+		// Toggle (Spinner.cs:109-125). Issue 4's dialog table may set this first.
+		SetIfNone("Spinner.prefabSpinItem", new Spec { With = new[] { typeof(Text), typeof(Toggle) } });
 		// TranslationController.cs:153-158: one row per UI string.
 		Set("TranslationController.prefabTranslationRow", new Spec { With = new[] { typeof(TranslationRow) } });
 	}
