@@ -38,6 +38,9 @@ public static partial class Scenes
 		EndEdit("inputDateDelim", "EndEditDateDelim");
 		EndEdit("inputDecimalPoint", "EndEditDecimalPoint");
 
+		// AppManager.cs:684-696: the lock screen's title (its code markers and error are in the boot table).
+		Set("AppManager.canvScreeLock", new Spec { Then = go => Label(go.transform, "Screen Locked") });
+
 		// DispSettingGridController.cs:88-92: a row's Button calls CheckItemRow.OnClick; the check
 		// mark is blank art (CheckItemRow.cs:39).
 		Set("DispSettingGridController.prefabCheckItemRow", new Spec

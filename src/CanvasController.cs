@@ -136,6 +136,7 @@ public class CanvasController : MonoBehaviour {
     void OnApplicationPause(bool pauseStatus) {
         if( pauseStatus == true ) {
             // Backgraund
+            SetBadgeAndNotification();
         } else {
             // FrontGrand
             if( SettingData.Instance.iScreenLock == 2 ) {
