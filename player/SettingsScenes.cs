@@ -57,7 +57,15 @@ public static partial class Scenes
 		SetIfNone("InventoryListController.prefabInventoryItemCell", new Spec { With = new[] { typeof(InventoryItemCell) } });
 		SetIfNone("InventoryListController.prefabInventoryItemCellGroup", new Spec { With = new[] { typeof(InventoryItemCell) } });
 		SetIfNone("InventoryItemRow.objGridline", new Spec { With = new[] { typeof(RawImage) } });
+		// A group's counts each sit on their own badge, which is hidden at zero (InventoryItemRow.cs:150-157,
+		// InventoryItemCell.cs:255-294).
+		foreach (string row in new[] { "InventoryItemRow", "InventoryItemCell" })
+			foreach (string count in new[] { "ItemCnt", "AdvCnt", "WarnCnt", "DateAdvCnt", "DateWarnCnt" })
+				SetIfNone(row + ".text" + count, new Spec { Under = "obj" + count });
 		SetIfNone("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
+		// The item screen's count buttons add a history row before the zero count clears the dates
+		// (InputItemController.cs:906/1001, 912). Issue 4's item table may set this first.
+		SetIfNone("InputItemController.prefabHistoryItemRow", new Spec { With = new[] { typeof(HistoryItemRow) } });
 		// The reminder time dialog's spinners (TimeInputDialog.cs:205-246): each item is a Text and a
 		// Toggle (Spinner.cs:109-125). Issue 4's dialog table may set this first.
 		SetIfNone("Spinner.prefabSpinItem", new Spec { With = new[] { typeof(Text), typeof(Toggle) } });
