@@ -19,11 +19,11 @@ public static partial class Scenes
 
 		// SettingController.cs:106-145, ScreenLockSettingController.cs:150: the segments' buttons
 		// (SegmentController.cs:45 wires them itself), labelled by their localized keys.
-		Set("SettingController.segDefaultRange", Segments(GlobalDefine.DF_MORE_FEWER_TEXTS));
-		Set("SettingController.segNewItem", Segments("First", "Last"));
-		Set("SettingController.segDateOrder", Segments("YMD", "MDY", "DMY"));
-		Set("SettingController.segShareType", Segments("Screenshot", "Text", "Both"));
-		Set("ScreenLockSettingController.segScreenLock", Segments(GlobalDefine.DF_SCREEN_LOCK_TEXTS));
+		Set("SettingController.segDefaultRange", LabelledSegments(GlobalDefine.DF_MORE_FEWER_TEXTS));
+		Set("SettingController.segNewItem", LabelledSegments("First", "Last"));
+		Set("SettingController.segDateOrder", LabelledSegments("YMD", "MDY", "DMY"));
+		Set("SettingController.segShareType", LabelledSegments("Screenshot", "Text", "Both"));
+		Set("ScreenLockSettingController.segScreenLock", LabelledSegments(GlobalDefine.DF_SCREEN_LOCK_TEXTS));
 
 		// SettingController.cs:113-156: each switch's Button calls OnOffButton.OnClick.
 		foreach (string f in new[] { "btnOnOffConfirmDelete", "btnOnOffClearDate", "btnOnOffCopyDate", "btnOnOffBadge",
@@ -49,34 +49,16 @@ public static partial class Scenes
 			Then = go => Wire(go.GetComponent<Button>(), go.GetComponent<CheckItemRow>(), "OnClick"),
 		});
 		Set("CheckItemRow.objCheckMark", new Spec { With = new[] { typeof(RawImage) } });
-		// The list's rows and grid cells show the display settings (InventoryListController.cs:215-240);
-		// the gridlines are blank art (InventoryItemRow.cs:69-75, InventoryItemCell.cs:48-55). Issue 4's
-		// list table may set these first.
-		SetIfNone("InventoryListController.prefabInventoryItemRow", new Spec { With = new[] { typeof(InventoryItemRow) } });
-		SetIfNone("InventoryListController.prefabInventoryItemRowGroup", new Spec { With = new[] { typeof(InventoryItemRow) } });
-		SetIfNone("InventoryListController.prefabInventoryItemCell", new Spec { With = new[] { typeof(InventoryItemCell) } });
-		SetIfNone("InventoryListController.prefabInventoryItemCellGroup", new Spec { With = new[] { typeof(InventoryItemCell) } });
-		SetIfNone("InventoryItemRow.objGridline", new Spec { With = new[] { typeof(RawImage) } });
-		// A group's counts each sit on their own badge, which is hidden at zero (InventoryItemRow.cs:150-157,
-		// InventoryItemCell.cs:255-294).
-		foreach (string row in new[] { "InventoryItemRow", "InventoryItemCell" })
-			foreach (string count in new[] { "ItemCnt", "AdvCnt", "WarnCnt", "DateAdvCnt", "DateWarnCnt" })
-				SetIfNone(row + ".text" + count, new Spec { Under = "obj" + count });
-		SetIfNone("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
-		// The item screen's count buttons add a history row before the zero count clears the dates
-		// (InputItemController.cs:906/1001, 912). Issue 4's item table may set this first.
-		SetIfNone("InputItemController.prefabHistoryItemRow", new Spec { With = new[] { typeof(HistoryItemRow) } });
-		// The reminder time dialog's spinners (TimeInputDialog.cs:205-246): each item is a Text and a
-		// Toggle (Spinner.cs:109-125). Issue 4's dialog table may set this first.
-		SetIfNone("Spinner.prefabSpinItem", new Spec { With = new[] { typeof(Text), typeof(Toggle) } });
+		// The gridlines in the list's rows and grid cells are blank art (InventoryItemRow.cs:69-75,
+		// InventoryItemCell.cs:48-55).
+		Set("InventoryItemRow.objGridline", new Spec { With = new[] { typeof(RawImage) } });
+		Set("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
 		// TranslationController.cs:153-158: one row per UI string.
 		Set("TranslationController.prefabTranslationRow", new Spec { With = new[] { typeof(TranslationRow) } });
 	}
 
-	static void SetIfNone(string field, Spec spec) { if (!Specs.ContainsKey(field)) Set(field, spec); }
-
 	/// <summary>A segment's buttons, each with a label that shows its localized key.</summary>
-	static Spec Segments(params string[] keys) => new Spec
+	static Spec LabelledSegments(params string[] keys) => new Spec
 	{
 		Then = go =>
 		{
