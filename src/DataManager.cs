@@ -1727,7 +1727,7 @@ public class DataManager : MonoBehaviour
         int wOrder = 0;
         foreach (DataRow dr in dataTable.Rows)
         {
-            wOrder = (int)dr["MaxItemOrder"];
+            wOrder = dr["MaxItemOrder"] as int? ?? wOrder;
             break;
         }
         return wOrder;
@@ -1738,11 +1738,11 @@ public class DataManager : MonoBehaviour
         SqliteDatabase sdb = new SqliteDatabase(DBName, false);
         DataTable dataTable = sdb.ExecuteQuery(SQL_S_MIN_ORDER_ROOT, null);
 
-        // -99999 is what the method returns if the query gives no row.
+        // -99999 is what the method returns if there is no order to read.
         int wOrder = -99999;
         foreach (DataRow dr in dataTable.Rows)
         {
-            wOrder = (int)dr["MinItemOrder"];
+            wOrder = dr["MinItemOrder"] as int? ?? wOrder;
             break;
         }
         return wOrder;
