@@ -19,7 +19,8 @@ public class Spec
 	public Type[] With = Type.EmptyTypes;
 	/// <summary>The authored active state of the new child object.</summary>
 	public bool Active = true;
-	/// <summary>The owner's child object (by name, at any depth) that the new child goes under; made if missing.</summary>
+	/// <summary>The owner's child object (by name, at any depth) that the new child goes under; made if missing
+	/// (a field of that name filled later then takes that object as its own).</summary>
 	public string Under;
 	/// <summary>A plain value for the field (numbers, bools, strings, textures).</summary>
 	public object Value;
@@ -31,6 +32,8 @@ public static class SceneBuilder
 {
 	static readonly Assembly app = typeof(AppManager).Assembly;
 	public static readonly Dictionary<string, Spec> Specs = new Dictionary<string, Spec>();
+	/// <summary>The colour of every Color[] the table gives no value (ColorManager's theme roles).</summary>
+	public static readonly Color Placeholder = new Color(0.5f, 0.5f, 0.5f, 1f);
 	static GameObject templates;
 
 	/// <summary>The component made where a field's type can't be made itself.</summary>
@@ -53,6 +56,7 @@ public static class SceneBuilder
 	/// <summary>A root object of the scene being built, with its components filled.</summary>
 	public static GameObject Root(string name, params Type[] components)
 	{
+		holders.Clear();
 		var go = new GameObject(name);
 		AddAll(go, components);
 		FillAll(go, 0);
@@ -125,7 +129,7 @@ public static class SceneBuilder
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			if (element == typeof(Color)) return new[] { new Color(0.5f, 0.5f, 0.5f, 1f) };
+			if (element == typeof(Color)) return new[] { Placeholder };
 			if (current != null && ((Array)current).Length > 0) return current;
 			int n = IsObjectType(element) ? spec?.Length ?? 0 : 0;
 			var array = Array.CreateInstance(element, n);
@@ -141,22 +145,24 @@ public static class SceneBuilder
 
 	static GameObject NewChild(Component owner, string name, Spec spec, Type[] components, int depth)
 	{
-		// An object that another field's Under already made under this name is this field's object.
-		Transform made = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name && t != owner.transform);
-		if (made != null && made.gameObject.GetComponents<Component>().Length == 1)
-		{
-			Finish(made.gameObject, spec, components, depth);
-			return made.gameObject;
-		}
-		var go = new GameObject(name);
 		Transform parent = owner.transform;
 		if (spec?.Under != null)
 			parent = owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == spec.Under)
-				?? NewChild(owner, spec.Under, null, Type.EmptyTypes, depth).transform;
-		go.transform.SetParent(parent, false);
+				?? Holder(NewChild(owner, spec.Under, null, Type.EmptyTypes, depth));
+		// A holder that an earlier field's Under made, named after this field, is this field's object.
+		GameObject go = parent.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name && holders.Contains(g));
+		if (go != null) holders.Remove(go);
+		else
+		{
+			go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+		}
 		Finish(go, spec, components, depth);
 		return go;
 	}
+
+	static readonly HashSet<GameObject> holders = new HashSet<GameObject>();
+	static Transform Holder(GameObject go) { holders.Add(go); return go.transform; }
 
 	static GameObject Template(string name, Spec spec, int depth)
 	{
