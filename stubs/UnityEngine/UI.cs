@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the UI components (UnityEngine.UI). Plain data holders: no
-// rendering and no layout. Buttons, toggles and input fields fire their events when the player
-// stands in for a tap or typed text.
+// rendering and no layout engine (LayoutRebuilder only sizes a vertical group's rect). Buttons,
+// toggles and input fields fire their events when the player stands in for a tap or typed text.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -181,6 +181,18 @@ namespace UnityEngine.UI
 
 	public static class LayoutRebuilder
 	{
-		public static void MarkLayoutForRebuild(RectTransform rect) { }
+		/// <summary>A rect with a VerticalLayoutGroup takes the height of its padding, its active children
+		/// and the spacing between them (as a content that fits its vertical layout does once rebuilt).</summary>
+		public static void MarkLayoutForRebuild(RectTransform rect)
+		{
+			var group = rect.GetComponent<VerticalLayoutGroup>();
+			if (group == null) return;
+			float height = group.padding.top + group.padding.bottom;
+			int n = 0;
+			foreach (Transform child in rect)
+				if (child.gameObject.activeSelf) { height += ((RectTransform)child).sizeDelta.y; n++; }
+			if (n > 1) height += group.spacing * (n - 1);
+			rect.sizeDelta = new Vector2(rect.sizeDelta.x, height);
+		}
 	}
 }
