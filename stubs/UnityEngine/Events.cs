@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 
 		/// <summary>Wires a listener as a scene does: a public method of a target object.</summary>
 		public void AddPersistentListener(Object target, string method) => persistent.Add((target, method));
-		public int GetPersistentEventCount() => persistent.Count;
 
 		internal UnityEventBase CloneWith(Func<Object, Object> remap)
 		{

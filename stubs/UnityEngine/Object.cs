@@ -171,8 +171,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
 		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

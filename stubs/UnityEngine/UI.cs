@@ -16,22 +16,18 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
-		public int sortingOrder;
 	}
 }
 
 namespace UnityEngine.UI
 {
 	public enum HorizontalWrapMode { Wrap, Overflow }
-	public enum VerticalWrapMode { Truncate, Overflow }
 
 	public class UIBehaviour : MonoBehaviour { }
 
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public RectTransform rectTransform => (RectTransform)transform;
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -54,7 +50,6 @@ namespace UnityEngine.UI
 		public bool resizeTextForBestFit;
 		public int resizeTextMaxSize;
 		public HorizontalWrapMode horizontalOverflow;
-		public VerticalWrapMode verticalOverflow;
 		/// <summary>No font metrics here: a plain estimate of the laid-out size.</summary>
 		public float preferredWidth => (text ?? "").Length * fontSize * 0.6f;
 		public float preferredHeight => ((text ?? "").Split('\n').Length) * fontSize * 1.2f;
@@ -62,7 +57,7 @@ namespace UnityEngine.UI
 
 	public struct ColorBlock
 	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
+		public Color normalColor, highlightedColor, pressedColor;
 	}
 
 	public class Selectable : UIBehaviour
@@ -114,7 +109,6 @@ namespace UnityEngine.UI
 		public class SubmitEvent : UnityEvent<string> { }
 		public string text = "";
 		public Graphic placeholder;
-		public Text textComponent;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public bool isFocused { get; private set; }
@@ -172,7 +166,6 @@ namespace UnityEngine.UI
 		public float spacing;
 	}
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 	public class GridLayoutGroup : LayoutGroup
 	{
 		public Vector2 cellSize = new Vector2(100, 100);
