@@ -317,7 +317,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(src.name) { selfActive = src.selfActive, layer = src.layer, tag = src.tag };
+			var go = new GameObject(src.name) { selfActive = src.selfActive };
 			map[src] = go;
 			map[src.transform] = go.transform;
 			CopyRect(src.transform, go.transform);

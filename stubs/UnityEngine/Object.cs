@@ -26,18 +26,14 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, false);
-		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, false);
 		public static void DestroyImmediate(Object obj) => Engine.Destroy(obj, true);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.Destroy(obj, true);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.sceneHandle = SceneManagement.SceneManager.DontDestroyHandle;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Instantiate(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Instantiate(original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Instantiate(original, parent);
 	}
 
 	public sealed class GameObject : Object
@@ -47,8 +43,7 @@ namespace UnityEngine
 		internal int sceneHandle;
 		public RectTransform transform { get; }
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			sceneHandle = SceneManagement.SceneManager.NewObjectHandle;
@@ -56,15 +51,11 @@ namespace UnityEngine
 			transform.go = this;
 			this.components.Add(transform);
 			Engine.ObjectCreated(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public GameObject gameObject => this;
 		public bool activeSelf => selfActive;
 		public bool activeInHierarchy => !destroyed && selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
-		public SceneManagement.Scene scene => new SceneManagement.Scene(transform.root.gameObject.sceneHandle);
 
 		public void SetActive(bool value)
 		{
@@ -138,7 +129,6 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
