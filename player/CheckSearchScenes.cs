@@ -93,10 +93,5 @@ public static partial class Scenes
 
 	/// <summary>The limit message: a text that takes DataManager's "Upper limit error message" when shown
 	/// (TextLocalizer.cs:80-90).</summary>
-	static Spec LimitMessage(string under) => new Spec
-	{
-		Under = under, With = new[] { typeof(Text), typeof(TextLocalizer) },
-		Then = go => typeof(TextLocalizer).GetField("sKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(go.GetComponent<TextLocalizer>(), "Upper limit error message")
-	};
+	static Spec LimitMessage(string under) => new Spec { Under = under, Then = go => Localized(go, "Upper limit error message") };
 }

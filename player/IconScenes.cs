@@ -40,16 +40,18 @@ public static partial class Scenes
 		IconButton("btnChange", "OnClickChange");
 		Set("SelectIconController.textDelete", new Spec { Under = "btnDelete" });
 		// SelectIconController.cs:513 shows textDelWarn, whose text the scene gives by key.
-		Set("SelectIconController.textDelWarn", new Spec { Then = go => IconLabel(go, "Cannot Delete Icon Message") });
+		Set("SelectIconController.textDelWarn", new Spec { Then = go => Localized(go, "Cannot Delete Icon Message") });
 		// SelectIconController.cs:216/220: the three icon types, labelled by their keys.
-		Set("SelectIconController.segmentIconType", new Spec { Then = go => IconSegment(go, "Preset Icons", "Custom", "Recent") });
+		Set("SelectIconController.segmentIconType", LabelledSegments("Preset Icons", "Custom", "Recent"));
 		// SelectIconController.cs:570-588: the add/edit popup fades its CanvasGroup, which holds the
 		// title, the photo, the file name, the trim shape (0 none, 1 circle) and OK.
 		Set("SelectIconController.canvOrgIconAddEditPopup", new Spec { Under = "objOrgIconAddEditPopup" });
 		foreach (string f in new[] { "textPopTitle", "rawImageThumb", "textFileName" })
 			Set("SelectIconController." + f, new Spec { Under = "canvOrgIconAddEditPopup" });
 		IconButton("btnOrgIconAddEditPopOK", "OnClickOrgIconAddEditOK", "canvOrgIconAddEditPopup");
-		Set("SelectIconController.segTrimShape", new Spec { Under = "canvOrgIconAddEditPopup", Then = go => IconSegment(go, "", "") });
+		Spec trimShape = LabelledSegments("", "");
+		trimShape.Under = "canvOrgIconAddEditPopup";
+		Set("SelectIconController.segTrimShape", trimShape);
 		// SelectIconController.cs:752/758, DataManager.cs:3064-3076: the circle masks must be
 		// 512x512 and 128x128 (blank placeholder art: opaque, so they trim nothing).
 		Set("SelectIconController.texForTrim", new Spec { Value = OpaqueTexture(512) });
@@ -62,29 +64,6 @@ public static partial class Scenes
 		Under = under, With = new[] { typeof(Button) },
 		Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<SelectIconController>(), method),
 	});
-
-	/// <summary>A segment's buttons (SegmentController.cs:45 wires them), each labelled by a key.</summary>
-	static void IconSegment(GameObject go, params string[] keys)
-	{
-		var seg = go.GetComponent<SegmentController>();
-		seg.btnSegItems = new Button[keys.Length];
-		for (int i = 0; i < keys.Length; i++)
-		{
-			seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
-			if (keys[i] != "") IconLabel(Child(seg.btnSegItems[i].transform, "label", typeof(Text)), keys[i]);
-		}
-	}
-
-	static readonly FieldInfo iconLabelKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
-
-	/// <summary>A TextLocalizer that shows a localized key on the object's Text (TextLocalizer.cs:79-90).</summary>
-	static void IconLabel(GameObject go, string key)
-	{
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		iconLabelKey.SetValue(go.AddComponent<TextLocalizer>(), key);
-		go.SetActive(active);
-	}
 
 	/// <summary>Blank opaque art of the given square size.</summary>
 	static Texture2D OpaqueTexture(int size)

@@ -143,10 +143,6 @@ public static partial class Scenes
 					Wire(Child(go.transform, name, typeof(Button)).GetComponent<Button>(), cc, method);
 			}
 		});
-		// CommonActionPanelController.cs:100-111: each yes button shows in its own layout (the delete
-		// confirm of InventoryItemRow.cs:390).
-		Set("CommonActionPanelController.textYesBtn", new Spec { Under = "rectMesAndYesBtn" });
-		Set("CommonActionPanelController.textYesBtnNoMessage", new Spec { Under = "objButtonYesNoMessage" });
 		// NumberInputDialog.cs:218, 290-320: the input types number, suffix, step; what each shows.
 		Set("NumberInputDialog.segmentInputType", new Spec { Then = Segments("segNumber", "segSuffix", "segStep") });
 		Set("NumberInputDialog.textValue", new Spec { Under = "objDisplayNumber" });

@@ -36,12 +36,6 @@ public static class SceneBuilder
 	public static readonly Color Placeholder = new Color(0.5f, 0.5f, 0.5f, 1f);
 	static GameObject templates;
 
-	/// <summary>The component made where a field's type can't be made itself.</summary>
-	static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
-	{
-		[typeof(Graphic)] = typeof(Image), [typeof(MaskableGraphic)] = typeof(Image),
-		[typeof(Selectable)] = typeof(Button), [typeof(LayoutGroup)] = typeof(VerticalLayoutGroup),
-	};
 	/// <summary>Components that always come with another on the same object.</summary>
 	static readonly Dictionary<Type, Type[]> companions = new Dictionary<Type, Type[]>
 	{
@@ -77,9 +71,8 @@ public static class SceneBuilder
 	{
 		foreach (Type t in components)
 		{
-			Type make = concrete.TryGetValue(t, out var c) ? c : t;
-			if (go.GetComponent(make) == null) go.AddComponent(make);
-			if (companions.TryGetValue(make, out var with)) AddAll(go, with);
+			if (go.GetComponent(t) == null) go.AddComponent(t);
+			if (companions.TryGetValue(t, out var with)) AddAll(go, with);
 		}
 	}
 
@@ -122,7 +115,7 @@ public static class SceneBuilder
 				}
 			}
 			else if (owner.GetComponent(type) != null) return owner.GetComponent(type);
-			if (type.IsAbstract && !concrete.ContainsKey(type)) return null;
+			if (type.IsAbstract) return null;
 			GameObject child = NewChild(owner, name, spec, new[] { type }, depth);
 			return child.GetComponent(type);
 		}

@@ -2,6 +2,7 @@
 // scripts need and can't get by default (SceneBuilder fills every other serialized field).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneBuilder;
@@ -26,6 +27,33 @@ public static partial class Scenes
 	}
 
 	static void Set(string field, Spec spec) => Specs[field] = spec;
+
+	static readonly FieldInfo localizerKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
+
+	/// <summary>A TextLocalizer on the object's Text that shows a localized key (TextLocalizer.cs:79-90).</summary>
+	static void Localized(GameObject go, string key)
+	{
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		if (go.GetComponent<Text>() == null) go.AddComponent<Text>();
+		localizerKey.SetValue(go.AddComponent<TextLocalizer>(), key);
+		go.SetActive(active);
+	}
+
+	/// <summary>A segment's buttons (SegmentController.cs:45 wires them itself), each labelled by a key ("" for none).</summary>
+	static Spec LabelledSegments(params string[] keys) => new Spec
+	{
+		Then = go =>
+		{
+			var seg = go.GetComponent<SegmentController>();
+			seg.btnSegItems = new Button[keys.Length];
+			for (int i = 0; i < keys.Length; i++)
+			{
+				seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
+				if (keys[i] != "") Localized(Child(seg.btnSegItems[i].transform, "label"), keys[i]);
+			}
+		},
+	};
 
 	static void AddSpecs()
 	{

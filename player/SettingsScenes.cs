@@ -39,7 +39,7 @@ public static partial class Scenes
 		EndEdit("inputDecimalPoint", "EndEditDecimalPoint");
 
 		// AppManager.cs:684-696: the lock screen's title (its code markers and error are in the boot table).
-		Set("AppManager.canvScreeLock", new Spec { Then = go => Label(go.transform, "Screen Locked") });
+		Set("AppManager.canvScreeLock", new Spec { Then = go => Localized(Child(go.transform, "label"), "Screen Locked") });
 
 		// DispSettingGridController.cs:88-92: a row's Button calls CheckItemRow.OnClick; the check
 		// mark is blank art (CheckItemRow.cs:39).
@@ -55,34 +55,6 @@ public static partial class Scenes
 		Set("InventoryItemCell.objGridline", new Spec { With = new[] { typeof(RawImage) } });
 		// TranslationController.cs:153-158: one row per UI string.
 		Set("TranslationController.prefabTranslationRow", new Spec { With = new[] { typeof(TranslationRow) } });
-	}
-
-	/// <summary>A segment's buttons, each with a label that shows its localized key.</summary>
-	static Spec LabelledSegments(params string[] keys) => new Spec
-	{
-		Then = go =>
-		{
-			var seg = go.GetComponent<SegmentController>();
-			seg.btnSegItems = new Button[keys.Length];
-			for (int i = 0; i < keys.Length; i++)
-			{
-				seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
-				Label(seg.btnSegItems[i].transform, keys[i]);
-			}
-		},
-	};
-
-	static readonly FieldInfo localizerKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
-
-	/// <summary>A label whose TextLocalizer shows a localized key (TextLocalizer.cs:79-90).</summary>
-	static void Label(Transform parent, string key)
-	{
-		var go = new GameObject("label");
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		go.AddComponent<Text>();
-		localizerKey.SetValue(go.AddComponent<TextLocalizer>(), key);
-		go.SetActive(true);
 	}
 
 	/// <summary>A SettingController text field whose onEndEdit calls the named handler.</summary>

@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static event Action ResetHooks;
 		/// <summary>Exceptions thrown by the scripts' messages and coroutines, as the engine's console logs them.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
-		public static int frameCount { get; private set; }
 
 		/// <summary>Forgets every object, scene, coroutine and tween: a new start of the app in the same process.</summary>
 		public static void Reset()
@@ -37,7 +36,7 @@ namespace UnityEngine
 				foreach (var c in go.components) c.destroyed = true;
 			}
 			objects.Clear(); behaviours.Clear(); startQueue.Clear(); destroyQueue.Clear(); coroutines.Clear();
-			Errors.Clear(); frameCount = 0; suspended = 0;
+			Errors.Clear(); suspended = 0;
 			ResetHooks?.Invoke();
 			Time.time = 0;
 			SceneManager.Reset();
@@ -48,7 +47,6 @@ namespace UnityEngine
 		/// <summary>One frame: scene loads and unloads, Start, Update, coroutines, tweens, destroys.</summary>
 		public static void Frame()
 		{
-			frameCount++;
 			Time.time += Time.deltaTime;
 			SceneManager.ProcessPending();
 			foreach (var b in startQueue.ToList())
@@ -346,14 +344,27 @@ namespace UnityEngine
 			to.offsetMin = from.offsetMin; to.localScale = from.localScale;
 		}
 
-		/// <summary>The fields Unity serializes: public or [SerializeField], not static and not [NonSerialized].</summary>
+		/// <summary>The fields Unity serializes: public or [SerializeField], not static, readonly or
+		/// [NonSerialized], of a type that Unity serializes.</summary>
 		public static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true) || t.Assembly == typeof(Engine).Assembly)
-						&& !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
+						&& !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType, true))
 						yield return f;
+		}
+
+		/// <summary>Unity serializes primitives, strings, enums, its objects and value types, [Serializable]
+		/// types and UnityEvents, and one level of arrays or lists of these (not decimal, delegates or dictionaries).</summary>
+		static bool Serializable(Type t, bool outer)
+		{
+			if (t.IsArray) return outer && Serializable(t.GetElementType(), false);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return outer && Serializable(t.GetGenericArguments()[0], false);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
+			if (typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) return true;
+			if (t.Assembly == typeof(Engine).Assembly) return t.IsValueType || t == typeof(RectOffset);
+			return !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)

@@ -65,6 +65,16 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 		public Graphic targetGraphic;
 		public ColorBlock colors;
+		/// <summary>Its own flag and every CanvasGroup above it, as Unity's Selectable checks them.</summary>
+		public bool IsInteractable()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				var group = t.gameObject.GetComponent<CanvasGroup>();
+				if (group != null && !group.interactable) return false;
+			}
+			return interactable;
+		}
 	}
 
 	public class Button : Selectable
@@ -72,7 +82,7 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 		/// <summary>A tap on the button, as the EventSystem delivers it.</summary>
-		public void Press() { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+		public void Press() { if (isActiveAndEnabled && IsInteractable()) onClick.Invoke(); }
 	}
 
 	public class Toggle : Selectable
@@ -111,16 +121,13 @@ namespace UnityEngine.UI
 		public Graphic placeholder;
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public SubmitEvent onEndEdit = new SubmitEvent();
-		public bool isFocused { get; private set; }
-		public void ActivateInputField() => isFocused = true;
-		public void DeactivateInputField() => isFocused = false;
+		public void ActivateInputField() { }
+		public void DeactivateInputField() { }
 		/// <summary>Text typed by the user: the field changes, then editing ends.</summary>
 		public void Type(string value)
 		{
-			isFocused = true;
 			text = value;
 			onValueChanged.Invoke(value);
-			isFocused = false;
 			onEndEdit.Invoke(value);
 		}
 	}
