@@ -2069,7 +2069,7 @@ public class DataManager : MonoBehaviour
         string sql;
         if(isLimit)
         {
-            sql = SQL_SELECT_HIST_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_LIMIT_FOR_GRID+1));
+            sql = SQL_SELECT_HIST_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_HIST_LIST_LIMIT+1));
         }
         else
         {
@@ -2193,7 +2193,7 @@ public class DataManager : MonoBehaviour
         string sql;
         if(isLimit)
         {
-            sql = SQL_SELECT_PRICE_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_LIMIT_FOR_GRID+1));
+            sql = SQL_SELECT_PRICE_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_PRICE_LIST_LIMIT+1));
         }
         else
         {
@@ -2313,7 +2313,7 @@ public class DataManager : MonoBehaviour
         string sql;
         if(isLimit)
         {
-            sql = SQL_SELECT_MEMO_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_LIMIT_FOR_GRID+1));
+            sql = SQL_SELECT_MEMO_LIST.Replace(REP_LIMIT, string.Format(REP_LIMIT_N, GlobalDefine.DF_MEMO_LIST_LIMIT+1));
         }
         else
         {

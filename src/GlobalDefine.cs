@@ -19,7 +19,6 @@ public class GlobalDefine
     public const int            DF_MEMO_LIST_LIMIT              = 30;
     public const int            DF_CHECK_LIST_LIMIT             = 100;
     public const int            DF_SEARCH_LIST_LIMIT            = 100;
-    public const int            DF_LIMIT_FOR_GRID               = 30;
 
     /// <summary>
     /// Animation durations in seconds.
