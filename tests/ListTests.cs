@@ -21,18 +21,19 @@ public class ListTests
 
 	/// <summary>The first row's column v of a query.</summary>
 	static object Scalar(string sql) => new SqliteDatabase(DataManager.DBName, false).ExecuteQuery(sql, null).Rows[0]["v"];
-	static void Sql(string sql) => new SqliteDatabase(DataManager.DBName, false).ExecuteNonQuery(sql, null);
+	static void Sql(string sql, Dictionary<string, object> p) => new SqliteDatabase(DataManager.DBName, false).ExecuteNonQuery(sql, p);
 
 	/// <summary>A T_ITEMS row (type 0 item, 1 folder) written behind the app's back, and its sub-info rows.</summary>
 	static void Item(int parent, int type, string name, bool subInfo = false)
 	{
+		var p = new Dictionary<string, object> { [":p_parent"] = parent, [":p_type"] = type, [":p_name"] = name };
 		Sql("INSERT INTO T_ITEMS (ParentItemID, ItemOrder, ItemType, ItemName, IconID, NumberOfPieces, AdvisoryNofPcs, WarningNofPcs, ModeOfAdvisory, ModeOfWarning, Numerative, IncrDecr, DateLabel, BaseDate, AdvisoryDate, WarningDate, RegistDate, RegistTime, ModifyDate, ModifyTime) "
-			+ "VALUES (" + parent + ", 0, " + type + ", '" + name + "', 0, 100, 0, 0, 0, 0, '', 100, '', 0, 0, 0, 0, 0, 0, 0)");
+			+ "VALUES (:p_parent, 0, :p_type, :p_name, 0, 100, 0, 0, 0, 0, '', 100, '', 0, 0, 0, 0, 0, 0, 0)", p);
 		if (!subInfo) return;
 		const string id = "(SELECT MAX(ItemID) FROM T_ITEMS)";
-		Sql("INSERT INTO T_HISTORIES (ItemID, HistOrder, HistDate, HistTime, HistNote, HistIncDec, HistNofPcs, dtimeNote) VALUES (" + id + ", 0, 0, 0, '" + name + "', '', '', 0)");
-		Sql("INSERT INTO T_PRICES (ItemID, PriceOrder, PriceDate, PriceTime, PriceStore, PriceValue, dtimeStore) VALUES (" + id + ", 0, 0, 0, '" + name + "', '', 0)");
-		Sql("INSERT INTO T_MEMOS (ItemID, MemoOrder, MemoItemName, MemoValue, dtimeItemName, dtimeValue) VALUES (" + id + ", 0, '" + name + "', '', 0, 0)");
+		Sql("INSERT INTO T_HISTORIES (ItemID, HistOrder, HistDate, HistTime, HistNote, HistIncDec, HistNofPcs, dtimeNote) VALUES (" + id + ", 0, 0, 0, :p_name, '', '', 0)", p);
+		Sql("INSERT INTO T_PRICES (ItemID, PriceOrder, PriceDate, PriceTime, PriceStore, PriceValue, dtimeStore) VALUES (" + id + ", 0, 0, 0, :p_name, '', 0)", p);
+		Sql("INSERT INTO T_MEMOS (ItemID, MemoOrder, MemoItemName, MemoValue, dtimeItemName, dtimeValue) VALUES (" + id + ", 0, :p_name, '', 0, 0)", p);
 	}
 
 	/// <summary>The lines of a row (the object named by the item id and its children) on the screen.</summary>
@@ -201,7 +202,8 @@ public class ListTests
 		using var app = new App();
 		New(app, "Milk");
 		for (int i = 1; i <= 31; i++)
-			Sql("INSERT INTO T_HISTORIES (ItemID, HistOrder, HistDate, HistTime, HistNote, HistIncDec, HistNofPcs, dtimeNote) VALUES (1, " + i + ", 0, 0, 'n" + i + "', '', '', 0)");
+			Sql("INSERT INTO T_HISTORIES (ItemID, HistOrder, HistDate, HistTime, HistNote, HistIncDec, HistNofPcs, dtimeNote) VALUES (1, :p_order, 0, 0, :p_note, '', '', 0)",
+				new Dictionary<string, object> { [":p_order"] = i, [":p_note"] = "n" + i });
 		app.Run("click 1", "call InputItemController.OnClickSubInfoEdit");
 		string limited = app.Show();
 		Assert.Equal(30, Regex.Matches(limited, "textNote").Count);
