@@ -1,6 +1,7 @@
 // The list tab and the item screen, typed into the player as a user taps them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -62,8 +63,8 @@ public class ListTests
 	public void AnItemGetsItsCountUnitStepThresholdsAndDatesAndItsRowShowsThemColoured()
 	{
 		using var app = new App();
-		DateTime past = DateTime.Today.AddMonths(-1);
-		string pastDay = new DateTime(past.Year, past.Month, 10).ToString("yyyyMMdd");
+		DateTime past = DateTime.Today.AddMonths(-1), fifth = new DateTime(past.Year, past.Month, 5);
+		string pastDay = fifth.ToString("yyyyMMdd");
 		app.Run(Add, Name("Milk"), "call InputItemController.OnClickNumberArea 0");
 		app.Run(Keys("2.5"));
 		app.Run("click segSuffix", "type inputSuffix \"L\"", "click segStep");
@@ -75,12 +76,13 @@ public class ListTests
 		app.Run("call NumberInputDialog.OnClickOK");
 		app.Run("call InputItemController.OnClickDateArea", "click btnOnOffBaseDate", "call CalenderController.OnClickMonthArrow -1",
 			"click " + pastDay, "click btnOnOffWarnDate", "type inputDateCapt \"Best before\"", "call InputItemController.OnClickDateEntryOK");
-		string date = DataManager.Instance.GetDateShortFormat(int.Parse(pastDay));
+		// The dates as the first start shows them (month/day/year, no leading zeros).
+		string date = fifth.ToString("M/d/yyyy", CultureInfo.InvariantCulture), today = DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 		string item = app.Show();
 		Assert.Contains("textCurrentValue \"2.5\"", item);
 		Assert.Contains("textAdvValue \"3.0\"", item);
 		Assert.Contains("textBaseDate \"" + date + "\"", item);
-		Assert.Contains("textWarnDate \"" + DataManager.Instance.GetDateShortFormat(AppManager.Instance.GetNowYYYYMMDD()) + "\"", item);
+		Assert.Contains("textWarnDate \"" + today + "\"", item);
 		app.Run(Done);
 		string row = Row(app.Show(), 1);
 		// 2.5 is 3 or less (attention), not 1 or less (warning); the warning date is today.
