@@ -380,11 +380,13 @@ public class SettingsTests
 		app.NoErrors();
 	}
 
+	// The badge alone sets the badge and schedules nothing; the reminders alone schedule (on the day
+	// in days from today) without a badge number; neither clears the badge.
 	[Theory]
-	[InlineData(true, false, "1", "")]
-	[InlineData(false, true, null, "3:1")]
-	[InlineData(false, false, "cleared", "")]
-	public void TheBadgeAndRemindersFollowTheirSwitches(bool badge, bool reminders, string badgeShown, string scheduled)
+	[InlineData(true, false, "1", null)]
+	[InlineData(false, true, null, 3)]
+	[InlineData(false, false, "cleared", null)]
+	public void TheBadgeAndRemindersFollowTheirSwitches(bool badge, bool reminders, string badgeShown, int? scheduled)
 	{
 		using var app = new App();
 		AddItem("Milk", 1, adv: Ymd(-1));
@@ -395,8 +397,7 @@ public class SettingsTests
 		if (reminders) app.Run("click SettingController.btnOnOffNotification");
 		string output = app.Run("pause");
 		Assert.Equal(badgeShown == null ? new string[0] : new[] { "[notifications] badge " + badgeShown }, Lines(output, "[notifications] badge"));
-		string expected = scheduled == "" ? "" : "[notifications] scheduled " + DateTime.Now.AddDays(3).ToString("yyyy-MM-dd") + " 12:00 \"Check My Inventory\""
-			+ (scheduled.EndsWith("badge") ? " badge 2" : "");
+		string expected = scheduled == null ? "" : "[notifications] scheduled " + DateTime.Now.AddDays(scheduled.Value).ToString("yyyy-MM-dd") + " 12:00 \"Check My Inventory\"";
 		Assert.Equal(expected, string.Join("\n", Lines(output, "[notifications] scheduled")));
 		app.NoErrors();
 	}
