@@ -7,7 +7,7 @@ using Xunit;
 
 public class CheckSearchTests
 {
-	const string Check = "call CanvasController.ShowCheckCanvas", Search = "call CanvasController.ShowSearchCanvas",
+	const string Check = "call CanvasController.ShowCheckCanvas", Search = "call CanvasController.ShowSearchCanvas", Settings = "call CanvasController.ShowSettingCanvas",
 		Find = "call InventorySearchController.OnClickSearch", Back = "call InputItemController.OnClickBack";
 
 	static readonly DateTime today = DateTime.Today;
@@ -123,16 +123,16 @@ public class CheckSearchTests
 		app.NoErrors();
 	}
 
-	// A new item from the check tab goes into the top folder, last or (by the setting) first, also
-	// when the top folder holds no row yet (its order then starts from 0, or from -99999 for first).
+	// A new item from the check tab goes into the top folder, last or (by the setting's segment 0)
+	// first, also when the top folder holds no row yet (its order then starts from 0, or from -99999
+	// for first).
 	[Theory]
-	[InlineData(false, "Beans,Rice", 1)]
-	[InlineData(true, "Rice,Beans", -100000)]
-	public void AnItemAddedFromTheCheckTabGoesIntoTheTopFolderFirstOrLast(bool head, string order, int firstOrder)
+	[InlineData(1, "Beans,Rice", 1)]
+	[InlineData(0, "Rice,Beans", -100000)]
+	public void AnItemAddedFromTheCheckTabGoesIntoTheTopFolderFirstOrLast(int segment, string order, int firstOrder)
 	{
 		using var app = new App();
-		SettingData.Instance.SetAndSaveKeyNewOrderHead(head);
-		app.Run(Check);
+		app.Run(Settings, "click SettingController.segNewItem.btnSegItems[" + segment + "]", Check);
 		foreach (string name in new[] { "Beans", "Rice" })
 			app.Run("call InventoryCheckListController.OnClickAddItem", "type inputItemName \"" + name + "\"", "call InputItemController.OnClickDone");
 		Assert.Equal(order, Names(app.Show()));
@@ -151,7 +151,7 @@ public class CheckSearchTests
 	{
 		using var app = new App();
 		AlertItems();
-		SettingData.Instance.SetAndSaveKeyShareType(type);
+		app.Run(Settings, "click SettingController.segShareType.btnSegItems[" + type + "]");
 		string shared = app.Run(Check, "call InventoryCheckListController.OnCLickShare", "wait 4");
 		Assert.Equal(text, shared.Contains("Rice\t2 pcs\nTea\t5 pcs\nJam\t5 pcs\nMilk\t0 pcs\n"));
 		var file = Regex.Match(shared, "\\[share\\] image (\\S+) 750x1100");
@@ -170,7 +170,7 @@ public class CheckSearchTests
 	{
 		using var app = new App();
 		for (int i = 1; i <= rows; i++) Item("i" + i, count: 0, order: i);
-		SettingData.Instance.SetAndSaveKeyShareType(0);
+		app.Run(Settings, "click SettingController.segShareType.btnSegItems[0]");
 		string shared = app.Run(Check, "call InventoryCheckListController.OnCLickShare", "wait 4");
 		Assert.Contains(seen, shared);
 		Assert.Equal(size != null, shared.Contains("[share]"));
