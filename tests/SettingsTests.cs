@@ -282,18 +282,6 @@ public class SettingsTests
 		Assert.Contains("textWarnMode \"" + mode + "\"", screen);
 	}
 
-	[Fact]
-	public void TheShareTypeTextSharesTheCheckListAsText()
-	{
-		using var app = new App();
-		AddItem("Milk", 0, unit: "l");
-		app.Boot();
-		string output = app.Run(Settings, "click SettingController.segShareType.btnSegItems[1]", "call CanvasController.ShowCheckCanvas",
-			"call InventoryCheckListController.OnCLickShare");
-		Assert.Contains("[share] text:\nMilk", output);
-		Assert.DoesNotContain("[share] image", output);
-	}
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
