@@ -369,7 +369,7 @@ public class ListTests
 	public void CountsAreKeptAsHundredthsAndShownWithTheDecimalPointSetting(string point, string typed, string shown, int stored, string stepped)
 	{
 		using var app = new App();
-		SettingData.Instance.SetAndSaveKeyDecimalPoint(point);
+		app.Run("call CanvasController.ShowSettingCanvas", "type SettingController.inputDecimalPoint \"" + point + "\"", "call CanvasController.ShowListCanvas");
 		app.Run(Add, Name("Milk"), "call InputItemController.OnClickNumberArea 0");
 		app.Run(Keys(typed));
 		Assert.Contains("textValue \"" + shown + "\"", app.Show());
