@@ -246,21 +246,19 @@ public class ListTests
 	}
 
 	[Fact]
-	public void ListEditModeDeletesAFolderAfterItsConfirmAndReordersRowsAndTheNextStartKeepsThat()
+	public void ListEditModeDeletesAnEmptyFolderAtOnceAndReordersRowsAndTheNextStartKeepsThat()
 	{
 		using var app = new App();
 		New(app, "Kitchen", folder: true);
-		app.Run("click 1");
-		New(app, "Milk");
-		app.Run("call InventoryListController.OnClickBack");
 		New(app, "Rice");
 		New(app, "Eggs");
+		// An empty folder asks nothing (a folder with rows asks first: below).
 		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[0].OnClickDelMark", "call InventoryItemRow[0].OnClickDelete");
-		Assert.Contains("textMessage \"All items in this group are deleted.\"", app.Show());
-		app.Run("call CommonActionPanelController.OnClickOK", "call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3",
+		Assert.DoesNotContain("textMessage", app.Show());
+		app.Run("call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3",
 			"call InventoryListController.OnBeginDragInScrollView", "call InventoryListController.OnDragInScrollView @0,40",
 			"call InventoryListController.OnEndDragInScrollView");
-		Assert.Equal(4, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
+		Assert.Equal(3, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
 		app.Run("call InventoryListController.OnClickEditDone");
 		app.Boot();
 		string screen = app.Show();
@@ -382,10 +380,8 @@ public class ListTests
 		app.NoErrors();
 	}
 
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void DeletingAFolderTakesItsWholeSubtreeWithItsHistoryPricesAndMemos(bool confirm)
+	[Fact]
+	public void DeletingAFolderAfterItsConfirmTakesItsWholeSubtreeWithItsHistoryPricesAndMemos()
 	{
 		using var app = new App();
 		Item(0, 1, "Kitchen");
@@ -393,11 +389,10 @@ public class ListTests
 		Item(1, 1, "Shelf");
 		Item(3, 0, "Rice", subInfo: true);
 		Item(0, 0, "Tea", subInfo: true);
-		SettingData.Instance.SetAndSaveKeyDelConfrim(confirm);
 		app.Boot();
 		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[0].OnClickDelMark", "call InventoryItemRow[0].OnClickDelete");
-		Assert.Equal(confirm, app.Show().Contains("textMessage \"All items in this group are deleted.\""));
-		if (confirm) app.Run("call CommonActionPanelController.OnClickOK");
+		Assert.Contains("textMessage \"All items in this group are deleted.\"", app.Show());
+		app.Run("call CommonActionPanelController.OnClickOK");
 		app.Run("call InventoryListController.OnClickEditDone");
 		foreach (string table in new[] { "T_ITEMS", "T_HISTORIES", "T_PRICES", "T_MEMOS" })
 			Assert.Equal(table == "T_ITEMS" ? "Tea" : "5", Scalar("SELECT group_concat(" + (table == "T_ITEMS" ? "ItemName" : "ItemID") + ") AS v FROM " + table + " WHERE ItemID > 0") + "");
