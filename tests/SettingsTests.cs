@@ -29,6 +29,15 @@ public class SettingsTests
 	static string[] Lines(string screen, string prefix) =>
 		screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(prefix)).ToArray();
 
+	/// <summary>The screen lock page: locked at launch, with a passcode keyed in.</summary>
+	static void LockAtLaunch(App app, string code)
+	{
+		app.Run(Settings, "call SettingController.OnClickScreenLock", "click ScreenLockSettingController.segScreenLock.btnSegItems[1]",
+			"call ScreenLockSettingController.OnClickPasscodeButton");
+		app.Run(code.Select(c => "call NumberInputDialog.OnClickNumber " + c).ToArray());
+		app.Run("call NumberInputDialog.OnClickOK", "call ScreenLockSettingController.OnClickBack");
+	}
+
 	// ---------------- one test per job ----------------
 
 	[Fact]
@@ -130,8 +139,7 @@ public class SettingsTests
 	public void TheLockAtLaunchLightsTheDigitsAndOpensWithTheRightCode()
 	{
 		using var app = new App();
-		SettingData.Instance.SetAndSaveKeyScreenLock(1);
-		SettingData.Instance.SetAndSaveKeyPassCode(1234);
+		LockAtLaunch(app, "1234");
 		app.Boot();
 		Assert.Contains("label \"Screen Locked\"", app.Show());
 		app.Run("call AppManager.OnClickNumberOnScreenLock 1", "call AppManager.OnClickNumberOnScreenLock 9");
@@ -346,14 +354,13 @@ public class SettingsTests
 	}
 
 	[Theory]
-	[InlineData(1234, "4321", false)]
-	[InlineData(42, "0042", true)]
-	[InlineData(0, "0000", true)]
-	public void TheLockOpensOnlyForTheStoredCode(int passcode, string typed, bool opens)
+	[InlineData("1234", "4321", false)]
+	[InlineData("42", "0042", true)]
+	[InlineData("0", "0000", true)]
+	public void TheLockOpensOnlyForTheStoredCode(string passcode, string typed, bool opens)
 	{
 		using var app = new App();
-		SettingData.Instance.SetAndSaveKeyScreenLock(1);
-		SettingData.Instance.SetAndSaveKeyPassCode(passcode);
+		LockAtLaunch(app, passcode);
 		app.Boot();
 		app.Run(typed.Select(c => "call AppManager.OnClickNumberOnScreenLock " + c).ToArray());
 		string screen = app.Show();
