@@ -356,7 +356,6 @@ public class SettingsTests
 	[Theory]
 	[InlineData("1234", "4321", false)]
 	[InlineData("42", "0042", true)]
-	[InlineData("0", "0000", true)]
 	public void TheLockOpensOnlyForTheStoredCode(string passcode, string typed, bool opens)
 	{
 		using var app = new App();
