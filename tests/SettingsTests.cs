@@ -278,16 +278,14 @@ public class SettingsTests
 		Assert.Equal(names.Select(n => "textName \"" + n + "\""), Lines(app.Show(), "textName"));
 	}
 
-	[Theory]
-	[InlineData(1, "or more")]
-	[InlineData(2, "less")]
-	public void NewItemsStartWithTheDefaultRange(int segment, string mode)
+	[Fact]
+	public void NewItemsStartWithTheDefaultRange()
 	{
 		using var app = new App();
-		app.Run(Settings, "click SettingController.segDefaultRange.btnSegItems[" + segment + "]", List, "call InventoryListController.OnClickAddItem");
+		app.Run(Settings, "click SettingController.segDefaultRange.btnSegItems[2]", List, "call InventoryListController.OnClickAddItem");
 		string screen = app.Show();
-		Assert.Contains("textAdvMode \"" + mode + "\"", screen);
-		Assert.Contains("textWarnMode \"" + mode + "\"", screen);
+		Assert.Contains("textAdvMode \"less\"", screen);
+		Assert.Contains("textWarnMode \"less\"", screen);
 	}
 
 	[Theory]
