@@ -400,8 +400,10 @@ public class SettingsTests
 		using var app = new App();
 		AddItem("Milk", 1, adv: Ymd(-1));
 		AddItem("Eggs", 1, adv: Ymd(3));
-		SettingData.Instance.SetAndSaveKeyIconBadge(true);
-		SettingData.Instance.SetAndSaveKeyNotification(true);
+		app.Run(Settings, "click SettingController.btnOnOffBadge", "click SettingController.btnOnOffNotification");
+		// The user then withdraws the permission in the phone's settings (the notifications stand-in
+		// keeps what was allowed in this file).
+		System.IO.File.Delete(System.IO.Path.Combine(app.Dir, "notification-permission"));
 		app.Boot();
 		Assert.DoesNotContain("[notifications]", app.Run("pause"));
 	}
