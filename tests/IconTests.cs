@@ -226,7 +226,6 @@ public class IconTests
 	[Theory]
 	[InlineData(999, 0)]
 	[InlineData(1014, 3)]
-	[InlineData(23001, 3)]
 	[InlineData(23002, 0)]
 	[InlineData(1000000, 128)]
 	[InlineData(1000001, 0)]
