@@ -86,13 +86,7 @@ public class CheckSearchTests
 		Assert.Contains("btnSwithThumb [button]", grid);
 		Assert.DoesNotContain("objShortCutButton", grid);
 		Assert.Equal("Jam,Milk,Rice,Tea", Names(grid));
-		var tab = UnityEngine.SceneManagement.SceneManager.GetSceneAt(1).GetRootGameObjects()
-			.Select(g => g.GetComponentInChildren<InventoryCheckListController>()).First(c => c != null);
-		var scroll = (UnityEngine.UI.ScrollRect)typeof(InventoryCheckListController).GetField("scrollRectGrid",
-			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tab);
-		scroll.normalizedPosition = UnityEngine.Vector2.zero;
-		app.Run("call InventoryCheckListController.OnClickScrollTop");
-		Assert.Equal(UnityEngine.Vector2.one, scroll.normalizedPosition);
+		app.AssertScrollTopGoesUp<InventoryCheckListController>();
 		app.Boot();
 		string again = app.Run(Check, "show");
 		Assert.Contains("btnSwithThumb [button]", again);

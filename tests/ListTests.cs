@@ -284,13 +284,7 @@ public class ListTests
 		Assert.Equal("Tea,Rice,Eggs", order(grid));
 		Assert.Contains("btnSwithThumb [button]", grid);
 		Assert.DoesNotContain("btnSwitchList", grid);
-		var list = UnityEngine.SceneManagement.SceneManager.GetSceneAt(1).GetRootGameObjects()
-			.Select(g => g.GetComponentInChildren<InventoryListController>()).First(c => c != null);
-		var scroll = (UnityEngine.UI.ScrollRect)typeof(InventoryListController).GetField("scrollRectGrid",
-			System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(list);
-		scroll.normalizedPosition = UnityEngine.Vector2.zero;
-		app.Run("call InventoryListController.OnClickScrollTop");
-		Assert.Equal(UnityEngine.Vector2.one, scroll.normalizedPosition);
+		app.AssertScrollTopGoesUp<InventoryListController>();
 		app.Boot();
 		Assert.Equal("Tea,Rice,Eggs", order(app.Show()));
 		Assert.Contains("btnSwithThumb [button]", app.Show());
