@@ -2045,6 +2045,7 @@ public class DataManager : MonoBehaviour
             sbn.Replace(REP_ITEMIDS, itemIDs);
             sdb.ExecuteNonQuery(sbn.ToString(), null);
         }
+        listItems.RemoveAll(itemModel => itemModel.flgDel);
     }
     // グループ削除時のアイテムID抜き出し（再帰）
     void AddItemIDInGroup(TreeCntModel cntMdl, HashSet<int> delMultiItemIDs)

@@ -140,6 +140,7 @@ public class TabNotesController : MonoBehaviour
         isDisplayShown = false;
         isListEdited = false;
         isEditMode = false;
+        btnAdd.interactable = true;
 
         GetListAndSetContent();
 

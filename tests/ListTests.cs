@@ -252,17 +252,22 @@ public class ListTests
 		New(app, "Kitchen", folder: true);
 		New(app, "Rice");
 		New(app, "Eggs");
+		New(app, "Tea");
 		// An empty folder asks nothing (a folder with rows asks first: below).
 		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[0].OnClickDelMark", "call InventoryItemRow[0].OnClickDelete");
 		Assert.DoesNotContain("textMessage", app.Show());
 		app.Run("call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3",
 			"call InventoryListController.OnBeginDragInScrollView", "call InventoryListController.OnDragInScrollView @0,40",
 			"call InventoryListController.OnEndDragInScrollView");
-		Assert.Equal(3, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
+		Assert.Equal(4, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
 		app.Run("call InventoryListController.OnClickEditDone");
+		// A second edit in the same view: Tea is deleted.
+		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[2].OnClickDelMark", "call InventoryItemRow[2].OnClickDelete",
+			"call InventoryListController.OnClickEditDone");
 		app.Boot();
 		string screen = app.Show();
 		Assert.DoesNotContain("Kitchen", screen);
+		Assert.DoesNotContain("Tea", screen);
 		Assert.True(screen.IndexOf("\"Eggs\"") < screen.IndexOf("\"Rice\""), screen);
 		Assert.Equal(2, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
 		app.NoErrors();

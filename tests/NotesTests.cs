@@ -121,6 +121,9 @@ public class NotesTests
 			"click TabNotesController.objDone");
 		Assert.Equal(new[] { "B", "A", "D" }, Rows(app.Show()));
 		Assert.Contains("textTitle \"Notes (3)\"", app.Show());
+		// Leaving the tab in edit mode: coming back, the list is out of it and "+" works again.
+		app.Run("click TabNotesController.objEdit", "call CanvasController.ShowListCanvas", "call CanvasController.ShowNotesCanvas");
+		Assert.Contains("btnAdd [button]", app.Show());
 		app.Boot();
 		app.Run("call CanvasController.ShowNotesCanvas");
 		Assert.Equal(new[] { "B", "A", "D" }, Rows(app.Show()));
