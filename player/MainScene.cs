@@ -6,6 +6,7 @@ using static SceneBuilder;
 public static partial class Scenes
 {
 	static readonly string[] tabs = { "List", "Check", "Notes", "Search", "Setting" };
+	static readonly string[] tabKeys = { "Menu_List / Input", "Menu_Check", "Menu_Notes", "Menu_Search", "Menu_Settings" };
 
 	static void AddMainSpecs()
 	{
@@ -27,7 +28,7 @@ public static partial class Scenes
 		for (int i = 0; i < tabs.Length; i++)
 		{
 			var item = Child(footer.transform, "menuItem" + tabs[i], typeof(FooterMenuItem), typeof(Button));
-			item.GetComponent<FooterMenuItem>().textMenu.text = tabs[i];
+			Localized(item.GetComponent<FooterMenuItem>().textMenu.gameObject, tabKeys[i]);
 			buttons[i] = item.GetComponent<Button>();
 			Set("CanvasController.menuItem" + tabs[i], new Spec { Value = item.GetComponent<FooterMenuItem>() });
 		}

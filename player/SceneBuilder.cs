@@ -180,5 +180,5 @@ public static class SceneBuilder
 	}
 
 	/// <summary>Wires a button's onClick to a public method, as a scene's persistent listener does.</summary>
-	public static void Wire(Button button, Object target, string method) => button.onClick.AddPersistentListener(target, method);
+	public static void Wire(Button button, Object target, string method, object argument = null) => button.onClick.AddPersistentListener(target, method, argument);
 }

@@ -6,6 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneBuilder;
+using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
@@ -40,6 +41,35 @@ public static partial class Scenes
 		go.SetActive(active);
 	}
 
+	/// <summary>A fixed label: a new child, named after its key, that shows the localized key.</summary>
+	static GameObject Label(Transform parent, string key)
+	{
+		var go = Child(parent, key);
+		Localized(go, key);
+		return go;
+	}
+
+	/// <summary>A field's button (made on its object) wired to the handler that the owner T names,
+	/// with the scene's fixed argument if any, and its label if a key is given.</summary>
+	static Spec Tap<T>(string method, string key = null, string under = null, object argument = null) where T : Component => new Spec
+	{
+		Under = under, With = new[] { typeof(Button) },
+		Then = go =>
+		{
+			Wire(go.GetComponent<Button>(), go.GetComponentInParent<T>(), method, argument);
+			if (key != null) Label(go.transform, key);
+		},
+	};
+
+	/// <summary>A button that no field holds, under a parent, wired to a target's handler.</summary>
+	static Button TapChild(Transform parent, string name, Object target, string method, string key = null, object argument = null)
+	{
+		var button = Child(parent, name, typeof(Button)).GetComponent<Button>();
+		Wire(button, target, method, argument);
+		if (key != null) Label(button.transform, key);
+		return button;
+	}
+
 	/// <summary>A segment's buttons (SegmentController.cs:45 wires them itself), each labelled by a key ("" for none).</summary>
 	static Spec LabelledSegments(params string[] keys) => new Spec
 	{
@@ -50,7 +80,7 @@ public static partial class Scenes
 			for (int i = 0; i < keys.Length; i++)
 			{
 				seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
-				if (keys[i] != "") Localized(Child(seg.btnSegItems[i].transform, "label"), keys[i]);
+				if (keys[i] != "") Label(seg.btnSegItems[i].transform, keys[i]);
 			}
 		},
 	};
@@ -60,7 +90,7 @@ public static partial class Scenes
 		// Boot scene. AppManager.cs:37-67: the error canvas is authored inactive, the lock canvas
 		// holds its four code markers and the wrong-code message (blank art).
 		Set("AppManager.objCanvasError", new Spec { Active = false, With = new[] { typeof(Canvas) } });
-		Set("AppManager.textErrorMessage", new Spec { Under = "objCanvasError" });
+		Set("AppManager.textErrorMessage", new Spec { Under = "objCanvasError", Then = go => TapChild(go.transform.parent, "btnHelp", go.GetComponentInParent<AppManager>(), "OnClickErrorHelp") });
 		Set("AppManager.objCodeDisplay", new Spec { Length = 4, Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.objErrorPassCode", new Spec { Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.commonActionPanelCtrl", new Spec { With = new[] { typeof(Canvas) } });
@@ -71,8 +101,7 @@ public static partial class Scenes
 		{
 			Then = go =>
 			{
-				var cancel = Child(go.transform, "btnCancel", typeof(Button)).GetComponent<Button>();
-				Wire(cancel, go.GetComponentInParent<CommonActionPanelController>(), "OnClickCancel");
+				TapChild(go.transform, "btnCancel", go.GetComponentInParent<CommonActionPanelController>(), "OnClickCancel", "Cancel");
 			},
 		});
 		Set("CommonActionPanelController.objButtonYesNoMessage", new Spec

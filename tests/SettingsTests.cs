@@ -92,7 +92,7 @@ public class SettingsTests
 		string settings = app.Show();
 		foreach (string f in offToOn) Assert.Contains(f + " [button] [switch on]", settings);
 		foreach (string f in onToOff) Assert.Contains(f + " [button] [switch off]", settings);
-		foreach (var (_, i, label) in segments) Assert.Contains("btnSegItems[" + i + "] [button] [selected]\n  label \"" + label + "\"", settings);
+		foreach (var (_, i, label) in segments) Assert.Matches("btnSegItems\\[" + i + "\\] \\[button\\] \\[selected\\]\n  .* \"" + label + "\"", settings);
 		Assert.Equal(30, Application.targetFrameRate);
 		// Turning a switch off asks nothing.
 		Assert.DoesNotContain("permission", app.Run("click SettingController.btnOnOffBadge"));
@@ -127,7 +127,7 @@ public class SettingsTests
 		app.Run("call ScreenLockSettingController.OnClickBack");
 		string screen = app.Show();
 		Assert.Contains("textScreenLock \"Launch\"", screen);
-		Assert.Contains("textMenu \"Setting\" <fontSelected>", screen);
+		Assert.Contains("textMenu \"Settings\" <fontSelected>", screen);
 		Assert.DoesNotContain("textPasscode", screen);
 		Assert.Equal(2, SceneManager.sceneCount);
 		app.Boot();
@@ -212,7 +212,7 @@ public class SettingsTests
 		app.Run("type " + none + " \"Off\"", "type " + ymd + " \"Y.M.D\"", "call TranslationController.OnClickDone", List, Settings);
 		string settings = app.Show();
 		Assert.Contains("textScreenLock \"Off\"", settings);
-		Assert.Contains("label \"Y.M.D\"", settings);
+		Assert.Contains("YMD \"Y.M.D\"", settings);
 		app.Run("call SettingController.OnClickTranslation", "type " + none + " \"Never\"", "call TranslationController.OnClickCancel", List, Settings);
 		Assert.Contains("textScreenLock \"Off\"", app.Show());
 		Assert.Equal(2, SceneManager.sceneCount);

@@ -5,18 +5,19 @@ using Xunit;
 
 public class StartTests
 {
-	[Fact]
-	public void FirstStartCreatesTheDatabaseAndShowsTheListTab()
+	[Theory]
+	[InlineData("en_US.UTF-8", "List / Input,Check,Notes,Search,Settings")]
+	[InlineData("ja_JP.UTF-8", "一覧 / 入力,チェック,メモ,検索,設定")]
+	public void FirstStartCreatesTheDatabaseAndShowsTheListTab(string lang, string footer)
 	{
-		using var app = new App();
+		using var app = new App(lang: lang);
 		Assert.True(File.Exists(Path.Combine(app.Dir, "Documents", "mydata.db")));
 		string screen = app.Show();
-		Assert.Contains("textCurGpName \"My Inventory\"", screen);
 		Assert.Contains("textCurGroups \"0\"", screen);
 		Assert.Contains("textCurGpItems \"0\"", screen);
-		foreach (string tab in new[] { "List", "Check", "Notes", "Search", "Setting" })
-			Assert.Contains("textMenu \"" + tab + "\"", screen);
-		Assert.Contains("textMenu \"List\" <fontSelected>", screen);
+		string[] tabs = footer.Split(',');
+		foreach (string tab in tabs) Assert.Contains("textMenu \"" + tab + "\"", screen);
+		Assert.Contains("textMenu \"" + tabs[0] + "\" <fontSelected>", screen);
 		Assert.Contains("[ad] banner loaded", app.Output);
 		app.NoErrors();
 	}
@@ -42,7 +43,7 @@ public class StartTests
 		app.Boot();
 		Assert.Contains("textErrorMessage \"" + message + "\"", app.Show());
 		Assert.Equal(1, SceneManager.sceneCount);
-		Assert.Contains("[browser] open http", app.Run("call AppManager.OnClickErrorHelp"));
+		Assert.Contains("[browser] open http", app.Run("click btnHelp"));
 	}
 
 	[Fact]
@@ -63,13 +64,13 @@ public class StartTests
 	public void EachTabShowsItsScreenAndMarksItsFooterItem(string tab, string seen)
 	{
 		using var app = new App();
-		app.Run("call CanvasController.Show" + tab + "Canvas");
+		app.Run("click menuItem" + tab);
 		string screen = app.Show();
 		Assert.Contains(seen, screen);
-		Assert.Contains("textMenu \"" + tab + "\" <fontSelected>", screen);
-		Assert.DoesNotContain("textMenu \"List\" <fontSelected>", screen);
+		Assert.Matches("menuItem" + tab + " \\[button\\]\n  textMenu \".*\" <fontSelected>", screen);
+		Assert.DoesNotContain("textMenu \"List / Input\" <fontSelected>", screen);
 		Assert.DoesNotContain("textCurGpName", screen);
-		app.Run("call CanvasController.ShowListCanvas");
+		app.Run("click menuItemList");
 		Assert.Contains("textCurGpName \"My Inventory\"", app.Show());
 		app.NoErrors();
 	}

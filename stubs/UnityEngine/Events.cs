@@ -12,26 +12,32 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		internal readonly List<(Object target, string method)> persistent = new List<(Object, string)>();
+		internal readonly List<(Object target, string method, object argument)> persistent = new List<(Object, string, object)>();
 
-		/// <summary>Wires a listener as a scene does: a public method of a target object.</summary>
-		public void AddPersistentListener(Object target, string method) => persistent.Add((target, method));
+		/// <summary>Wires a listener as a scene does: a public method of a target object, with the scene's
+		/// fixed argument if it has one.</summary>
+		public void AddPersistentListener(Object target, string method, object argument = null) => persistent.Add((target, method, argument));
+
+		/// <summary>Whether anything listens: a scene's listener or one added by code.</summary>
+		public bool HasListeners => persistent.Count > 0 || RuntimeListenerCount > 0;
+		protected abstract int RuntimeListenerCount { get; }
 
 		internal UnityEventBase CloneWith(Func<Object, Object> remap)
 		{
 			var copy = (UnityEventBase)Activator.CreateInstance(GetType());
-			foreach (var (target, method) in persistent) copy.persistent.Add((remap(target), method));
+			foreach (var (target, method, argument) in persistent) copy.persistent.Add((remap(target), method, argument));
 			return copy;
 		}
 
 		protected void InvokePersistent(object[] args)
 		{
-			foreach (var (target, method) in persistent.ToList())
+			foreach (var (target, method, argument) in persistent.ToList())
 			{
 				if (!target) continue;
-				var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
+				object[] call = argument != null ? new[] { argument } : args;
+				var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == call.Length)
 					?? target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == 0);
-				m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
+				m.Invoke(target, m.GetParameters().Length == 0 ? null : call);
 			}
 		}
 	}
@@ -39,6 +45,7 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+		protected override int RuntimeListenerCount => listeners.Count;
 		public void AddListener(UnityAction call) => listeners.Add(call);
 		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
@@ -52,6 +59,7 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+		protected override int RuntimeListenerCount => listeners.Count;
 		public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 		public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
 		public void RemoveAllListeners() => listeners.Clear();
