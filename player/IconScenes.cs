@@ -1,4 +1,4 @@
-// The scene table: SelectIconScene (the icon picker) and the item screen's icon view popup.
+// The scene table: SelectIconScene (the icon picker, its own-icon popup) and the item screen's icon view popup.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -32,12 +32,19 @@ public static partial class Scenes
 		IconButton("btnAdd", "OnClickOrgIconAdd", "cellAdd");
 		IconButton("btnPagePrev", "OnClickOrgIconPagePrev", "cellPagePrev");
 		IconButton("btnPageNext", "OnClickOrgIconPageNext", "cellPageNext");
-		IconButton("objBtnBack", "OnClickBack");
-		IconButton("objBtnClose", "OnClickClose");
-		IconButton("objBtnEdit", "OnClickEdit");
-		IconButton("objBtnDone", "OnClickDone");
+		// :416/425/443/451/457/469: the header's and the edit bar's buttons; Back returns to the categories.
+		IconButton("objBtnBack", "OnClickBack", key: "Category");
+		IconButton("objBtnClose", "OnClickClose", key: "Close");
+		IconButton("objBtnEdit", "OnClickEdit", key: "Edit");
+		IconButton("objBtnDone", "OnClickDone", key: "Done");
 		IconButton("btnDelete", "OnClickDelete");
-		IconButton("btnChange", "OnClickChange");
+		IconButton("btnChange", "OnClickChange", key: "Change");
+		// :105, :210: the header's title (the code never sets it); a tap on it scrolls to the top.
+		Set("SelectIconController.textHeaderTitle", new Spec
+		{
+			With = new[] { typeof(Button) },
+			Then = go => { Localized(go, "Choose Icon"); Wire(go.GetComponent<Button>(), go.GetComponentInParent<SelectIconController>(), "OnClickScrollTop"); },
+		});
 		Set("SelectIconController.textDelete", new Spec { Under = "btnDelete" });
 		// SelectIconController.cs:513 shows textDelWarn, whose text the scene gives by key.
 		Set("SelectIconController.textDelWarn", new Spec { Then = go => Localized(go, "Cannot Delete Icon Message") });
@@ -48,22 +55,44 @@ public static partial class Scenes
 		Set("SelectIconController.canvOrgIconAddEditPopup", new Spec { Under = "objOrgIconAddEditPopup" });
 		foreach (string f in new[] { "textPopTitle", "rawImageThumb", "textFileName" })
 			Set("SelectIconController." + f, new Spec { Under = "canvOrgIconAddEditPopup" });
-		IconButton("btnOrgIconAddEditPopOK", "OnClickOrgIconAddEditOK", "canvOrgIconAddEditPopup");
+		IconButton("btnOrgIconAddEditPopOK", "OnClickOrgIconAddEditOK", "canvOrgIconAddEditPopup", "OK");
+		// :650-671: the popup's camera, gallery and cancel buttons (no field holds them), with the
+		// captions of the file name, the photo buttons and the trim shape, in the popup's order.
 		Spec trimShape = LabelledSegments("", "");
 		trimShape.Under = "canvOrgIconAddEditPopup";
+		trimShape.Then += go =>
+		{
+			Transform popup = go.transform.parent;
+			var sic = go.GetComponentInParent<SelectIconController>();
+			foreach (string key in new[] { "Filename :", "add photo :", "shape :" }) Label(popup, key);
+			TapChild(popup, "btnTakePhoto", sic, "OnClickTakePhoto");
+			TapChild(popup, "btnChoosePhoto", sic, "OnClickChoosePhoto");
+			TapChild(popup, "btnOrgIconAddEditPopCancel", sic, "OnClickOrgIconAddEditCancel", "Cancel");
+			foreach (string name in new[] { "rawImageThumb", "Filename :", "textFileName", "add photo :", "btnTakePhoto", "btnChoosePhoto",
+				"shape :", "segTrimShape", "btnOrgIconAddEditPopOK", "btnOrgIconAddEditPopCancel" })
+				Named(popup, name).SetSiblingIndex(popup.childCount - 1);
+		};
 		Set("SelectIconController.segTrimShape", trimShape);
+		// IconViewPopup.cs:36-47/73/82: the popup's fading group holds the icon, Close and Change Icon.
+		Set("IconViewPopup.imgIcon", new Spec
+		{
+			Under = "canvPopup",
+			Then = go =>
+			{
+				var popup = go.GetComponentInParent<IconViewPopup>();
+				TapChild(go.transform.parent, "btnCloseIconView", popup, "OnClickClose", "Close");
+				TapChild(go.transform.parent, "btnChangeIcon", popup, "OnClickChangeIconButton", "Change Icon");
+			},
+		});
 		// SelectIconController.cs:752/758, DataManager.cs:3064-3076: the circle masks must be
 		// 512x512 and 128x128 (blank placeholder art: opaque, so they trim nothing).
 		Set("SelectIconController.texForTrim", new Spec { Value = OpaqueTexture(512) });
 		Set("SelectIconController.texForTrimMini", new Spec { Value = OpaqueTexture(128) });
 	}
 
-	/// <summary>A picker button (the field's own object) that calls the picker's method.</summary>
-	static void IconButton(string field, string method, string under = null) => Set("SelectIconController." + field, new Spec
-	{
-		Under = under, With = new[] { typeof(Button) },
-		Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<SelectIconController>(), method),
-	});
+	/// <summary>A picker button (the field's own object) that calls the picker's method, labelled by a key if given.</summary>
+	static void IconButton(string field, string method, string under = null, string key = null) =>
+		Set("SelectIconController." + field, Tap<SelectIconController>(method, key, under));
 
 	/// <summary>Blank opaque art of the given square size.</summary>
 	static Texture2D OpaqueTexture(int size)

@@ -19,10 +19,12 @@ public static partial class Scenes
 		// BaseItemRow.cs:222/231: the row's delete mark and delete button in edit mode.
 		Set("BaseItemRow.btnDelMark", new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<BaseItemRow>(), "OnClickDelMark") });
 		Set("BaseItemRow.btnDelete", new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<BaseItemRow>(), "OnClickDelete") });
-		// TabNotesController.cs:155-158/288-295: the header's Back, Edit and Done buttons.
-		Set("TabNotesController.objBack", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickBack") });
-		Set("TabNotesController.objEdit", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickEdit") });
-		Set("TabNotesController.objDone", new Spec { With = new[] { typeof(Button) }, Then = go => WireNotes(go, "OnClickDone") });
+		// TabNotesController.cs:155-158/288-295: the header's Back, Edit and Done buttons, labelled.
+		Set("TabNotesController.objBack", Tap<TabNotesController>("OnClickBack", "Back"));
+		Set("TabNotesController.objEdit", Tap<TabNotesController>("OnClickEdit", "Edit"));
+		Set("TabNotesController.objDone", Tap<TabNotesController>("OnClickDone", "Done"));
+		// TabNotesController.cs:96: a tap on the title bar scrolls the list to the top.
+		Set("TabNotesController.textTitle", Tap<TabNotesController>("OnClickScrollTop"));
 		// TabNotesController.cs:716 reads the content's layout group, :485 and :87 the images.
 		Set("TabNotesController.tfContent", new Spec { With = new[] { typeof(VerticalLayoutGroup) } });
 		Set("TabNotesController.scrollRect", new Spec { With = new[] { typeof(Image) } });
@@ -38,9 +40,9 @@ public static partial class Scenes
 		Set("TabNotesController.textDateTime", new Spec { Under = "canvGpDisplay" });
 		// TabNotesController.cs:326-429: the display's buttons (btnTextEdit is the tap on the text).
 		foreach (string name in new[] { "TextEdit", "PrevArrow", "NextArrow", "TrashBox", "Share" })
-			Set("TabNotesController.btn" + name, new Spec { Under = "canvGpDisplay", Then = go => WireNotes(go, "OnClick" + name) });
+			Set("TabNotesController.btn" + name, Tap<TabNotesController>("OnClick" + name, under: "canvGpDisplay"));
 		// TabNotesController.cs:300: the header's add button.
-		Set("TabNotesController.btnAdd", new Spec { Then = go => WireNotes(go, "OnClickAdd") });
+		Set("TabNotesController.btnAdd", Tap<TabNotesController>("OnClickAdd"));
 		// TabNotesController.cs:40: typing into the hidden input ends in OnEndEditing.
 		Set("TabNotesController.inputContentHidden", new Spec
 		{
@@ -48,6 +50,4 @@ public static partial class Scenes
 			Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<TabNotesController>(), "OnEndEditing"),
 		});
 	}
-
-	static void WireNotes(GameObject button, string method) => Wire(button.GetComponent<Button>(), button.GetComponentInParent<TabNotesController>(), method);
 }

@@ -8,9 +8,8 @@ using Xunit;
 
 public class IconTests
 {
-	const string Pick = "call SelectIconController.";
 	const string Tab = "click SelectIconController.segmentIconType.btnSegItems";
-	static readonly string[] AddOwnIcon = { "click SelectIconController.btnAdd", Pick + "OnClickTakePhoto", "click SelectIconController.btnOrgIconAddEditPopOK" };
+	static readonly string[] AddOwnIcon = { "click SelectIconController.btnAdd", "click btnTakePhoto", "click SelectIconController.btnOrgIconAddEditPopOK" };
 
 	/// <summary>A photo for the camera stand-in (UM_CAMERA_IMAGE) in the test's folder.</summary>
 	static void Photo(App app, int width, int height, byte red)
@@ -40,7 +39,7 @@ public class IconTests
 	public void PresetIconPickedInSettingsIsKeptShownAndStartsNewItems()
 	{
 		using var app = new App();
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultItemIcon");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultItemIcon");
 		string screen = app.Show();
 		Assert.Equal(24, Count(screen, "prefabCategoryCell [button]"));
 		Assert.Contains("textName \"Symbol\"", screen);
@@ -55,7 +54,7 @@ public class IconTests
 		// The picked icon stays whole: in the settings and when its category opens again.
 		app.Run("call SettingController.OnClickDefaultItemIcon", "click IconCategoryCell[0]");
 		Assert.Contains("1014 [button]", app.Show());
-		app.Run(Pick + "OnClickClose");
+		app.Run("click SelectIconController.objBtnClose");
 		Assert.Contains("imgDefaultItemIcon [image 3x3]", app.Show());
 		app.Boot();
 		Assert.Equal(1014, SettingData.Instance.defaultItemIconID);
@@ -71,7 +70,7 @@ public class IconTests
 	public void BackAndARightSwipeReturnToTheCategories(string input, bool back)
 	{
 		using var app = new App();
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultGroupIcon", "click IconCategoryCell[22]");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultGroupIcon", "click IconCategoryCell[22]");
 		Assert.Contains("23001 [button]", app.Show());
 		app.Run(input.Split('|'));
 		string screen = app.Show();
@@ -84,7 +83,7 @@ public class IconTests
 	public void RecentTabListsPickedIconsAndThePickerOpensOnTheTabUsedLast()
 	{
 		using var app = new App();
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultGroupIcon", "click IconCategoryCell[0]", "click 1002");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultGroupIcon", "click IconCategoryCell[0]", "click 1002");
 		app.Run("call SettingController.OnClickDefaultItemIcon", "click IconCategoryCell[4]", "click 5001");
 		app.Run("call SettingController.OnClickDefaultGroupIcon", Tab + "[2]");
 		string screen = app.Show();
@@ -105,10 +104,12 @@ public class IconTests
 		using var app = new App();
 		Environment.SetEnvironmentVariable("UM_CAMERA_IMAGE", null);
 		app.Run("call InventoryListController.OnClickAddItem", "type inputItemName \"Soap\"", "call InputItemController.OnClickIcon", Tab + "[1]", "click SelectIconController.btnAdd");
-		Assert.Contains("[gallery] cancelled", app.Run(Pick + "OnClickChoosePhoto"));
+		Assert.Contains("[gallery] cancelled", app.Run("click btnChoosePhoto"));
 		Assert.Contains("btnOrgIconAddEditPopOK [button off]", app.Show());
+		app.Run("click btnOrgIconAddEditPopCancel");
+		Assert.DoesNotContain("textPopTitle", app.Show());
 		Photo(app, 300, 200, 200);
-		app.Run(Pick + "OnClickChoosePhoto", "click SelectIconController.segTrimShape.btnSegItems[1]");
+		app.Run("click SelectIconController.btnAdd", "click btnChoosePhoto", "click SelectIconController.segTrimShape.btnSegItems[1]");
 		Assert.Contains("rawImageThumb [image 512x512]", app.Show());
 		app.Run("click SelectIconController.btnOrgIconAddEditPopOK");
 		string file = (string)new SqliteDatabase(DataManager.DBName, false).ExecuteQuery("SELECT ImageFileName FROM T_ORG_ICONS WHERE IconID = 1000000", null).Rows[0]["ImageFileName"];
@@ -128,7 +129,7 @@ public class IconTests
 	{
 		using var app = new App();
 		Photo(app, 300, 300, 200);
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
 		app.Run(AddOwnIcon);
 		app.Run(AddOwnIcon);
 		string file = DataManager.Instance.GetOrgIconFileName(1000001);
@@ -140,7 +141,7 @@ public class IconTests
 		Assert.Contains("textPopTitle \"Edit Custom Icon\"", screen);
 		Assert.Contains("textFileName \"" + file + "\"", screen);
 		Photo(app, 400, 300, 20);
-		app.Run(Pick + "OnClickTakePhoto", "click SelectIconController.segTrimShape.btnSegItems[0]", "click SelectIconController.btnOrgIconAddEditPopOK");
+		app.Run("click btnTakePhoto", "click SelectIconController.segTrimShape.btnSegItems[0]", "click SelectIconController.btnOrgIconAddEditPopOK");
 		Assert.NotEqual(before, File.ReadAllBytes(Docs(app, file)));
 		Assert.Contains("1000001 [button]\n  imgThumb [image 128x128]", app.Show());
 		app.Run("click 1000000", "click 1000001", "click SelectIconController.btnDelete");
@@ -163,7 +164,7 @@ public class IconTests
 		using var app = new App();
 		Photo(app, 300, 300, 200);
 		if (user == "item") ItemWithOwnIcon(app);
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultItemIcon", Tab + "[1]");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultItemIcon", Tab + "[1]");
 		if (user != "item") app.Run(AddOwnIcon);
 		if (user == "current") app.Run("click 1000000", "call SettingController.OnClickDefaultItemIcon");
 		app.Run("click SelectIconController.objBtnEdit", "click 1000000");
@@ -182,11 +183,11 @@ public class IconTests
 	{
 		using var app = new App();
 		Photo(app, 300, 300, 200);
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
 		app.Run(AddOwnIcon);
 		string file = DataManager.Instance.GetOrgIconFileName(1000000);
 		for (int i = 0; i < 80; i++) DataManager.Instance.InsertNewOrgIcon(file);
-		app.Run(Pick + "OnClickClose", "call SettingController.OnClickDefaultGroupIcon");
+		app.Run("click SelectIconController.objBtnClose", "call SettingController.OnClickDefaultGroupIcon");
 		string screen = app.Show();
 		Assert.Equal(80, Count(screen, "10000"));
 		Assert.Contains("1000080 [button]", screen);
@@ -212,13 +213,13 @@ public class IconTests
 		ItemWithOwnIcon(app);
 		app.Run("click InventoryItemRow[0]", "call InputItemController.OnClickIcon");
 		Assert.Contains("imgIcon [image 512x512]", app.Show());
-		app.Run("call IconViewPopup.OnClickClose");
+		app.Run("click btnCloseIconView");
 		Assert.DoesNotContain("imgIcon [image 512x512]", app.Show());
-		app.Run("call InputItemController.OnClickIcon", "call IconViewPopup.OnClickChangeIconButton", Tab + "[0]", "click IconCategoryCell[0]", "click 1002");
+		app.Run("call InputItemController.OnClickIcon", "click btnChangeIcon", Tab + "[0]", "click IconCategoryCell[0]", "click 1002");
 		Assert.Contains("imgIcon [image 3x3]", app.Show());
 		Assert.Equal(1, Rows("SELECT COUNT(*) AS N FROM T_ITEMS WHERE ItemName = 'Soap' AND ItemID > 0 AND IconID = 1002"));
 		// The own icon the item had stays whole for the others that show it.
-		app.Run("call InputItemController.OnClickIcon", "call IconViewPopup.OnClickChangeIconButton", Tab + "[2]");
+		app.Run("call InputItemController.OnClickIcon", "click btnChangeIcon", Tab + "[2]");
 		Assert.Contains("1000000 [button]\n  imgThumb [image 128x128]", app.Show());
 		app.NoErrors();
 	}
@@ -233,7 +234,7 @@ public class IconTests
 	{
 		using var app = new App();
 		Photo(app, 300, 300, 200);
-		app.Run("call CanvasController.ShowSettingCanvas", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
+		app.Run("click menuItemSetting", "call SettingController.OnClickDefaultGroupIcon", Tab + "[1]");
 		app.Run(AddOwnIcon);
 		Texture2D tex = DataManager.Instance.GetIconTextureWithID(id);
 		Assert.Equal(width, tex == null ? 0 : tex.width);

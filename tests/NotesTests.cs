@@ -11,11 +11,11 @@ public class NotesTests
 	static App WithNotes(params string[] texts)
 	{
 		var app = new App();
-		app.Run("call CanvasController.ShowNotesCanvas");
+		app.Run("click menuItemNotes");
 		foreach (string text in texts)
-			app.Run("call TabNotesController.OnClickAdd", "call TabNotesController.OnClickTextEdit",
+			app.Run("click TabNotesController.btnAdd", "click TabNotesController.btnTextEdit",
 				"type TabNotesController.inputContentHidden \"" + text + "\"");
-		app.Run("call TabNotesController.OnClickBack");
+		app.Run("click TabNotesController.objBack");
 		return app;
 	}
 
@@ -31,10 +31,10 @@ public class NotesTests
 	public void AddingANoteOpensItOnTopAndSavesItsTextAndTime()
 	{
 		using var app = WithNotes("Old");
-		app.Run("call TabNotesController.OnClickAdd");
+		app.Run("click TabNotesController.btnAdd");
 		Assert.Contains("textContent \"\"", app.Show());
 		// A second note added while one is open cross-fades to it.
-		app.Run("call TabNotesController.OnClickAdd", "call TabNotesController.OnClickTextEdit",
+		app.Run("click TabNotesController.btnAdd", "click TabNotesController.btnTextEdit",
 			"type TabNotesController.inputContentHidden \"Milk\\nEggs\"");
 		string screen = app.Show();
 		Assert.Contains("textContent \"Milk\nEggs\"", screen);
@@ -43,7 +43,7 @@ public class NotesTests
 		var top = Stored()[0];
 		Assert.Equal("Milk\nEggs", top["text"]);
 		Assert.Equal(now.Year * 10000 + now.Month * 100 + now.Day, top["date"]);
-		app.Run("call TabNotesController.OnClickBack");
+		app.Run("click TabNotesController.objBack");
 		screen = app.Show();
 		Assert.Contains("textTitle \"Notes (3)\"", screen);
 		Assert.Equal(new[] { "Milk", "", "Old" }, Rows(screen));
@@ -57,7 +57,7 @@ public class NotesTests
 	{
 		using var app = WithNotes("Same");
 		new SqliteDatabase(DataManager.DBName, false).ExecuteNonQuery("UPDATE T_TABMEMOS SET ModifyTime = 1;", null);
-		app.Run("click 1", "call TabNotesController.OnClickTextEdit", "type TabNotesController.inputContentHidden \"" + typed + "\"");
+		app.Run("click 1", "click TabNotesController.btnTextEdit", "type TabNotesController.inputContentHidden \"" + typed + "\"");
 		Assert.Equal(written, (int)Stored()[0]["time"] != 1);
 		Assert.Equal(typed, Stored()[0]["text"]);
 		app.NoErrors();
@@ -122,10 +122,10 @@ public class NotesTests
 		Assert.Equal(new[] { "B", "A", "D" }, Rows(app.Show()));
 		Assert.Contains("textTitle \"Notes (3)\"", app.Show());
 		// Leaving the tab in edit mode: coming back, the list is out of it and "+" works again.
-		app.Run("click TabNotesController.objEdit", "call CanvasController.ShowListCanvas", "call CanvasController.ShowNotesCanvas");
+		app.Run("click TabNotesController.objEdit", "click menuItemList", "click menuItemNotes");
 		Assert.Contains("btnAdd [button]", app.Show());
 		app.Boot();
-		app.Run("call CanvasController.ShowNotesCanvas");
+		app.Run("click menuItemNotes");
 		Assert.Equal(new[] { "B", "A", "D" }, Rows(app.Show()));
 		app.NoErrors();
 	}
