@@ -34,17 +34,17 @@ public static partial class Scenes
 			("btnOnOffEnergySaving", "Energy Saving Mode") })
 			Set("SettingController." + f, Captioned(new Spec { Then = go => Wire(go.GetComponent<Button>(), go.GetComponent<OnOffButton>(), "OnClick") }, key));
 
-		// SettingController.cs:172-394: the text fields' end-edit handlers.
+		// SettingController.cs:171-433: the text fields' end-edit handlers.
 		Set("SettingController.inputRootGroupName", Captioned(EndEdit("EndEditRootGroupName"), "General", "Root Group Name"));
 		Set("SettingController.inputDefaultDateLabel", Captioned(EndEdit("EndEditDateLabel"), "Default Date Label"));
 		Set("SettingController.inputDefaultSuffix", Captioned(EndEdit("EndEditSuffix"), "Default Suffix"));
 		Set("SettingController.inputDateDelim", Captioned(EndEdit("EndEditDateDelim"), "Date Delimiter"));
-		// SettingController.cs:320: the translation table's row comes after the decimal point's.
+		// SettingController.cs:345: the translation table's row comes after the decimal point's.
 		Set("SettingController.inputDecimalPoint", Captioned(EndEdit("EndEditDecimalPoint"), go =>
 			TapChild(go.transform.parent, "btnTranslation", go.GetComponentInParent<SettingController>(), "OnClickTranslation", "TranslationTable"), "Decimal Point"));
 
 		// The tab's title; the tapped rows are buttons that hold their caption and value:
-		// SettingController.cs:185-195 (icons), 213 (screen lock), 248 (grid display), 298 (reminder time).
+		// SettingController.cs:189-194 (icons), 222 (screen lock), 263 (grid display), 326 (reminder time).
 		Set("SettingController.rectBase", new Spec { Then = go => Label(go.transform, "Settings") });
 		Set("SettingController.imgDefaultGroupIcon", new Spec { Then = SettingsRow<SettingController>("btnDefaultGroupIcon", "OnClickDefaultGroupIcon", "Default Group Icon") });
 		Set("SettingController.imgDefaultItemIcon", new Spec { Then = SettingsRow<SettingController>("btnDefaultItemIcon", "OnClickDefaultItemIcon", "Default Item Icon") });
@@ -54,13 +54,13 @@ public static partial class Scenes
 			TapChild(go.transform.parent.parent, "btnDispSettingGrid", go.GetComponentInParent<SettingController>(), "OnCickDisplaySettingForGrid", "Display Settings for Grid");
 		} });
 		Set("SettingController.textNotificationTime", new Spec { Then = SettingsRow<SettingController>("btnNotificationTime", "OnClickNotificationTimeButton") });
-		// SettingController.cs:159-168, 411: the save location's row (in the database section) stays
+		// SettingController.cs:159-167, 497: the save location's row (in the database section) stays
 		// shown, its button off (OnClickSaveLocation) and its arrow hidden; its caption is textCaptSaveLocation.
 		Set("SettingController.textSaveLocation", new Spec { Under = "btnSaveLocation" });
 		Set("SettingController.textCaptSaveLocation", new Spec { Under = "btnSaveLocation", Then = go => { Localized(go, "Save Location"); go.transform.SetSiblingIndex(0); } });
 		Set("SettingController.objSaveLocationArrow", new Spec { Under = "btnSaveLocation" });
 		Set("SettingController.btnSaveLocation", Captioned(Tap<SettingController>("OnClickSaveLocation"), "Database"));
-		// SettingController.cs:465-482: the links, last on the page.
+		// SettingController.cs:559-571: the links, last on the page.
 		Set("SettingController.scrollContent", new Spec { Then = go =>
 		{
 			var ctrl = go.GetComponentInParent<SettingController>();
@@ -70,7 +70,7 @@ public static partial class Scenes
 			TapChild(go.transform.parent, "btnLinkFreeVersion", ctrl, "OnClickFreeVersion", "Link FreeVersion");
 		} });
 
-		// ScreenLockSettingController.cs:191, 243: the title and back button; the passcode's row opens the number dialog.
+		// ScreenLockSettingController.cs:166, 209: the title and back button; the passcode's row opens the number dialog.
 		Set("ScreenLockSettingController.rectBase", new Spec { Then = go =>
 		{
 			Label(go.transform, "Screen Lock");
@@ -83,7 +83,7 @@ public static partial class Scenes
 			Label(go.transform, "Display Settings for Grid");
 			TapChild(go.transform, "btnBack", go.GetComponentInParent<DispSettingGridController>(), "OnClickBack", "Back");
 		} });
-		// TranslationController.cs:166-210: the title, Cancel, Done and the initial values' button.
+		// TranslationController.cs:165-196: the title, Cancel, Done and the initial values' button.
 		Set("TranslationController.rectBase", new Spec { Then = go =>
 		{
 			var ctrl = go.GetComponentInParent<TranslationController>();
@@ -93,8 +93,8 @@ public static partial class Scenes
 			TapChild(go.transform, "btnSetInitValue", ctrl, "OnClickSetInitValue", "Set initial values");
 		} });
 
-		// AppManager.cs:684-764: the lock screen's title, its digit buttons (each with its digit) and
-		// delete button; the wrong-code message (its code markers are in the boot table).
+		// AppManager.cs:684-764: the lock screen's title, its digit buttons (each passes its digit) and
+		// delete button; the wrong-code message (:747; its code markers are in the boot table).
 		Set("AppManager.canvScreeLock", new Spec { Then = go =>
 		{
 			var app = go.GetComponentInParent<AppManager>();

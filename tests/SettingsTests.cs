@@ -9,8 +9,8 @@ using Xunit;
 
 public class SettingsTests
 {
-	const string Settings = "call CanvasController.ShowSettingCanvas";
-	const string List = "call CanvasController.ShowListCanvas";
+	const string Settings = "click menuItemSetting";
+	const string List = "click menuItemList";
 
 	static void AddItem(string name, decimal count, decimal incr = 1, string unit = "", int baseDate = 0, int adv = 0, int warn = 0,
 		int type = 0, int parent = 0, int order = 0) =>
@@ -32,10 +32,9 @@ public class SettingsTests
 	/// <summary>The screen lock page: locked at launch, with a passcode keyed in.</summary>
 	static void LockAtLaunch(App app, string code)
 	{
-		app.Run(Settings, "call SettingController.OnClickScreenLock", "click ScreenLockSettingController.segScreenLock.btnSegItems[1]",
-			"call ScreenLockSettingController.OnClickPasscodeButton");
+		app.Run(Settings, "click btnScreenLock", "click ScreenLockSettingController.segScreenLock.btnSegItems[1]", "click btnPasscode");
 		app.Run(code.Select(c => "call NumberInputDialog.OnClickNumber " + c).ToArray());
-		app.Run("call NumberInputDialog.OnClickOK", "call ScreenLockSettingController.OnClickBack");
+		app.Run("call NumberInputDialog.OnClickOK", "click btnBack");
 	}
 
 	// ---------------- one test per job ----------------
@@ -103,7 +102,7 @@ public class SettingsTests
 	public void TheReminderTimeIsChosenWithTheSpinnersAndKept()
 	{
 		using var app = new App();
-		app.Run(Settings, "call SettingController.OnClickNotificationTimeButton");
+		app.Run(Settings, "click btnNotificationTime");
 		Assert.Contains("12 \"12\" [toggle on]", app.Show());
 		app.Run("call CarouselToggler[0].SnapTo 9", "call CarouselToggler[1].SnapTo 30", "call TimeInputDialog.OnClickClose");
 		string screen = app.Show();
@@ -119,12 +118,12 @@ public class SettingsTests
 	public void ScreenLockSettingsSetTheModeAndThePasscode()
 	{
 		using var app = new App();
-		app.Run(Settings, "call SettingController.OnClickScreenLock");
+		app.Run(Settings, "click btnScreenLock");
 		Assert.Contains("textPasscode \"0000\"", app.Show());
-		app.Run("click ScreenLockSettingController.segScreenLock.btnSegItems[1]", "call ScreenLockSettingController.OnClickPasscodeButton",
+		app.Run("click ScreenLockSettingController.segScreenLock.btnSegItems[1]", "click btnPasscode",
 			"call NumberInputDialog.OnClickNumber 4", "call NumberInputDialog.OnClickNumber 2", "call NumberInputDialog.OnClickOK");
 		Assert.Contains("textPasscode \"0042\"", app.Show());
-		app.Run("call ScreenLockSettingController.OnClickBack");
+		app.Run("click btnBack");
 		string screen = app.Show();
 		Assert.Contains("textScreenLock \"Launch\"", screen);
 		Assert.Contains("textMenu \"Settings\" <fontSelected>", screen);
@@ -142,11 +141,11 @@ public class SettingsTests
 		LockAtLaunch(app, "1234");
 		app.Boot();
 		Assert.Contains("label \"Screen Locked\"", app.Show());
-		app.Run("call AppManager.OnClickNumberOnScreenLock 1", "call AppManager.OnClickNumberOnScreenLock 9");
+		app.Run("click btnNum1", "click btnNum9");
 		Assert.Equal(2, Lines(app.Show(), "objCodeDisplay").Length);
-		app.Run("call AppManager.OnClickDelOnScreenLock");
+		app.Run("click btnDel");
 		Assert.Equal(new[] { "objCodeDisplay[0] [image none]" }, Lines(app.Show(), "objCodeDisplay"));
-		app.Run("call AppManager.OnClickNumberOnScreenLock 2", "call AppManager.OnClickNumberOnScreenLock 3", "call AppManager.OnClickNumberOnScreenLock 4");
+		app.Run("click btnNum2", "click btnNum3", "click btnNum4");
 		Assert.DoesNotContain("Screen Locked", app.Show());
 		// Locked at launch only: coming back from the background shows no lock.
 		app.Run("pause", "resume");
@@ -158,14 +157,12 @@ public class SettingsTests
 	public void TheLockOnResumeShowsAfterAPause()
 	{
 		using var app = new App();
-		app.Run(Settings, "call SettingController.OnClickScreenLock", "click ScreenLockSettingController.segScreenLock.btnSegItems[2]",
-			"call ScreenLockSettingController.OnClickBack");
+		app.Run(Settings, "click btnScreenLock", "click ScreenLockSettingController.segScreenLock.btnSegItems[2]", "click btnBack");
 		Assert.Contains("textScreenLock \"Resume\"", app.Show());
 		Assert.DoesNotContain("Screen Locked", app.Show());
 		app.Run("pause", "resume");
 		Assert.Contains("label \"Screen Locked\"", app.Show());
-		app.Run("call AppManager.OnClickNumberOnScreenLock 0", "call AppManager.OnClickNumberOnScreenLock 0",
-			"call AppManager.OnClickNumberOnScreenLock 0", "call AppManager.OnClickNumberOnScreenLock 0");
+		app.Run("click btnNum0", "click btnNum0", "click btnNum0", "click btnNum0");
 		Assert.DoesNotContain("Screen Locked", app.Show());
 		app.NoErrors();
 	}
@@ -180,7 +177,7 @@ public class SettingsTests
 		string grid = app.Show();
 		Assert.Contains("textName \"Milk\"", grid);
 		Assert.Contains("textBaseDate \"3/5\"", grid);
-		app.Run(Settings, "call SettingController.OnCickDisplaySettingForGrid");
+		app.Run(Settings, "click btnDispSettingGrid");
 		string rows = app.Show();
 		Assert.Equal(9, Lines(rows, "textItemName").Length);
 		Assert.Contains("textItemName \"Item Name\"\n  objCheckMark", rows);
@@ -188,7 +185,7 @@ public class SettingsTests
 		rows = app.Show();
 		Assert.DoesNotContain("textItemName \"Item Name\"\n  objCheckMark", rows);
 		Assert.DoesNotContain("textItemName \"Date\"\n  objCheckMark", rows);
-		app.Run("call DispSettingGridController.OnClickBack", List);
+		app.Run("click btnBack", List);
 		grid = app.Show();
 		Assert.DoesNotContain("textName \"Milk\"", grid);
 		Assert.DoesNotContain("textBaseDate", grid);
@@ -204,29 +201,29 @@ public class SettingsTests
 	{
 		using var app = new App();
 		var keys = DataManager.Instance.GetListLocalString().Select(kv => kv.Key).ToList();
-		string none = "TranslationRow[" + keys.IndexOf("None") + "].inputValue", ymd = "TranslationRow[" + keys.IndexOf("YMD") + "].inputValue";
-		app.Run(Settings, "call SettingController.OnClickTranslation");
+		string none = "TranslationRow[" + keys.IndexOf("None") + "].inputValue", root = "TranslationRow[" + keys.IndexOf("Root Group Name") + "].inputValue";
+		app.Run(Settings, "click btnTranslation");
 		Assert.Equal(keys.Count, Lines(app.Show(), "textKey").Length);
-		app.Run("type " + none + " \"Off\"", "call TranslationController.OnClickSetInitValue");
+		app.Run("type " + none + " \"Off\"", "click btnSetInitValue");
 		Assert.Contains("textKey \"None\"\ninputValue [input \"None\"]", app.Show());
-		app.Run("type " + none + " \"Off\"", "type " + ymd + " \"Y.M.D\"", "call TranslationController.OnClickDone", List, Settings);
+		app.Run("type " + none + " \"Off\"", "type " + root + " \"Top folder\"", "click btnDone", List, Settings);
 		string settings = app.Show();
 		Assert.Contains("textScreenLock \"Off\"", settings);
-		Assert.Contains("YMD \"Y.M.D\"", settings);
-		app.Run("call SettingController.OnClickTranslation", "type " + none + " \"Never\"", "call TranslationController.OnClickCancel", List, Settings);
+		Assert.Contains("Root Group Name \"Top folder\"", settings);
+		app.Run("click btnTranslation", "type " + none + " \"Never\"", "click btnCancel", List, Settings);
 		Assert.Contains("textScreenLock \"Off\"", app.Show());
 		Assert.Equal(2, SceneManager.sceneCount);
 		app.NoErrors();
 	}
 
 	[Theory]
-	[InlineData("OnClickWasabiLink", "app-maker.example/work/en.html")]
-	[InlineData("OnClickPaidVersion", "details?id=com.example.inventory")]
-	[InlineData("OnClickFreeVersion", "idFREE_APP_ID_EN?mt=8")]
-	public void TheLinksOpenTheirUrls(string method, string url)
+	[InlineData("btnLinkNorvaVo", "app-maker.example/work/en.html")]
+	[InlineData("btnLinkPaidVersion", "details?id=com.example.inventory")]
+	[InlineData("btnLinkFreeVersion", "idFREE_APP_ID_EN?mt=8")]
+	public void TheLinksOpenTheirUrls(string button, string url)
 	{
 		using var app = new App();
-		Assert.Matches(@"\[browser\] open \S*" + Regex.Escape(url), app.Run(Settings, "call SettingController." + method));
+		Assert.Matches(@"\[browser\] open \S*" + Regex.Escape(url), app.Run(Settings, "click " + button));
 	}
 
 	[Fact]
@@ -359,14 +356,14 @@ public class SettingsTests
 		using var app = new App();
 		LockAtLaunch(app, passcode);
 		app.Boot();
-		app.Run(typed.Select(c => "call AppManager.OnClickNumberOnScreenLock " + c).ToArray());
+		app.Run(typed.Select(c => "click btnNum" + c).ToArray());
 		string screen = app.Show();
 		Assert.Equal(!opens, screen.Contains("Screen Locked"));
-		Assert.Equal(!opens, screen.Contains("objErrorPassCode"));
+		Assert.Equal(!opens, screen.Contains("objErrorPassCode \"Wrong Passcode\""));
 		Assert.Empty(Lines(screen, "objCodeDisplay"));
 		if (!opens)
 		{
-			app.Run("call AppManager.OnClickNumberOnScreenLock 5");
+			app.Run("click btnNum5");
 			Assert.DoesNotContain("objErrorPassCode", app.Show());
 		}
 		app.NoErrors();
