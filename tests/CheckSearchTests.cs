@@ -7,8 +7,8 @@ using Xunit;
 
 public class CheckSearchTests
 {
-	const string Check = "call CanvasController.ShowCheckCanvas", Search = "call CanvasController.ShowSearchCanvas", Settings = "call CanvasController.ShowSettingCanvas",
-		Find = "call InventorySearchController.OnClickSearch", Back = "call InputItemController.OnClickBack";
+	const string Check = "click menuItemCheck", Search = "click menuItemSearch", Settings = "click menuItemSetting",
+		Find = "click objSearch", Back = "call InputItemController.OnClickBack";
 
 	static readonly DateTime today = DateTime.Today;
 	/// <summary>A day of this month as YYYYMMDD (the calendar opens on this month).</summary>
@@ -61,8 +61,10 @@ public class CheckSearchTests
 			Assert.Contains(counter + " \"1\"", screen);
 		Assert.Contains("textBadge \"4\"", screen);
 		Assert.DoesNotContain("objLimitMessage", screen);
+		Assert.Contains("chkBtnNumWrn \"num.\" #FF0000 [switch on]", screen);
 		app.Run("click InventoryCheckListController.chkBtnNumWrn.btnBox");
 		string filtered = app.Show();
+		Assert.Contains("chkBtnNumWrn \"num.\" #FF0000 [switch off]", filtered);
 		Assert.Equal("Rice,Tea,Jam", Names(filtered));
 		Assert.DoesNotContain("textCurGpWarns", filtered);
 		Assert.Contains("textBadge \"3\"", filtered);
@@ -81,7 +83,7 @@ public class CheckSearchTests
 		Assert.Equal("Jam,Milk,Rice,Tea", Names(byName));
 		Assert.Equal("", Paths(byName));
 		Assert.Equal(4, Regex.Matches(byName, "objShortCutButton \\[button\\]").Count);
-		app.Run("call InventoryCheckListController.OnClickSwitchListThumb 1");
+		app.Run("click btnSwitchList");
 		string grid = app.Show();
 		Assert.Contains("btnSwithThumb [button]", grid);
 		Assert.DoesNotContain("objShortCutButton", grid);
@@ -91,6 +93,7 @@ public class CheckSearchTests
 		string again = app.Run(Check, "show");
 		Assert.Contains("btnSwithThumb [button]", again);
 		Assert.Equal("Jam,Milk,Rice,Tea", Names(again));
+		Assert.Contains("objShortCutButton", app.Run("click btnSwithThumb", "show"));
 		app.NoErrors();
 	}
 
@@ -108,9 +111,9 @@ public class CheckSearchTests
 		string check = app.Show();
 		Assert.Equal("Tea,Jam,Milk", Names(check));
 		Assert.Contains("textBadge \"3\"", check);
-		app.Run("call CanvasController.ShowListCanvas");
+		app.Run("click menuItemList");
 		Assert.Contains("textNumOfItem \"4\"", app.Show());
-		app.Run(Check, "call GroupPathSeparater[1].OnClickShortCut");
+		app.Run(Check, "click GroupPathSeparater[1].tfShortCutButton");
 		string folder = app.Show();
 		Assert.Contains("textCurGpName \"Kitchen\"", folder);
 		Assert.Equal("Milk", Names(folder));
@@ -128,10 +131,10 @@ public class CheckSearchTests
 		using var app = new App();
 		app.Run(Settings, "click SettingController.segNewItem.btnSegItems[" + segment + "]", Check);
 		foreach (string name in new[] { "Beans", "Rice" })
-			app.Run("call InventoryCheckListController.OnClickAddItem", "type inputItemName \"" + name + "\"", "call InputItemController.OnClickDone");
+			app.Run("click btnAddItem", "type inputItemName \"" + name + "\"", "call InputItemController.OnClickDone");
 		Assert.Equal(order, Names(app.Show()));
 		Assert.Equal(firstOrder, Scalar("SELECT ItemOrder AS v FROM T_ITEMS WHERE ItemName = 'Beans' AND ParentItemID = 0 AND ItemID > 0"));
-		app.Run("call CanvasController.ShowListCanvas");
+		app.Run("click menuItemList");
 		Assert.Equal(order, Names(app.Show()));
 		app.NoErrors();
 	}
@@ -146,7 +149,7 @@ public class CheckSearchTests
 		using var app = new App();
 		AlertItems();
 		app.Run(Settings, "click SettingController.segShareType.btnSegItems[" + type + "]");
-		string shared = app.Run(Check, "call InventoryCheckListController.OnCLickShare", "wait 4");
+		string shared = app.Run(Check, "click btnShare", "wait 4");
 		Assert.Equal(text, shared.Contains("Rice\t2 pcs\nTea\t5 pcs\nJam\t5 pcs\nMilk\t0 pcs\n"));
 		var file = Regex.Match(shared, "\\[share\\] image (\\S+) 750x1100");
 		Assert.Equal(image, file.Success);
@@ -165,7 +168,7 @@ public class CheckSearchTests
 		using var app = new App();
 		for (int i = 1; i <= rows; i++) Item("i" + i, count: 0, order: i);
 		app.Run(Settings, "click SettingController.segShareType.btnSegItems[0]");
-		string shared = app.Run(Check, "call InventoryCheckListController.OnCLickShare", "wait 4");
+		string shared = app.Run(Check, "click btnShare", "wait 4");
 		Assert.Contains(seen, shared);
 		Assert.Equal(size != null, shared.Contains("[share]"));
 		if (size != null) Assert.Contains(" " + size + "\n", shared);
@@ -221,9 +224,8 @@ public class CheckSearchTests
 		Item("Kitchen", type: 1);
 		SearchItems();
 		Sql("UPDATE T_ITEMS SET ParentItemID = 1 WHERE ItemName = 'Milk'");
-		app.Run(Search, "call InventorySearchController.OnClickNameHistory", "call TextCellItem[0].OnClick",
-			"call InventorySearchController.OnClickShopHistory", "call TextCellItem[0].OnClick",
-			"call InventorySearchController.OnClickNotesHistory", "call TextCellItem[0].OnClick");
+		app.Run(Search, "click btnNameHistory", "click TextCellItem[0]", "click btnShopHistory", "click TextCellItem[0]",
+			"click btnNotesHistory", "click TextCellItem[0]");
 		string options = app.Show();
 		Assert.Contains("inputName [input \"Milk\"]", options);
 		Assert.Contains("inputShop [input \"Market\"]", options);
@@ -234,18 +236,17 @@ public class CheckSearchTests
 		Assert.Equal("Milk", Names(results));
 		Assert.Contains("textNumOfResults \"1  item\"", results);
 		Assert.DoesNotContain("inputName", results);
-		app.Run("call InventorySearchController.OnClickBack");
+		app.Run("click objBack");
 		string back = app.Show();
 		Assert.Contains("inputName [input \"Milk\"]", back);
 		Assert.DoesNotContain("textName", back);
-		app.Run("call InventorySearchController.OnClickClear");
+		app.Run("click objClear");
 		Assert.Contains("inputName [input \"\"]", app.Show());
 		Assert.Contains("textNumOfResults \"3  items\"", app.Run(Find, "show"));
 		app.NoErrors();
 	}
 
-	const string Dates = "call InventorySearchController.OnClickDateArea", Updated = "call InventorySearchController.OnClickUpDateArea",
-		Ok = "call InventorySearchController.OnClickDateEntryOK";
+	const string Dates = "click btnDateArea", Updated = "click btnUpDateArea", Ok = "click btnDateEntryOK";
 
 	public static IEnumerable<object[]> Conditions()
 	{
@@ -254,15 +255,15 @@ public class CheckSearchTests
 		yield return Case("Milk", "type inputNote \"cm\"");
 		yield return Case("Milk", "type inputNote \"bran\"");
 		yield return Case("Milk", "type inputShop \"ark\"");
-		yield return Case("Rice,Tea", Number("call InventorySearchController.OnClickNumFrom", "3"));
-		yield return Case("Milk,Tea", Number("call InventorySearchController.OnClickNumTo", "3"));
-		yield return Case("Milk,Rice,Tea", Number("call InventorySearchController.OnClickNumFrom", "3").Append("click btnOnOffNum").ToArray());
+		yield return Case("Rice,Tea", Number("click btnNumFrom", "3"));
+		yield return Case("Milk,Tea", Number("click btnNumTo", "3"));
+		yield return Case("Milk,Rice,Tea", Number("click btnNumFrom", "3").Append("click btnOnOffNum").ToArray());
 		yield return Case("Rice", Dates, "click btnOnOffFromDate", "click " + Day(15), Ok);
-		yield return Case("Milk", Dates, "call InventorySearchController.OnClickToDateButton", "click " + Day(5), Ok);
+		yield return Case("Milk", Dates, "click imgBtnToDate", "click " + Day(5), Ok);
 		yield return Case("Tea", Dates, "click btnOnOffFromDate", "click " + Day(10), Ok, "click btnOnOffNotSet");
 		yield return Case("Rice", "click btnOnOffNotSet", Dates, "click btnOnOffFromDate", "click " + Day(10), Ok);
 		yield return Case("Milk,Rice,Tea", Dates, "click btnOnOffFromDate", "click " + Day(10), "click btnOnOffFromDate", Ok);
-		yield return Case("Milk,Rice,Tea", Dates, "click btnOnOffFromDate", "click " + Day(10), "call InventorySearchController.OnClickDateEntryCancel");
+		yield return Case("Milk,Rice,Tea", Dates, "click btnOnOffFromDate", "click " + Day(10), "click btnDateEntryCancel");
 		yield return Case("Rice,Tea", Updated, "click btnOnOffFromDate", "click " + Day(15), Ok);
 		yield return Case("Milk,Rice", Updated, "click btnOnOffToDate", "click " + Day(15), Ok);
 	}
@@ -310,7 +311,7 @@ public class CheckSearchTests
 		Assert.Contains("textBackFolderName \"Back\"", item);
 		app.Run("call InputItemController.OnClickCurrentPlus", Back);
 		Assert.Contains("textNumOfItem \"2\"", app.Show());
-		app.Run("click InventorySearchController.chgbtnSort.btnBase", "call InventoryItemRowShortCut[0].OnClickShortCut");
+		app.Run("click InventorySearchController.chgbtnSort.btnBase", "click InventoryItemRowShortCut[0].objShortCutButton");
 		Assert.Contains("textCurGpName \"Kitchen\"", app.Show());
 		app.Run("click 2", "call InputItemController.OnClickCurrentMinus", Back, Search);
 		string fresh = app.Show();
