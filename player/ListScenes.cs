@@ -53,8 +53,19 @@ public static partial class Scenes
 		Set("InventoryListController.tfContentGrid", new Spec { Under = "scrollRectGrid", With = new[] { typeof(GridLayoutGroup) } });
 		Set("InventoryListController.scrollRect", new Spec { With = new[] { typeof(Image) } });
 		Set("InventoryListController.scrollRectGrid", new Spec { With = new[] { typeof(Image) } });
-		// InventoryListController.cs:306: the back button (with its label) hides at the top folder.
-		Set("InventoryListController.btnBack", new Spec { Under = "rectBackButton" });
+		// InventoryListController.cs:494-712: the header's buttons: back (with its label, hidden at the top
+		// folder, :306), edit and done (one shows at a time), add a folder, add an item.
+		Set("InventoryListController.btnBack", Tap<InventoryListController>("OnClickBack", under: "rectBackButton"));
+		Set("InventoryListController.btnEdit", Tap<InventoryListController>("OnClickEdit", "Edit"));
+		Set("InventoryListController.btnEditDone", Tap<InventoryListController>("OnClickEditDone", "Done"));
+		Set("InventoryListController.btnGroupAdd", Tap<InventoryListController>("OnClickFolderPlus"));
+		Set("InventoryListController.btnItemAdd", Tap<InventoryListController>("OnClickAddItem"));
+		// InventoryListController.cs:1094-1107: the list view shows the button to the grid (1), the grid the one back (0).
+		Set("InventoryListController.btnSwitchList", Tap<InventoryListController>("OnClickSwitchListThumb", argument: 1));
+		Set("InventoryListController.btnSwithThumb", Tap<InventoryListController>("OnClickSwitchListThumb", argument: 0));
+		// InventoryItemRow.cs:365-375: a row's delete mark and delete button in edit mode.
+		Set("InventoryItemRow.btnDelMark", Tap<InventoryItemRow>("OnClickDelMark"));
+		Set("InventoryItemRow.btnDelete", Tap<InventoryItemRow>("OnClickDelete"));
 		Set("InventoryListController.textBackFolderName", new Spec { Under = "rectBackButton" });
 		// InventoryListController.cs:343-344 hides the parent of these two counts.
 		Set("InventoryListController.textCurGpAdvs", new Spec { Under = "objCurGpAdvs" });
@@ -68,8 +79,15 @@ public static partial class Scenes
 
 	static void AddItemScreenSpecs()
 	{
-		// InputItemController.cs:299: the back button hides with its folder name.
+		// InputItemController.cs:299: the back button hides with its folder name; the header's buttons
+		// (:599-665): back, revert (view mode), cancel and done (new and edit modes).
 		Set("InputItemController.textBackFolderName", new Spec { Under = "rectBackButton" });
+		Set("InputItemController.rectBackButton", Tap<InputItemController>("OnClickBack"));
+		Set("InputItemController.btnRevert", Tap<InputItemController>("OnClickRevert", "Revert"));
+		Set("InputItemController.objBtnCancel", Tap<InputItemController>("OnClickCancel", "Cancel"));
+		Set("InputItemController.objBtnDone", Tap<InputItemController>("OnClickDone", "Done"));
+		// InputItemController.cs:697: the icon is tapped (a chooser when adding or editing, else its popup).
+		Set("InputItemController.imgIcon", new Spec { Then = go => TapChild(go.transform, "btnIcon", go.GetComponentInParent<InputItemController>(), "OnClickIcon") });
 		// InputItemController.cs:327, ScrollableInputField.cs:23-40: the name field sits in its
 		// wrapper, whose covering button focuses it (OnFocus -> OnFocusItemName); editing ends in
 		// EndEditItemName.
@@ -85,37 +103,66 @@ public static partial class Scenes
 				sc.OnFocus.AddPersistentListener(ctrl, "OnFocusItemName");
 				input.onEndEdit.AddPersistentListener(ctrl, "EndEditItemName");
 				input.onEndEdit.AddPersistentListener(sc, "OnEndEditing");
+				// InputItemController.cs:735: the name's input history button.
+				TapChild(go.transform.parent, "btnHistItemName", ctrl, "OnClickHistItemName");
 			}
 		});
 		// InputItemController.cs:438-451: edit and folder screens hide the date and count areas [0]
-		// and the history/price/memo tabs [1].
-		Set("InputItemController.hideObjForEditModeOrGroupEdit", new Spec { Length = 2 });
+		// and the history/price/memo tabs [1]. The areas are tapped: the dates (:1048), each count
+		// (:753, 0 current, 1 attention, 2 warning) and its steppers (:880-958).
+		Set("InputItemController.hideObjForEditModeOrGroupEdit", new Spec { Length = 2, Then = CountAreas });
 		foreach (string f in new[] { "textDateCapt", "textBaseDate", "textAdvDate", "textWarnDate", "textCurrentValue",
 			"textCurrentSuffix", "textAdvValue", "textAdvMode", "textWarnValue", "textWarnMode" })
 			Set("InputItemController." + f, new Spec { Under = "hideObjForEditModeOrGroupEdit[0]" });
-		foreach (string f in new[] { "btnSubInfoEdit", "btnSubInfoEditDone", "btnSubInfoAdd", "scrollRect" })
-			Set("InputItemController." + f, new Spec { Under = "hideObjForEditModeOrGroupEdit[1]" });
+		// InputItemController.cs:1393-1461: the tabs' add, edit and done buttons.
+		Set("InputItemController.btnSubInfoEdit", Tap<InputItemController>("OnClickSubInfoEdit", "Edit", "hideObjForEditModeOrGroupEdit[1]"));
+		Set("InputItemController.btnSubInfoEditDone", Tap<InputItemController>("OnClickSubInfoEditDone", "Done", "hideObjForEditModeOrGroupEdit[1]"));
+		Set("InputItemController.btnSubInfoAdd", Tap<InputItemController>("OnClickSubInfoPlus", under: "hideObjForEditModeOrGroupEdit[1]"));
+		Set("InputItemController.scrollRect", new Spec { Under = "hideObjForEditModeOrGroupEdit[1]" });
 		// InputItemController.cs:1439, 1522: "show all", a button below the list.
 		Set("InputItemController.objShowAll", new Spec
 		{
 			Under = "hideObjForEditModeOrGroupEdit[1]",
 			With = new[] { typeof(Button) },
-			Then = go => Wire(go.GetComponent<Button>(), go.GetComponentInParent<InputItemController>(), "OnClickSubInfoShowAll")
+			Then = go => { Wire(go.GetComponent<Button>(), go.GetComponentInParent<InputItemController>(), "OnClickSubInfoShowAll"); Label(go.transform, "Show All"); }
 		});
 		// InputItemController.cs:1395: the tabs History, Price, Memo, in that order.
-		Set("InputItemController.segmentSubInfo", new Spec { Under = "hideObjForEditModeOrGroupEdit[1]", Then = Segments("segHistory", "segPrice", "segMemo") });
+		Set("InputItemController.segmentSubInfo", new Spec { Under = "hideObjForEditModeOrGroupEdit[1]", Then = NamedSegments(("segHistory", "Seg_History"), ("segPrice", "Seg_Price"), ("segMemo", "Seg_Notes")) });
 		// InputItemController.cs:2003: the list's layout group; the rows go under it (:1665).
 		Set("InputItemController.tfListContent", new Spec { Under = "scrollRect", With = new[] { typeof(VerticalLayoutGroup) } });
 		Set("InputItemController.prefabHistoryItemRow", Prefab<HistoryItemRow>("OnClick"));
 		Set("InputItemController.prefabPriceItemRow", Prefab<PriceItemRow>("OnClick"));
 		Set("InputItemController.prefabMemoItemRow", Prefab<MemoItemRow>("OnClick"));
 		// InputItemController.cs:1058-1107: the date popup and what it holds; its switches flip on a tap.
-		foreach (string f in new[] { "canvDateEntryPopupBG", "inputDateCapt", "textDateBaseDate", "textDateAdvDate", "textDateWarnDate",
-			"imgBtnBaseDate", "imgBtnAdvDate", "imgBtnWarnDate" })
+		// Its cancel and OK (:1115-1148), the label's history button (:1245), the date buttons (:1222-1232).
+		Set("InputItemController.objDateEntryPopup", new Spec
+		{
+			Then = go =>
+			{
+				var ctrl = go.GetComponentInParent<InputItemController>();
+				TapChild(go.transform, "btnDateEntryCancel", ctrl, "OnClickDateEntryCancel", "Cancel");
+				TapChild(go.transform, "btnDateEntryOK", ctrl, "OnClickDateEntryOK", "OK");
+			}
+		});
+		foreach (string f in new[] { "canvDateEntryPopupBG", "textDateBaseDate" })
 			Set("InputItemController." + f, new Spec { Under = "objDateEntryPopup" });
+		Set("InputItemController.inputDateCapt", new Spec
+		{
+			Under = "objDateEntryPopup",
+			Then = go => { Caption(go, "Label :"); TapChild(go.transform.parent, "btnHistDateLabel", go.GetComponentInParent<InputItemController>(), "OnClickHistDateLabel"); }
+		});
+		Set("InputItemController.textDateAdvDate", new Spec { Under = "objDateEntryPopup", Then = go => Caption(go, "Attention :") });
+		Set("InputItemController.textDateWarnDate", new Spec { Under = "objDateEntryPopup", Then = go => Caption(go, "Warning :") });
+		Set("InputItemController.imgBtnBaseDate", Tap<InputItemController>("OnClickBaseDateButton", under: "objDateEntryPopup"));
+		Set("InputItemController.imgBtnAdvDate", Tap<InputItemController>("OnClickAdvDateButton", under: "objDateEntryPopup"));
+		Set("InputItemController.imgBtnWarnDate", Tap<InputItemController>("OnClickWarnDateButton", under: "objDateEntryPopup"));
 		foreach (string f in new[] { "btnOnOffBaseDate", "btnOnOffAdvDate", "btnOnOffWarnDate" })
 			Set("InputItemController." + f, new Spec { Under = "objDateEntryPopup", Then = Switch });
-		// InputItemController.cs:2294-2380: the folder tree and the "change to" line of the edit screen.
+		// InputItemController.cs:2294-2380: the folder tree (opened by its button) and the "change to" line of the edit screen.
+		Set("InputItemController.objAreaChangeGroup", new Spec
+		{
+			Then = go => TapChild(go.transform, "btnChangeGroup", go.GetComponentInParent<InputItemController>(), "OnClickChangeGroup", "Change Group")
+		});
 		Set("InputItemController.objGroupTreeView", new Spec { Under = "objAreaChangeGroup" });
 		Set("InputItemController.tfGroupTreeViewContent", new Spec { Under = "objGroupTreeView" });
 		Set("InputItemController.objChangeTo", new Spec { Under = "objAreaChangeGroup" });
@@ -123,11 +170,36 @@ public static partial class Scenes
 		Set("InputItemController.textChangeToGroupName", new Spec { Under = "objChangeTo" });
 		Set("InputItemController.prefabGroupTreeItemRow", Prefab<GroupTreeItemRow>("OnClick"));
 		// HistEntryPopup.cs:99, PriceEntryPopup.cs:124, MemoEntryPopup.cs:114, IconViewPopup.cs:54:
-		// each popup shows and hides its objPopup, which holds the rest.
-		foreach (string f in new[] { "popupHistEntry", "popupPriceEntry", "popupMemoEntry", "popupIconView" })
-			Set("InputItemController." + f, new Spec { Then = Gather("objPopup") });
-		Set("HistEntryPopup.btnOnOffDateTime", new Spec { Then = Switch });
-		Set("PriceEntryPopup.btnOnOffDateTime", new Spec { Then = Switch });
+		// each popup shows and hides its objPopup, which holds the rest; HistEntryPopup.cs:238-250,
+		// PriceEntryPopup.cs:194-204, MemoEntryPopup.cs:156-174: their cancel and OK.
+		Set("InputItemController.popupHistEntry", new Spec { Then = Popup<HistEntryPopup>("Hist") });
+		Set("InputItemController.popupPriceEntry", new Spec { Then = Popup<PriceEntryPopup>("Price") });
+		Set("InputItemController.popupMemoEntry", new Spec { Then = Popup<MemoEntryPopup>("Memo") });
+		Set("InputItemController.popupIconView", new Spec { Then = Gather("objPopup") });
+		// HistEntryPopup.cs:170-212, 299: the date and time buttons, the steppers, the notes' history.
+		Set("HistEntryPopup.btnOnOffDateTime", new Spec { Then = go => { Switch(go); Caption(go, "Date-Time :"); } });
+		Set("HistEntryPopup.imgBtnDate", Tap<HistEntryPopup>("OnClickDateButton"));
+		Set("HistEntryPopup.imgBtnTime", Tap<HistEntryPopup>("OnClickTimeButton"));
+		Set("HistEntryPopup.inputIncrDecr", new Spec { Then = go => Stepper<HistEntryPopup>(go, "Incr/Decr :", "IncrDecr") });
+		Set("HistEntryPopup.inputCurrent", new Spec { Then = go => Stepper<HistEntryPopup>(go, "Current :", "Current") });
+		Set("HistEntryPopup.inputNotes", new Spec { Then = go => TapChild(go.transform.parent, "btnNotesHist", go.GetComponentInParent<HistEntryPopup>(), "OnClickNotesHist") });
+		// PriceEntryPopup.cs:185, 254: the date button and the shop's history.
+		Set("PriceEntryPopup.btnOnOffDateTime", new Spec { Then = go => { Switch(go); Caption(go, "Date-Time :"); } });
+		Set("PriceEntryPopup.imgBtnDate", Tap<PriceEntryPopup>("OnClickDateButton"));
+		Set("PriceEntryPopup.inputStore", new Spec
+		{
+			Then = go => { Caption(go, "Shop"); TapChild(go.transform.parent, "btnStoreHist", go.GetComponentInParent<PriceEntryPopup>(), "OnClickStoreHist"); }
+		});
+		Set("PriceEntryPopup.inputValue", new Spec { Then = go => Caption(go, "Price") });
+		// MemoEntryPopup.cs:223-240: each field's history.
+		Set("MemoEntryPopup.inputItemName", new Spec
+		{
+			Then = go => { Caption(go, "Subject"); TapChild(go.transform.parent, "btnItemNameHist", go.GetComponentInParent<MemoEntryPopup>(), "OnClickItemNameHist"); }
+		});
+		Set("MemoEntryPopup.inputValue", new Spec
+		{
+			Then = go => { Caption(go, "Description"); TapChild(go.transform.parent, "btnValueHist", go.GetComponentInParent<MemoEntryPopup>(), "OnClickValueHist"); }
+		});
 	}
 
 	static void AddDialogSpecs()
@@ -139,20 +211,32 @@ public static partial class Scenes
 			Then = go =>
 			{
 				var cc = go.transform.parent.GetComponent<CanvasController>();
-				foreach (var (name, method) in new[] { ("btnAndroidStore", "OnClickAppAtoreButton"), ("btnAppStore", "OnClickAppAtoreLTButton"), ("btnClose", "OnClickLimitDialogClose") })
-					Wire(Child(go.transform, name, typeof(Button)).GetComponent<Button>(), cc, method);
+				TapChild(go.transform, "btnAndroidStore", cc, "OnClickAppAtoreButton");
+				TapChild(go.transform, "btnAppStore", cc, "OnClickAppAtoreLTButton");
+				TapChild(go.transform, "btnClose", cc, "OnClickLimitDialogClose", "Close");
 			}
 		});
 		// NumberInputDialog.cs:218, 290-320: the input types number, suffix, step; what each shows.
-		Set("NumberInputDialog.segmentInputType", new Spec { Then = Segments("segNumber", "segSuffix", "segStep") });
+		Set("NumberInputDialog.segmentInputType", new Spec { Then = NamedSegments(("segNumber", "Number"), ("segSuffix", "Suffix"), ("segStep", "Incr/Decr")) });
 		Set("NumberInputDialog.textValue", new Spec { Under = "objDisplayNumber" });
+		Set("NumberInputDialog.objDisplayIncrDecr", new Spec { Then = go => Label(go.transform, "Increase / Decrease") });
 		Set("NumberInputDialog.textIncrDecr", new Spec { Under = "objDisplayIncrDecr" });
+		Set("NumberInputDialog.btnMoreFewer", Tap<NumberInputDialog>("OnClickMoreFewer"));
 		Set("NumberInputDialog.textMoreFewer", new Spec { Under = "btnMoreFewer" });
+		// NumberInputDialog.cs:415-532: the keys 0-9, the dot (its label is textDot), clear, +/-; cancel and OK.
+		Set("NumberInputDialog.objContentNumber", new Spec { Then = NumberKeys });
+		Set("NumberInputDialog.textDot", new Spec { Under = "btnDot" });
 		// NumberInputDialog.cs:666: the suffix is taken when its editing ends.
+		// NumberInputDialog.cs:701: the suffix's history.
 		Set("NumberInputDialog.inputSuffix", new Spec
 		{
 			Under = "objContentSuffix",
-			Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<NumberInputDialog>(), "EndEditSuffix")
+			Then = go =>
+			{
+				var dialog = go.GetComponentInParent<NumberInputDialog>();
+				go.GetComponent<InputField>().onEndEdit.AddPersistentListener(dialog, "EndEditSuffix");
+				TapChild(go.transform.parent, "btnSuffixHist", dialog, "OnClickInputHistorySuffix");
+			}
 		});
 		// CalenderController.cs:106-131: the week row and the day grid each hold one authored cell
 		// (6 and 41 more are made); a day is a button with its label (:175).
@@ -160,10 +244,32 @@ public static partial class Scenes
 		Set("CalenderController.tfWeekArea", new Spec { Then = go => Child(go.transform, "week", typeof(Text)) });
 		Set("CalenderController.prefabDayButton", new Spec { With = new[] { typeof(Button) }, Then = go => Child(go.transform, "label", typeof(Text)) });
 		Set("CalenderController.tfDayArea", new Spec { Then = go => Child(Child(go.transform, "day", typeof(Button)).transform, "label", typeof(Text)) });
+		// CalenderController.cs:225-248: the month and year arrows.
+		Set("CalenderController.rectDialog", new Spec
+		{
+			Then = go =>
+			{
+				var cal = go.GetComponentInParent<CalenderController>();
+				foreach (var (name, method, step) in new[] { ("btnPrevYear", "OnClickYearArrow", -1), ("btnPrevMonth", "OnClickMonthArrow", -1),
+					("btnNextMonth", "OnClickMonthArrow", 1), ("btnNextYear", "OnClickYearArrow", 1) })
+					TapChild(go.transform, name, cal, method, argument: step);
+			}
+		});
+		// TimeInputDialog.cs:272: the close button in its header.
+		Set("TimeInputDialog.objHeader", new Spec { Then = go => TapChild(go.transform, "btnTimeClose", go.GetComponentInParent<TimeInputDialog>(), "OnClickClose", "Close") });
 		// Spinner.cs:108-111: each spinner row is a toggle with its label.
 		Set("Spinner.prefabSpinItem", new Spec { With = new[] { typeof(Text), typeof(Toggle) } });
 		// SelectInputHistoryController.cs:190-192: a history entry, tapped through its button.
 		Set("SelectInputHistoryController.prefabTextItem", Prefab<TextCellItem>("OnClick"));
+		// SelectInputHistoryController.cs:210: the picker's title and its cancel.
+		Set("SelectInputHistoryController.rectDialog", new Spec
+		{
+			Then = go =>
+			{
+				Label(go.transform, "Input History");
+				TapChild(go.transform, "btnHistoryCancel", go.GetComponentInParent<SelectInputHistoryController>(), "OnClickCancel", "Cancel");
+			}
+		});
 	}
 
 	/// <summary>A prefab whose root carries T and a button wired to T's method (added after the fields
@@ -177,6 +283,62 @@ public static partial class Scenes
 			Wire(go.AddComponent<Button>(), go.GetComponent<T>(), method);
 			foreach (string name in unused) Named(go.transform, name).gameObject.SetActive(false);
 		}
+	};
+
+	/// <summary>The count areas (hideObjForEditModeOrGroupEdit[0]): the date area's button, and per
+	/// count its caption, its button (opening the number dialog) and its steppers.</summary>
+	static void CountAreas(GameObject go)
+	{
+		if (!go.name.EndsWith("[0]")) return;
+		var ctrl = go.GetComponentInParent<InputItemController>();
+		TapChild(go.transform, "btnDateArea", ctrl, "OnClickDateArea");
+		foreach (var (area, key, n) in new[] { ("Current", "Current", 0), ("Attention", "Attention", 1), ("Warning", "Warning", 2) })
+		{
+			Label(go.transform, key);
+			TapChild(go.transform, "btn" + area + "Value", ctrl, "OnClickNumberArea", argument: n);
+			TapChild(go.transform, "btn" + area + "Minus", ctrl, "OnClick" + area + "Minus");
+			TapChild(go.transform, "btn" + area + "Plus", ctrl, "OnClick" + area + "Plus");
+		}
+	}
+
+	/// <summary>The number dialog's keys (NumberInputDialog.cs:415-532).</summary>
+	static void NumberKeys(GameObject go)
+	{
+		var dialog = go.GetComponentInParent<NumberInputDialog>();
+		for (int i = 0; i <= 9; i++) TapChild(go.transform, "btnNumber" + i, dialog, "OnClickNumber", argument: i);
+		TapChild(go.transform, "btnDot", dialog, "OnClickDot");
+		TapChild(go.transform, "btnClear", dialog, "OnClickClear", "Clear");
+		TapChild(go.transform, "btnPlusMinus", dialog, "OnClickPlusMinus");
+		TapChild(go.transform.parent, "btnNumberCancel", dialog, "OnClickClose", "Cancel");
+		TapChild(go.transform.parent, "btnNumberOK", dialog, "OnClickOK", "OK");
+	}
+
+	/// <summary>An entry popup's cancel and OK (named after the popup), then its parts gathered in objPopup.</summary>
+	static Action<GameObject> Popup<T>(string name) where T : Component => go =>
+	{
+		var popup = go.GetComponent<T>();
+		TapChild(go.transform, "btn" + name + "Cancel", popup, "OnClickCancel", "Cancel");
+		TapChild(go.transform, "btn" + name + "OK", popup, "OnClickOK", "OK");
+		Gather("objPopup")(go);
+	};
+
+	/// <summary>A history popup's number field with its caption before it and its minus and plus after it.</summary>
+	static void Stepper<T>(GameObject go, string key, string name) where T : Component
+	{
+		Caption(go, key);
+		var popup = go.GetComponentInParent<T>();
+		TapChild(go.transform.parent, "btnHist" + name + "Minus", popup, "OnClick" + name + "Minus");
+		TapChild(go.transform.parent, "btnHist" + name + "Plus", popup, "OnClick" + name + "Plus");
+	}
+
+	/// <summary>A fixed label just before an object (its caption).</summary>
+	static void Caption(GameObject go, string key) => Label(go.transform.parent, key).transform.SetSiblingIndex(go.transform.GetSiblingIndex());
+
+	/// <summary>A SegmentController's buttons (name, label key), in order.</summary>
+	static Action<GameObject> NamedSegments(params (string name, string key)[] items) => go =>
+	{
+		Segments(items.Select(i => i.name).ToArray())(go);
+		foreach (var (name, key) in items) Label(Named(go.transform, name), key);
 	};
 
 	/// <summary>An OnOffButton's own button flips it (OnOffButton.cs:101).</summary>

@@ -8,8 +8,7 @@ using Xunit;
 
 public class ListTests
 {
-	const string Add = "call InventoryListController.OnClickAddItem", AddFolder = "call InventoryListController.OnClickFolderPlus",
-		Done = "call InputItemController.OnClickDone", Back = "call InputItemController.OnClickBack";
+	const string Add = "click btnItemAdd", AddFolder = "click btnGroupAdd", Done = "click objBtnDone", Back = "click rectBackButton";
 
 	static string Name(string name) => "type inputItemName \"" + name + "\"";
 
@@ -18,7 +17,7 @@ public class ListTests
 
 	/// <summary>The key taps of the number dialog for a value like "2.5".</summary>
 	static string[] Keys(string value) =>
-		value.Select(c => c == '.' ? "call NumberInputDialog.OnClickDot" : "call NumberInputDialog.OnClickNumber " + c).ToArray();
+		value.Select(c => c == '.' ? "click btnDot" : "click btnNumber" + c).ToArray();
 
 	/// <summary>The first row's column v of a query.</summary>
 	static object Scalar(string sql) => new SqliteDatabase(DataManager.DBName, false).ExecuteQuery(sql, null).Rows[0]["v"];
@@ -53,7 +52,7 @@ public class ListTests
 		string screen = app.Show();
 		Assert.Contains("textName \"Kitchen\"", Row(screen, 1));
 		Assert.Contains("textCurGroups \"1\"", screen);
-		app.Run(AddFolder, Name("Garage"), "call InputItemController.OnClickCancel");
+		app.Run(AddFolder, Name("Garage"), "click objBtnCancel");
 		Assert.DoesNotContain("Garage", app.Show());
 		Assert.Equal(1, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
 		app.NoErrors();
@@ -65,17 +64,17 @@ public class ListTests
 		using var app = new App();
 		DateTime past = DateTime.Today.AddMonths(-1), fifth = new DateTime(past.Year, past.Month, 5);
 		string pastDay = fifth.ToString("yyyyMMdd");
-		app.Run(Add, Name("Milk"), "call InputItemController.OnClickNumberArea 0");
+		app.Run(Add, Name("Milk"), "click btnCurrentValue");
 		app.Run(Keys("2.5"));
 		app.Run("click segSuffix", "type inputSuffix \"L\"", "click segStep");
 		app.Run(Keys("0.5"));
-		app.Run("call NumberInputDialog.OnClickOK", "call InputItemController.OnClickNumberArea 1");
+		app.Run("click btnNumberOK", "click btnAttentionValue");
 		app.Run(Keys("3"));
-		app.Run("call NumberInputDialog.OnClickOK", "call InputItemController.OnClickNumberArea 2");
+		app.Run("click btnNumberOK", "click btnWarningValue");
 		app.Run(Keys("1"));
-		app.Run("call NumberInputDialog.OnClickOK");
-		app.Run("call InputItemController.OnClickDateArea", "click btnOnOffBaseDate", "call CalenderController.OnClickMonthArrow -1",
-			"click " + pastDay, "click btnOnOffWarnDate", "type inputDateCapt \"Best before\"", "call InputItemController.OnClickDateEntryOK");
+		app.Run("click btnNumberOK");
+		app.Run("click btnDateArea", "click btnOnOffBaseDate", "click btnPrevMonth",
+			"click " + pastDay, "click btnOnOffWarnDate", "type inputDateCapt \"Best before\"", "click btnDateEntryOK");
 		// The dates as the first start shows them (month/day/year, no leading zeros).
 		string date = fifth.ToString("M/d/yyyy", CultureInfo.InvariantCulture), today = DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 		string item = app.Show();
@@ -113,7 +112,7 @@ public class ListTests
 		// A count of 0 is at or under both thresholds of 0: a warning.
 		Assert.Contains("textCurGpWarns \"1\"", inside);
 		Assert.Contains("textBackFolderName \"My Inventory\"", inside);
-		app.Run("call InventoryListController.OnClickBack");
+		app.Run("click btnBack");
 		string top = app.Show();
 		Assert.Contains("textCurGpName \"My Inventory\"", top);
 		Assert.Contains("textCurGpItems \"0\"", top);
@@ -130,14 +129,14 @@ public class ListTests
 		New(app, "Milk");
 		app.Run("click 1");
 		Assert.Contains("btnRevert [button off]", app.Show());
-		app.Run("call InputItemController.OnClickCurrentPlus", "call InputItemController.OnClickCurrentPlus", "call InputItemController.OnClickCurrentMinus",
-			"call InputItemController.OnClickCurrentPlus");
+		app.Run("click btnCurrentPlus", "click btnCurrentPlus", "click btnCurrentMinus",
+			"click btnCurrentPlus");
 		string screen = app.Show();
 		Assert.Contains("textCurrentValue \"2\"", screen);
 		Assert.Contains("btnRevert [button]", screen);
 		Assert.Equal(1, Scalar("SELECT COUNT(*) AS v FROM T_HISTORIES"));
 		Assert.Equal("2", Scalar("SELECT HistIncDec AS v FROM T_HISTORIES"));
-		app.Run("call InputItemController.OnClickIcon");
+		app.Run("click btnIcon");
 		Assert.Equal(2, Regex.Matches(app.Show(), "imgIcon \\[image").Count);
 		app.Run("call IconViewPopup.OnClickClose", Back);
 		Assert.Contains("textNumOfItem \"2\"", Row(app.Show(), 1));
@@ -150,15 +149,15 @@ public class ListTests
 		using var app = new App();
 		New(app, "Kitchen", folder: true);
 		New(app, "Milk");
-		app.Run("call InventoryListController.OnClickEdit", "click 2", Name("Soy milk"), "call InputItemController.OnClickChangeGroup");
+		app.Run("click btnEdit", "click 2", Name("Soy milk"), "click btnChangeGroup");
 		string tree = app.Show();
 		Assert.Contains("textHeaderTitle \"Edit Item\"", tree);
 		Assert.Contains("textGroupName \"Kitchen\"", Row(tree, 1));
 		app.Run("click 1");
 		Assert.Contains("textChangeToGroupName \"Kitchen\"", app.Show());
-		app.Run("call InputItemController.OnClickCancel");
+		app.Run("click objBtnCancel");
 		Assert.Contains("textName \"Milk\"", Row(app.Show(), 2));
-		app.Run("click 2", Name("Soy milk"), "call InputItemController.OnClickChangeGroup", "click 1", Done);
+		app.Run("click 2", Name("Soy milk"), "click btnChangeGroup", "click 1", Done);
 		string top = app.Show();
 		Assert.DoesNotContain("milk", top);
 		Assert.Contains("textItemCnt \"1\"", Row(top, 1));
@@ -171,29 +170,29 @@ public class ListTests
 	{
 		using var app = new App();
 		New(app, "Milk");
-		app.Run("click 1", "call InputItemController.OnClickSubInfoPlus", "call HistEntryPopup.OnClickIncrDecrPlus",
-			"call HistEntryPopup.OnClickCurrentPlus", "type inputNotes \"bought\"", "call HistEntryPopup.OnClickTimeButton",
-			"call CarouselToggler[1].SnapTo 30", "call HistEntryPopup.OnClickOK");
+		app.Run("click 1", "click btnSubInfoAdd", "click btnHistIncrDecrPlus",
+			"click btnHistCurrentPlus", "type inputNotes \"bought\"", "click imgBtnTime",
+			"call CarouselToggler[1].SnapTo 30", "click btnHistOK");
 		string hist = Row(app.Show(), 1);
 		Assert.Contains("textNote \"bought\"", hist);
 		Assert.Matches("textTime \"\\d+:30\"", hist);
 		Assert.Contains("textIncrDecr \"1\"", hist);
 		app.Run("click segPrice");
 		foreach (var (shop, price) in new[] { ("Corner", "120"), ("Market", "99"), ("Mall", "150") })
-			app.Run("call InputItemController.OnClickSubInfoPlus", "type inputStore \"" + shop + "\"", "type inputValue \"" + price + "\"",
-				"call PriceEntryPopup.OnClickOK");
-		app.Run("call InputItemController.OnClickSubInfoEdit", "click 3", "type inputValue \"1\"", "call PriceEntryPopup.OnClickCancel");
+			app.Run("click btnSubInfoAdd", "type inputStore \"" + shop + "\"", "type inputValue \"" + price + "\"",
+				"click btnPriceOK");
+		app.Run("click btnSubInfoEdit", "click 3", "type inputValue \"1\"", "click btnPriceCancel");
 		Assert.Contains("textValue \"150\"", Row(app.Show(), 3));
-		app.Run("click 2", "type inputValue \"98\"", "call PriceEntryPopup.OnClickOK",
-			"call PriceItemRow[0].OnClickDelMark", "call PriceItemRow[0].OnClickDelete",
+		app.Run("click 2", "type inputValue \"98\"", "click btnPriceOK",
+			"click PriceItemRow[0].btnDelMark", "click PriceItemRow[0].btnDelete",
 			"call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3", "call InputItemController.OnBeginDragInScrollView",
 			"call InputItemController.OnDragInScrollView @0,40", "call InputItemController.OnEndDragInScrollView");
 		Assert.Equal(98 + "", Scalar("SELECT PriceValue AS v FROM T_PRICES WHERE PriceID = 2"));
 		Assert.Equal(3, Scalar("SELECT COUNT(*) AS v FROM T_PRICES"));
-		app.Run("call InputItemController.OnClickSubInfoEditDone");
+		app.Run("click btnSubInfoEditDone");
 		Assert.Equal("Mall,Market", Scalar("SELECT group_concat(PriceStore) AS v FROM (SELECT PriceStore FROM T_PRICES ORDER BY PriceOrder)"));
-		app.Run("click segMemo", "call InputItemController.OnClickSubInfoPlus", "type MemoEntryPopup.inputItemName \"Brand\"",
-			"type MemoEntryPopup.inputValue \"Acme\"", "call MemoEntryPopup.OnClickOK");
+		app.Run("click segMemo", "click btnSubInfoAdd", "type MemoEntryPopup.inputItemName \"Brand\"",
+			"type MemoEntryPopup.inputValue \"Acme\"", "click btnMemoOK");
 		Assert.Contains("textValue \"Acme\"", Row(app.Show(), 1));
 		app.NoErrors();
 	}
@@ -206,7 +205,7 @@ public class ListTests
 		for (int i = 1; i <= 31; i++)
 			Sql("INSERT INTO T_HISTORIES (ItemID, HistOrder, HistDate, HistTime, HistNote, HistIncDec, HistNofPcs, dtimeNote) VALUES (1, :p_order, 0, 0, :p_note, '', '', 0)",
 				new Dictionary<string, object> { [":p_order"] = i, [":p_note"] = "n" + i });
-		app.Run("click 1", "call InputItemController.OnClickSubInfoEdit");
+		app.Run("click 1", "click btnSubInfoEdit");
 		string limited = app.Show();
 		Assert.Equal(30, Regex.Matches(limited, "textNote").Count);
 		Assert.DoesNotContain("\"n1\"", limited);
@@ -217,22 +216,22 @@ public class ListTests
 		app.NoErrors();
 	}
 
-	const string Plus = "call InputItemController.OnClickSubInfoPlus", Pick = "call TextCellItem[0].OnClick";
+	const string Plus = "click btnSubInfoAdd", Pick = "click prefabTextItem";
 
 	[Theory]
-	[InlineData(new string[0], new[] { Add, "call InputItemController.OnClickHistItemName", Pick }, "textItemName \"Milk\"")]
-	[InlineData(new[] { "click 1", "call InputItemController.OnClickDateArea", "type inputDateCapt \"Opened\"", "call InputItemController.OnClickDateEntryOK", Back },
-		new[] { Add, "call InputItemController.OnClickDateArea", "call InputItemController.OnClickHistDateLabel", Pick }, "inputDateCapt [input \"Opened\"]")]
-	[InlineData(new[] { "click 1", "call InputItemController.OnClickNumberArea 0", "click segSuffix", "type inputSuffix \"pcs\"", "call NumberInputDialog.OnClickOK", Back },
-		new[] { Add, "call InputItemController.OnClickNumberArea 0", "click segSuffix", "call NumberInputDialog.OnClickInputHistorySuffix", Pick }, "inputSuffix [input \"pcs\"]")]
-	[InlineData(new[] { "click 1", Plus, "type inputNotes \"bought\"", "call HistEntryPopup.OnClickOK" },
-		new[] { Plus, "call HistEntryPopup.OnClickNotesHist", Pick }, "inputNotes [input \"bought\"]")]
-	[InlineData(new[] { "click 1", "click segPrice", Plus, "type inputStore \"Market\"", "call PriceEntryPopup.OnClickOK" },
-		new[] { Plus, "call PriceEntryPopup.OnClickStoreHist", Pick }, "inputStore [input \"Market\"]")]
-	[InlineData(new[] { "click 1", "click segMemo", Plus, "type MemoEntryPopup.inputItemName \"Brand\"", "type MemoEntryPopup.inputValue \"Acme\"", "call MemoEntryPopup.OnClickOK" },
-		new[] { Plus, "call MemoEntryPopup.OnClickItemNameHist", Pick }, "inputItemName [input \"Brand\"]")]
-	[InlineData(new[] { "click 1", "click segMemo", Plus, "type MemoEntryPopup.inputItemName \"Brand\"", "type MemoEntryPopup.inputValue \"Acme\"", "call MemoEntryPopup.OnClickOK" },
-		new[] { Plus, "call MemoEntryPopup.OnClickValueHist", Pick }, "inputValue [input \"Acme\"]")]
+	[InlineData(new string[0], new[] { Add, "click btnHistItemName", Pick }, "textItemName \"Milk\"")]
+	[InlineData(new[] { "click 1", "click btnDateArea", "type inputDateCapt \"Opened\"", "click btnDateEntryOK", Back },
+		new[] { Add, "click btnDateArea", "click btnHistDateLabel", Pick }, "inputDateCapt [input \"Opened\"]")]
+	[InlineData(new[] { "click 1", "click btnCurrentValue", "click segSuffix", "type inputSuffix \"pcs\"", "click btnNumberOK", Back },
+		new[] { Add, "click btnCurrentValue", "click segSuffix", "click btnSuffixHist", Pick }, "inputSuffix [input \"pcs\"]")]
+	[InlineData(new[] { "click 1", Plus, "type inputNotes \"bought\"", "click btnHistOK" },
+		new[] { Plus, "click btnNotesHist", Pick }, "inputNotes [input \"bought\"]")]
+	[InlineData(new[] { "click 1", "click segPrice", Plus, "type inputStore \"Market\"", "click btnPriceOK" },
+		new[] { Plus, "click btnStoreHist", Pick }, "inputStore [input \"Market\"]")]
+	[InlineData(new[] { "click 1", "click segMemo", Plus, "type MemoEntryPopup.inputItemName \"Brand\"", "type MemoEntryPopup.inputValue \"Acme\"", "click btnMemoOK" },
+		new[] { Plus, "click btnItemNameHist", Pick }, "inputItemName [input \"Brand\"]")]
+	[InlineData(new[] { "click 1", "click segMemo", Plus, "type MemoEntryPopup.inputItemName \"Brand\"", "type MemoEntryPopup.inputValue \"Acme\"", "click btnMemoOK" },
+		new[] { Plus, "click btnValueHist", Pick }, "inputValue [input \"Acme\"]")]
 	public void WhatWasTypedBeforeIsPickedAgainFromItsInputHistory(string[] enter, string[] pick, string seen)
 	{
 		using var app = new App();
@@ -254,16 +253,16 @@ public class ListTests
 		New(app, "Eggs");
 		New(app, "Tea");
 		// An empty folder asks nothing (a folder with rows asks first: below).
-		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[0].OnClickDelMark", "call InventoryItemRow[0].OnClickDelete");
+		app.Run("click btnEdit", "click InventoryItemRow[0].btnDelMark", "click InventoryItemRow[0].btnDelete");
 		Assert.DoesNotContain("textMessage", app.Show());
 		app.Run("call GripEventRecver[1].OnPointerDown @0,0", "wait 0.3",
 			"call InventoryListController.OnBeginDragInScrollView", "call InventoryListController.OnDragInScrollView @0,40",
 			"call InventoryListController.OnEndDragInScrollView");
 		Assert.Equal(4, Scalar("SELECT COUNT(*) AS v FROM T_ITEMS WHERE ItemID > 0"));
-		app.Run("call InventoryListController.OnClickEditDone");
+		app.Run("click btnEditDone");
 		// A second edit in the same view: Tea is deleted.
-		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[2].OnClickDelMark", "call InventoryItemRow[2].OnClickDelete",
-			"call InventoryListController.OnClickEditDone");
+		app.Run("click btnEdit", "click InventoryItemRow[2].btnDelMark", "click InventoryItemRow[2].btnDelete",
+			"click btnEditDone");
 		app.Boot();
 		string screen = app.Show();
 		Assert.DoesNotContain("Kitchen", screen);
@@ -284,7 +283,7 @@ public class ListTests
 		app.Run(Sort);
 		Assert.Equal("Eggs,Rice,Tea", order(app.Show()));
 		Assert.Contains("btnEdit [button off]", app.Show());
-		app.Run(Sort, "call InventoryListController.OnClickSwitchListThumb 1");
+		app.Run(Sort, "click btnSwitchList");
 		string grid = app.Show();
 		Assert.Equal("Tea,Rice,Eggs", order(grid));
 		Assert.Contains("btnSwithThumb [button]", grid);
@@ -327,7 +326,7 @@ public class ListTests
 		app.Run(Done);
 		Assert.Contains("[ad] banner shown", app.Run("click 1"));
 		Assert.Contains("[ad] banner hidden", app.Run(Back));
-		Assert.DoesNotContain("banner shown", app.Run("call InventoryListController.OnClickEdit", "click 1"));
+		Assert.DoesNotContain("banner shown", app.Run("click btnEdit", "click 1"));
 		app.NoErrors();
 	}
 
@@ -343,15 +342,15 @@ public class ListTests
 	public void TheRowAndHeaderFollowTheAttentionAndWarningModes(string count, int advTaps, string adv, int warnTaps, string warn, string tint)
 	{
 		using var app = new App();
-		app.Run(Add, Name("Milk"), "call InputItemController.OnClickNumberArea 0");
+		app.Run(Add, Name("Milk"), "click btnCurrentValue");
 		app.Run(Keys(count));
-		app.Run("call NumberInputDialog.OnClickOK", "call InputItemController.OnClickNumberArea 1");
+		app.Run("click btnNumberOK", "click btnAttentionValue");
 		app.Run(Keys(adv));
-		for (int i = 0; i < advTaps; i++) app.Run("call NumberInputDialog.OnClickMoreFewer");
-		app.Run("call NumberInputDialog.OnClickOK", "call InputItemController.OnClickNumberArea 2");
+		for (int i = 0; i < advTaps; i++) app.Run("click btnMoreFewer");
+		app.Run("click btnNumberOK", "click btnWarningValue");
 		app.Run(Keys(warn));
-		for (int i = 0; i < warnTaps; i++) app.Run("call NumberInputDialog.OnClickMoreFewer");
-		app.Run("call NumberInputDialog.OnClickOK", Done);
+		for (int i = 0; i < warnTaps; i++) app.Run("click btnMoreFewer");
+		app.Run("click btnNumberOK", Done);
 		string screen = app.Show();
 		Assert.Contains("textNumOfItem \"" + count + "\"" + (tint == "" ? "" : " " + tint) + "\n", Row(screen, 1));
 		Assert.Equal(tint == "#FF9900", screen.Contains("textCurGpAdvs \"1\""));
@@ -366,14 +365,14 @@ public class ListTests
 	public void CountsAreKeptAsHundredthsAndShownWithTheDecimalPointSetting(string point, string typed, string shown, int stored, string stepped)
 	{
 		using var app = new App();
-		app.Run("call CanvasController.ShowSettingCanvas", "type SettingController.inputDecimalPoint \"" + point + "\"", "call CanvasController.ShowListCanvas");
-		app.Run(Add, Name("Milk"), "call InputItemController.OnClickNumberArea 0");
+		app.Run("click menuItemSetting", "type SettingController.inputDecimalPoint \"" + point + "\"", "click menuItemList");
+		app.Run(Add, Name("Milk"), "click btnCurrentValue");
 		app.Run(Keys(typed));
 		Assert.Contains("textValue \"" + shown + "\"", app.Show());
-		app.Run("call NumberInputDialog.OnClickOK", Done);
+		app.Run("click btnNumberOK", Done);
 		Assert.Contains("textNumOfItem \"" + shown + "\"", Row(app.Show(), 1));
 		Assert.Equal(stored, Scalar("SELECT NumberOfPieces AS v FROM T_ITEMS WHERE ItemID = 1"));
-		app.Run("click 1", "call InputItemController.OnClickCurrentPlus");
+		app.Run("click 1", "click btnCurrentPlus");
 		Assert.Contains("textCurrent \"" + stepped + "\"", app.Show());
 		Assert.Equal(stepped, Scalar("SELECT HistNofPcs AS v FROM T_HISTORIES"));
 		app.NoErrors();
@@ -389,10 +388,10 @@ public class ListTests
 		Item(3, 0, "Rice", subInfo: true);
 		Item(0, 0, "Tea", subInfo: true);
 		app.Boot();
-		app.Run("call InventoryListController.OnClickEdit", "call InventoryItemRow[0].OnClickDelMark", "call InventoryItemRow[0].OnClickDelete");
+		app.Run("click btnEdit", "click InventoryItemRow[0].btnDelMark", "click InventoryItemRow[0].btnDelete");
 		Assert.Contains("textMessage \"All items in this group are deleted.\"", app.Show());
-		app.Run("call CommonActionPanelController.OnClickOK");
-		app.Run("call InventoryListController.OnClickEditDone");
+		app.Run("click rectButtonYes");
+		app.Run("click btnEditDone");
 		foreach (string table in new[] { "T_ITEMS", "T_HISTORIES", "T_PRICES", "T_MEMOS" })
 			Assert.Equal(table == "T_ITEMS" ? "Tea" : "5", Scalar("SELECT group_concat(" + (table == "T_ITEMS" ? "ItemName" : "ItemID") + ") AS v FROM " + table + " WHERE ItemID > 0") + "");
 		Assert.Contains("textCurGpItems \"1\"", app.Show());
@@ -405,11 +404,11 @@ public class ListTests
 		using var app = new App();
 		Item(0, 0, "Milk", subInfo: true);
 		app.Boot();
-		app.Run("click 1", "call InputItemController.OnClickCurrentPlus", Name("Oat milk"), "click segPrice", Plus,
-			"type inputStore \"Mall\"", "call PriceEntryPopup.OnClickOK", "click segMemo", "call InputItemController.OnClickSubInfoEdit",
-			"call MemoItemRow[0].OnClickDelMark", "call MemoItemRow[0].OnClickDelete", "call InputItemController.OnClickSubInfoEditDone");
+		app.Run("click 1", "click btnCurrentPlus", Name("Oat milk"), "click segPrice", Plus,
+			"type inputStore \"Mall\"", "click btnPriceOK", "click segMemo", "click btnSubInfoEdit",
+			"click MemoItemRow[0].btnDelMark", "click MemoItemRow[0].btnDelete", "click btnSubInfoEditDone");
 		Assert.Equal("2,2,0", Scalar("SELECT (SELECT COUNT(*) FROM T_HISTORIES) || ',' || (SELECT COUNT(*) FROM T_PRICES) || ',' || (SELECT COUNT(*) FROM T_MEMOS) AS v"));
-		app.Run("call InputItemController.OnClickRevert");
+		app.Run("click btnRevert");
 		string screen = app.Show();
 		Assert.Contains("textItemName \"Milk\"", screen);
 		Assert.Contains("textCurrentValue \"1\"", screen);
