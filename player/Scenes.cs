@@ -87,12 +87,12 @@ public static partial class Scenes
 
 	static void AddSpecs()
 	{
-		// Boot scene. AppManager.cs:37-67: the error canvas is authored inactive, the lock canvas
-		// holds its four code markers and the wrong-code message (blank art).
+		// Boot scene. AppManager.cs:37-67: the error canvas is authored inactive, with its help
+		// button; the lock canvas holds its four code markers (blank art; its keys and wrong-code
+		// message: SettingsScenes.cs).
 		Set("AppManager.objCanvasError", new Spec { Active = false, With = new[] { typeof(Canvas) } });
 		Set("AppManager.textErrorMessage", new Spec { Under = "objCanvasError", Then = go => TapChild(go.transform.parent, "btnHelp", go.GetComponentInParent<AppManager>(), "OnClickErrorHelp") });
 		Set("AppManager.objCodeDisplay", new Spec { Length = 4, Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
-		Set("AppManager.objErrorPassCode", new Spec { Under = "canvScreeLock", With = new[] { typeof(RawImage) } });
 		Set("AppManager.commonActionPanelCtrl", new Spec { With = new[] { typeof(Canvas) } });
 		// The confirm dialog (boot scene, AppManager.cs:561). CommonActionPanelController.cs:101-105:
 		// without a message, its own yes button shows the text and calls OnClickOK (:189); a cancel
