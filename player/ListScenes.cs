@@ -57,6 +57,10 @@ public static partial class Scenes
 		// folder, :306), edit and done (one shows at a time), add a folder, add an item.
 		Set("InventoryListController.btnBack", Tap<InventoryListController>("OnClickBack", under: "rectBackButton"));
 		Set("InventoryListController.btnEdit", Tap<InventoryListController>("OnClickEdit", "Edit"));
+		// InventoryListController.cs:153, InputItemController.cs:222: a tap on the title goes to the top,
+		// as the notes tab's title bar does (TabNotesController.cs:96).
+		Set("InventoryListController.textCurGpName", Tap<InventoryListController>("OnClickScrollTop"));
+		Set("InputItemController.textHeaderTitle", Tap<InputItemController>("OnClickScrollTop"));
 		Set("InventoryListController.btnEditDone", Tap<InventoryListController>("OnClickEditDone", "Done"));
 		Set("InventoryListController.btnGroupAdd", Tap<InventoryListController>("OnClickFolderPlus"));
 		Set("InventoryListController.btnItemAdd", Tap<InventoryListController>("OnClickAddItem"));

@@ -88,7 +88,7 @@ public class CheckSearchTests
 		Assert.Contains("btnSwithThumb [button]", grid);
 		Assert.DoesNotContain("objShortCutButton", grid);
 		Assert.Equal("Jam,Milk,Rice,Tea", Names(grid));
-		app.AssertScrollTopGoesUp<InventoryCheckListController>();
+		app.AssertScrollTopGoesUp<InventoryCheckListController>("btnScrollTop");
 		app.Boot();
 		string again = app.Run(Check, "show");
 		Assert.Contains("btnSwithThumb [button]", again);

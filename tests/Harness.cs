@@ -67,14 +67,14 @@ public sealed class App : IDisposable
 	public string Output => output.ToString();
 
 	/// <summary>A tab's grid, scrolled to the bottom by hand (the player has no scroll command), goes back
-	/// up on its scroll-to-top button.</summary>
-	public void AssertScrollTopGoesUp<T>() where T : MonoBehaviour
+	/// up on a tap on its scroll-to-top button.</summary>
+	public void AssertScrollTopGoesUp<T>(string button) where T : MonoBehaviour
 	{
 		var tab = UnityEngine.SceneManagement.SceneManager.GetSceneAt(1).GetRootGameObjects()
 			.Select(g => g.GetComponentInChildren<T>()).First(c => c != null);
 		var scroll = (UnityEngine.UI.ScrollRect)typeof(T).GetField("scrollRectGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tab);
 		scroll.normalizedPosition = Vector2.zero;
-		Run("call " + typeof(T).Name + ".OnClickScrollTop");
+		Run("click " + button);
 		Assert.Equal(Vector2.one, scroll.normalizedPosition);
 	}
 

@@ -288,7 +288,7 @@ public class ListTests
 		Assert.Equal("Tea,Rice,Eggs", order(grid));
 		Assert.Contains("btnSwithThumb [button]", grid);
 		Assert.DoesNotContain("btnSwitchList", grid);
-		app.AssertScrollTopGoesUp<InventoryListController>();
+		app.AssertScrollTopGoesUp<InventoryListController>("textCurGpName");
 		app.Boot();
 		Assert.Equal("Tea,Rice,Eggs", order(app.Show()));
 		Assert.Contains("btnSwithThumb [button]", app.Show());
