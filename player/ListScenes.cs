@@ -335,14 +335,11 @@ public static partial class Scenes
 		TapChild(go.transform.parent, "btnHist" + name + "Plus", popup, "OnClick" + name + "Plus");
 	}
 
-	/// <summary>A fixed label just before an object (its caption).</summary>
-	static void Caption(GameObject go, string key) => Label(go.transform.parent, key).transform.SetSiblingIndex(go.transform.GetSiblingIndex());
-
-	/// <summary>A SegmentController's buttons (name, label key), in order.</summary>
+	/// <summary>A SegmentController's buttons (name, label key or "" for none), in order.</summary>
 	static Action<GameObject> NamedSegments(params (string name, string key)[] items) => go =>
 	{
 		Segments(items.Select(i => i.name).ToArray())(go);
-		foreach (var (name, key) in items) Label(Named(go.transform, name), key);
+		foreach (var (name, key) in items) if (key != "") Label(Named(go.transform, name), key);
 	};
 
 	/// <summary>An OnOffButton's own button flips it (OnOffButton.cs:101).</summary>

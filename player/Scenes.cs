@@ -2,6 +2,7 @@
 // scripts need and can't get by default (SceneBuilder fills every other serialized field).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,6 +50,9 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A fixed label just before an object (its caption).</summary>
+	static void Caption(GameObject go, string key) => Label(go.transform.parent, key).transform.SetSiblingIndex(go.transform.GetSiblingIndex());
+
 	/// <summary>A field's button (made on its object) wired to the handler that the owner T names,
 	/// with the scene's fixed argument if any, and its label if a key is given.</summary>
 	static Spec Tap<T>(string method, string key = null, string under = null, object argument = null) where T : Component => new Spec
@@ -71,19 +75,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>A segment's buttons (SegmentController.cs:45 wires them itself), each labelled by a key ("" for none).</summary>
-	static Spec LabelledSegments(params string[] keys) => new Spec
-	{
-		Then = go =>
-		{
-			var seg = go.GetComponent<SegmentController>();
-			seg.btnSegItems = new Button[keys.Length];
-			for (int i = 0; i < keys.Length; i++)
-			{
-				seg.btnSegItems[i] = Child(go.transform, "btnSegItems[" + i + "]", typeof(Button)).GetComponent<Button>();
-				if (keys[i] != "") Label(seg.btnSegItems[i].transform, keys[i]);
-			}
-		},
-	};
+	static Spec LabelledSegments(params string[] keys) =>
+		new Spec { Then = NamedSegments(keys.Select((key, i) => ("btnSegItems[" + i + "]", key)).ToArray()) };
 
 	static void AddSpecs()
 	{

@@ -135,7 +135,7 @@ public static partial class Scenes
 		Then = go =>
 		{
 			spec.Then?.Invoke(go);
-			foreach (string key in keys) Label(go.transform.parent, key).transform.SetSiblingIndex(go.transform.GetSiblingIndex());
+			foreach (string key in keys) Caption(go, key);
 			after?.Invoke(go);
 		},
 	};
