@@ -75,6 +75,7 @@ public class CalenderController : MonoBehaviour {
         calcPos.y = -(this.rectDialog.rect.height);
         this.rectDialog.anchoredPosition = calcPos;
 
+        LeanTween.cancel( rectDialog.gameObject );
         LeanTween.moveY( rectDialog, 0.0f, GlobalDefine.DF_ANITIME_DIALOG_MOVE );
         isShown = true;
     }
@@ -83,7 +84,7 @@ public class CalenderController : MonoBehaviour {
         if( !isShown ) return;
 
         // isShown turns false at once, not when the tween ends, so a ShowDialog during the
-        // slide-out starts a new slide-in.
+        // slide-out cancels it and starts a new slide-in.
         LeanTween.moveY( rectDialog, -(this.rectDialog.rect.height), GlobalDefine.DF_ANITIME_DIALOG_MOVE )
             .setOnComplete( ()=>{
                 this.gameObject.SetActive( false );

@@ -221,8 +221,8 @@ public class ColorManager : MonoBehaviour
 
 
     /// <summary>
-    /// Built in Start, so it is null until Start has run; a GetColor call from another object's
-    /// Awake would fail on clList.Length.
+    /// Built in OnEnable, right after Awake, so it is ready before any other object's Start; a
+    /// GetColor call from another object's Awake would still fail on clList.Length.
     /// </summary>
     private Color[][]  clList;
 
@@ -245,7 +245,7 @@ public class ColorManager : MonoBehaviour
         Object.DontDestroyOnLoad(this.gameObject);
     }
 
-    void Start()
+    void OnEnable()
     {
         Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAAwake Start");
 

@@ -110,6 +110,8 @@ public class CommonActionPanelController : MonoBehaviour {
 			textYesBtn.text = DataManager.Instance.GetLocalString(sYesBtnText);
         }
 
+		LeanTween.cancel(rectDialog.gameObject);
+		LeanTween.cancel(canvBG.gameObject);
 		canvBG.alpha = 0.0f;
         canvBG.interactable = true;
         canvBG.blocksRaycasts = true;
@@ -163,6 +165,8 @@ public class CommonActionPanelController : MonoBehaviour {
 
     private void HideDialog()
     {
+		canvBG.interactable = false;
+		canvBG.blocksRaycasts = false;
 		LeanTween.moveY (rectDialog, -rectDialog.rect.height, 0.3f).setOnComplete (()=>{
 			LeanTween.alphaCanvas (canvBG, 0.0f, 0.15f).setOnComplete (()=>{
 				canvBG.interactable = false;
@@ -177,7 +181,7 @@ public class CommonActionPanelController : MonoBehaviour {
 	public void OnClickCancel()
 	{
 		// The callback runs at once and does not wait for the hide tween. A callback that reopens
-		// this dialog can therefore be switched off when the old tween completes.
+		// this dialog cancels the old tween in ShowDialog.
 		HideDialog();
 
 		if (callbackCancel != null) {

@@ -15,7 +15,11 @@ public class CommonMessagePanelController : MonoBehaviour {
 	[SerializeField]
 	private Text						textMessage;
 
+	private bool						isShowCalled = false;
+
 	void Start () {
+		// A ShowDialog made before Start keeps its message on screen.
+		if (isShowCalled) return;
 		canvPanel.alpha = 0.0f;
         canvPanel.interactable = false;
         canvPanel.blocksRaycasts = false;
@@ -29,6 +33,9 @@ public class CommonMessagePanelController : MonoBehaviour {
 	{
 		//Common Error Message Dialog
 		textMessage.text = sMsg;
+		isShowCalled = true;
+		LeanTween.cancel(rectDialog.gameObject);
+		LeanTween.cancel(canvPanel.gameObject);
 
 		//Show Errror UI Animation
 		canvPanel.alpha = 0.0f;

@@ -7,6 +7,7 @@ using System.Text;
 using UnityEngine.UI;
 using System.IO;
 using GoogleMobileAds.Api;
+using System.Globalization;
 public class DataManager : MonoBehaviour
 {
     /// <summary>
@@ -751,7 +752,7 @@ public class DataManager : MonoBehaviour
     /// 1.5 gives "0.0#", and 1.25 gives "0.00".
     /// </summary>
     static public string GetFormatByAfterDotLen(decimal mVal){
-        string s = mVal.ToString("0.##");
+        string s = mVal.ToString("0.##", CultureInfo.InvariantCulture);
         int dotIdx = s.IndexOf(".");
         int cutLen = 0;
         if(dotIdx < 0)

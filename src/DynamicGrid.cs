@@ -29,11 +29,11 @@ public class DynamicGrid : MonoBehaviour
             // For example, a 900x600 rect with col 3 and row 2 gives 300x300 cells.
             grid.cellSize = new Vector2(parent.rect.width / col, parent.rect.height / row);
         }
-        else if (col == 0)
+        else if (row != 0)
         {
             grid.cellSize = new Vector2(grid.cellSize.x, parent.rect.height / row);
         }
-        else if (row == 0)
+        else if (col != 0)
         {
             grid.cellSize = new Vector2(parent.rect.width / col, grid.cellSize.y);
         }

@@ -17,6 +17,7 @@ public class GroupTreeItemRow : MonoBehaviour
     public bool     isChecked = false;
     public int      iconID = 0;
     private int     level = 0;
+    private float   indentX = 0f;
 
     private const float INDENT_X = 40f;
 
@@ -67,7 +68,8 @@ public class GroupTreeItemRow : MonoBehaviour
 
         int level = Mathf.Min(this.level, 12);
         Vector2         offsetMinCont = this.rectCellContent.offsetMin;
-        offsetMinCont.x += GroupTreeItemRow.INDENT_X * level;
+        offsetMinCont.x += GroupTreeItemRow.INDENT_X * level - this.indentX;
+        this.indentX = GroupTreeItemRow.INDENT_X * level;
         this.rectCellContent.offsetMin = offsetMinCont;
 
         this.textGroupName.text = this.sName;

@@ -122,7 +122,9 @@ public class HistEntryPopup : MonoBehaviour
             inputIncrDecr.text = histMdlTmp.sHistIncDec;
             inputCurrent.text = histMdlTmp.sHistNofPics;
             inputNotes.text = histMdlTmp.sHistNote;
-            // Alpha starts at zero so the fade-in always begins from invisible.
+            // Alpha starts at zero so the fade-in always begins from invisible, and a fade-out still
+            // running is dropped.
+            LeanTween.cancel(canvPopup.gameObject);
             canvPopup.alpha = 0.0f;
             canvPopup.interactable = true;
             canvPopup.blocksRaycasts = true;
@@ -227,7 +229,7 @@ public class HistEntryPopup : MonoBehaviour
         s = s.Replace(SettingData.Instance.decimalPoint, ".");
         decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out num);
         num = DataManager.Instance.CheckMimMaxValueAndReturnValue(num, mIncr);
-        string strIncr = DataManager.Instance.ReplaceDecimalPoint(num.ToString(DataManager.GetFormatByAfterDotLen(mIncr)));
+        string strIncr = DataManager.Instance.ReplaceDecimalPoint(num.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
         return strIncr;
     }
 

@@ -63,6 +63,7 @@ public class IconViewPopup : MonoBehaviour
         else
         {
             imgIcon.texture = DataManager.Instance.GetIconTextureWithID(itemMdl.iIconID, false, true);
+            LeanTween.cancel(canvPopup.gameObject);
             canvPopup.alpha = 0.0f;
             canvPopup.interactable = true;
             canvPopup.blocksRaycasts = true;

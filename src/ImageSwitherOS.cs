@@ -14,7 +14,10 @@ public class ImageSwitherOS : MonoBehaviour
     void Start()
     {
         var img = GetComponent<Image>();
-        // Only the Android sprite is assigned here.
+#if UNITY_IPHONE || UNITY_IOS
+        img.sprite = spriteForIOS;
+#else
         img.sprite = spriteForAndroid;
+#endif
     }
 }

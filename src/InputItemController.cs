@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 public class InputItemController : MonoBehaviour
 {
@@ -555,12 +556,12 @@ public class InputItemController : MonoBehaviour
     }
     private void SetAttentionAreaValue()
     {
-        textAdvValue.text = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mAdvisoryNofPcs.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr)));
+        textAdvValue.text = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mAdvisoryNofPcs.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr), CultureInfo.InvariantCulture));
         textAdvMode.text = DataManager.Instance.GetLocalString( GlobalDefine.DF_MORE_FEWER_TEXTS[itemMdl.iModeOfAdvisory] );
     }
     private void SetWarningAreaValue()
     {
-        textWarnValue.text = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mWarningNofPcs.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr)));
+        textWarnValue.text = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mWarningNofPcs.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr), CultureInfo.InvariantCulture));
         textWarnMode.text = DataManager.Instance.GetLocalString( GlobalDefine.DF_MORE_FEWER_TEXTS[itemMdl.iModeOfWarning] );
     }
 
@@ -987,9 +988,9 @@ public class InputItemController : MonoBehaviour
             isNewRow = true;
         }
 
-        histMdlCurrent.sHistNofPics = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr)));
+        histMdlCurrent.sHistNofPics = DataManager.Instance.ReplaceDecimalPoint(itemMdl.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr), CultureInfo.InvariantCulture));
         decimal dIncDec = (itemMdl.mNumberOfPieces - mNumberOfPiecesTmp);
-        histMdlCurrent.sHistIncDec = DataManager.Instance.ReplaceDecimalPoint(dIncDec.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr)));
+        histMdlCurrent.sHistIncDec = DataManager.Instance.ReplaceDecimalPoint(dIncDec.ToString(DataManager.GetFormatByAfterDotLen(itemMdl.mIncrDecr), CultureInfo.InvariantCulture));
         AppManager.Instance.GetNowYYYYMMDDtimeHHMM( out histMdlCurrent.iHistDate, out histMdlCurrent.iHistTime  );
 
         // The row is placed in the list before its database id is known. The id is written back to

@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Text;
 using System;
+using System.Globalization;
 
 
 public class InventoryCheckListController : MonoBehaviour
@@ -717,7 +718,7 @@ public class InventoryCheckListController : MonoBehaviour
                 continue;
             }
 
-            string strTmp = string.Format("{0}\t{1} {2}", model.sItemName, DataManager.Instance.ReplaceDecimalPoint(model.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(model.mIncrDecr))), model.sNumerative);
+            string strTmp = string.Format("{0}\t{1} {2}", model.sItemName, DataManager.Instance.ReplaceDecimalPoint(model.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(model.mIncrDecr), CultureInfo.InvariantCulture)), model.sNumerative);
             sb.AppendLine(strTmp);
         }
         shareTextTmp = sb.ToString();

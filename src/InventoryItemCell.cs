@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 public class InventoryItemCell : MonoBehaviour
 {
@@ -117,7 +118,7 @@ public class InventoryItemCell : MonoBehaviour
             else
             {
                 this.textNumOfItem.gameObject.SetActive(true);
-                this.textNumOfItem.text = DataManager.Instance.ReplaceDecimalPoint(itemData.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(itemData.mIncrDecr)));
+                this.textNumOfItem.text = DataManager.Instance.ReplaceDecimalPoint(itemData.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(itemData.mIncrDecr), CultureInfo.InvariantCulture));
 
                 // set color by "num of cur. normal/Adv/Warning"
                 advWarnValue = itemData.NormalAdvWarnValue();

@@ -257,6 +257,7 @@ public class InventoryListController : MonoBehaviour
 		// stacks are always pushed together, so their depths follow the folder depth.
 		if (isMoveBack && 0 < stackPrevContentPosYTarget.Count) {
 			pos.y = stackPrevContentPosYTarget.Pop();
+			isMoveBack = false;
 			Debug.Log("pos.y" + pos.y);
 			isContinue = true;
 		} else {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class InventorySearchController : MonoBehaviour
 {
@@ -840,8 +841,8 @@ public class InventorySearchController : MonoBehaviour
     // 金額－表示
     private void SetNumValue()
     {
-        textNumFrom.text = (optionMdl.flagNumFrom ? DataManager.Instance.ReplaceDecimalPoint(optionMdl.numFrom.ToString(DataManager.GetFormatByAfterDotLen(optionMdl.numFrom))) : "---") ;
-        textNumTo.text = (optionMdl.flagNumTo ? DataManager.Instance.ReplaceDecimalPoint(optionMdl.numTo.ToString(DataManager.GetFormatByAfterDotLen(optionMdl.numTo))) : "---");
+        textNumFrom.text = (optionMdl.flagNumFrom ? DataManager.Instance.ReplaceDecimalPoint(optionMdl.numFrom.ToString(DataManager.GetFormatByAfterDotLen(optionMdl.numFrom), CultureInfo.InvariantCulture)) : "---") ;
+        textNumTo.text = (optionMdl.flagNumTo ? DataManager.Instance.ReplaceDecimalPoint(optionMdl.numTo.ToString(DataManager.GetFormatByAfterDotLen(optionMdl.numTo), CultureInfo.InvariantCulture)) : "---");
     }
     #endregion
 

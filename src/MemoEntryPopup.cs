@@ -140,6 +140,7 @@ public class MemoEntryPopup : MonoBehaviour
         this.inputValue.text = this.memoMdlTmp.sMemoValue;
 
         // set transparent
+        LeanTween.cancel(this.canvPopup.gameObject);
         this.canvPopup.alpha = 0.0f;
 
         // to enable interaction

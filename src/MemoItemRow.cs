@@ -90,12 +90,12 @@ public class MemoItemRow : BaseItemRow
 	}
 
 	/// <summary>
-	/// Passes this row, not null, to the controller when the confirmation ends.
+	/// Clears the controller's confirming row when the confirmation ends.
 	/// </summary>
 	public override void CallEndDelConfirm()
 	{
 		InputItemController invCtrl = this.GetComponentInParent<InputItemController>();
-		invCtrl.SetDelConfirmModeRow(this);
+		invCtrl.SetDelConfirmModeRow(null);
 	}
 
 	public override void CallScrollEnable()

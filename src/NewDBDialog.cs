@@ -286,13 +286,13 @@ public class NewDBDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// The file list is built but never passed to the sync call below.
+    /// The sync waits for the own icons and the database file.
     /// </summary>
     private void LocalToiCloud() {
         List<string> ssl = DataManager.Instance.SelectOrgIconFilenameList();
         ssl.Add(DataManager.DBName);
         this.SetiCloudUse(true);
-        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncForLocalToiCloud));
+        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncForLocalToiCloud, ssl.ToArray()));
     }
 
     private void OnCompleteSyncForLocalToiCloud() {

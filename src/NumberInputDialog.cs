@@ -171,6 +171,7 @@ public class NumberInputDialog : MonoBehaviour
         this.SetContent();
 
         // set alpha
+        LeanTween.cancel(this.canvBG.gameObject);
         this.canvBG.alpha = 0.0f;
 
         // to enable interaction
@@ -332,7 +333,7 @@ public class NumberInputDialog : MonoBehaviour
             // Converts hundredths to the shown form: -150 gives "-1.5" and 100 gives "1", since
             // "0.##" drops trailing zeros.
             decimal d = this.currentValue / 100.00m;
-            this.textValue.text = d.ToString("0.##");
+            this.textValue.text = d.ToString("0.##", CultureInfo.InvariantCulture);
         }
         else
         {
@@ -353,7 +354,7 @@ public class NumberInputDialog : MonoBehaviour
         if (txt.Length == 0)
         {
             decimal d = this.currentIncrDecrValue / 100.00m;
-            this.textIncrDecr.text = d.ToString("0.##");
+            this.textIncrDecr.text = d.ToString("0.##", CultureInfo.InvariantCulture);
         }
         else
         {

@@ -147,6 +147,7 @@ public class PriceEntryPopup : MonoBehaviour {
 
 		// Alpha starts at zero and input is enabled at once, so the popup accepts taps while it is
 		// still fading in.
+		LeanTween.cancel(this.canvPopup.gameObject);
 		this.canvPopup.alpha = 0;
 		this.canvPopup.interactable = true;
 		this.canvPopup.blocksRaycasts = true;

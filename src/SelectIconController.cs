@@ -676,6 +676,7 @@ public class SelectIconController : MonoBehaviour {
 	private void OnImage(UM_ImagePickResult result) {
 		SA.Common.Pattern.Singleton<UM_Camera>.Instance.OnImagePicked -= OnImage;
 		if (result.IsSucceeded) {
+			if(orgImage != null) Destroy(orgImage);
 			orgImage = result.image;
 			Debug.Log("+++++++++++++++++++++; Image Size:" + orgImage.width);
 			SetThumbByPhoto(orgImage);

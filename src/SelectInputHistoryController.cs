@@ -100,6 +100,8 @@ public class SelectInputHistoryController : MonoBehaviour {
 
 		// Fade the backdrop in first, then slide the sheet up from one sheet height below. The
 		// backdrop is shrunk only at the end so it never uncovers the sheet mid-move.
+		LeanTween.cancel(rectDialog.gameObject);
+		LeanTween.cancel(canvBG.gameObject);
 		canvBG.alpha = 0.0f;
 		canvBG.interactable = true;
 		canvBG.blocksRaycasts = true;

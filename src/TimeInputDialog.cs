@@ -118,6 +118,8 @@
 			}
 
 			// ダイアログのクリア
+			LeanTween.cancel(rectDialog.gameObject);
+			LeanTween.cancel(canvBG.gameObject);
 			Vector2 anchPos = rectDialog.anchoredPosition;
 			// The dialog starts one dialog height below its rest position and slides up to y = 0.
 			anchPos.y = -rectDialog.rect.height;

@@ -379,6 +379,28 @@ public class ListTests
 	}
 
 	[Fact]
+	public void TheSignKeyKeepsTheDecimalsOnAPhoneWhoseOwnNumbersUseADecimalComma()
+	{
+		CultureInfo phone = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			using var app = new App();
+			app.Run(Add, Name("Milk"), "click btnCurrentValue");
+			app.Run(Keys("1.5"));
+			app.Run("click btnPlusMinus");
+			Assert.Contains("textValue \"-1.5\"", app.Show());
+			app.Run("click btnPlusMinus", "click btnNumberOK", Done, "click 1", "click btnCurrentPlus");
+			Assert.Contains("textCurrent \"2.5\"", app.Show());
+			Assert.Equal("2.5", Scalar("SELECT HistNofPcs AS v FROM T_HISTORIES"));
+			app.NoErrors();
+		}
+		finally { CultureInfo.CurrentCulture = phone; }
+	}
+
+	[Fact]
 	public void DeletingAFolderAfterItsConfirmTakesItsWholeSubtreeWithItsHistoryPricesAndMemos()
 	{
 		using var app = new App();

@@ -86,6 +86,9 @@ public static class LeanTween
 	}
 
 	public static void cancel(int uniqueId) => tweens.RemoveAll(d => d.id == uniqueId);
+	/// <summary>Drops every tween that moves this object or one of its components; their completions never run.</summary>
+	public static void cancel(GameObject gameObject) =>
+		tweens.RemoveAll(d => d.target is GameObject go ? go == gameObject : (d.target as Component)?.gameObject == gameObject);
 
 	public static LTDescr delayedCall(float delayTime, Action callback) =>
 		Add(null, delayTime, () => V4.zero, V4.zero, null).setOnComplete(callback);
