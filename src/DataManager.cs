@@ -661,7 +661,7 @@ public class DataManager : MonoBehaviour
     public bool isInitAd = false;
     const string admobUnitIDBanr = "YOUR_ADMOB_BANNER_UNIT_ID";
     const string admobUnitIDInste = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
-    bool inisializedAdMob = false;
+    bool initializedAdMob = false;
     bool isAdMobInsteClosed = false;
     private BannerView admobBannerView;
     private InterstitialAd admobInste;
@@ -3779,7 +3779,7 @@ public class DataManager : MonoBehaviour
     void InitAdMobAds()
     {
         Debug.Log("InitializeAdMobAds() Called");
-        if(inisializedAdMob)
+        if(initializedAdMob)
             return;
 
         // Every ad request is tagged for child-directed treatment.
@@ -3795,7 +3795,7 @@ public class DataManager : MonoBehaviour
         admobBannerView.Hide();
 
         // 初回から２０秒以上起動した場合に１０分おきで表示
-        inisializedAdMob = true;
+        initializedAdMob = true;
         // The first interstitial is allowed 20 seconds after start, and then every 10 minutes
         // after one is shown (see ShowAdMobInterstitial).
         dtNextInste = DateTime.Now.AddSeconds(20);
@@ -3835,7 +3835,7 @@ public class DataManager : MonoBehaviour
     }
     public void HideAdMobAds()
     {
-        if(!inisializedAdMob)
+        if(!initializedAdMob)
         {
             return;
         }
@@ -3845,7 +3845,7 @@ public class DataManager : MonoBehaviour
         }
     }
     public void ShowAdMobBanner(){
-        if(!inisializedAdMob)
+        if(!initializedAdMob)
         {
             return;
         }
@@ -3861,7 +3861,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     public bool IsHitInterstitialDisplay()
     {
-        if(!inisializedAdMob)
+        if(!initializedAdMob)
         {
             return false;
         }
@@ -3874,7 +3874,7 @@ public class DataManager : MonoBehaviour
     }
     void RequestAdMobInterstitial()
     {
-        if(!inisializedAdMob)
+        if(!initializedAdMob)
         {
             return;
         }
@@ -3904,7 +3904,7 @@ public class DataManager : MonoBehaviour
         admobInste.LoadAd(request);
     }
     public void ShowAdMobInterstitial(){
-        if(!inisializedAdMob)
+        if(!initializedAdMob)
         {
             return;
         }
