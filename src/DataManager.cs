@@ -3039,7 +3039,7 @@ public class DataManager : MonoBehaviour
             yOffset = (int)((sourceHeight - sourceWidth / targetAspect) * 0.5f);
         }
         Color32[] data = source.GetPixels32();
-        Color32[] data2 = new Color32[targetWidth * targetHeight];
+        Color32[] resultData = new Color32[targetWidth * targetHeight];
         for (int y = 0; y < targetHeight; y++) {
             for (int x = 0; x < targetWidth; x++) {
                 var p = new Vector2(Mathf.Clamp(xOffset + x / factor, 0, sourceWidth - 1), Mathf.Clamp(yOffset + y / factor, 0, sourceHeight - 1));
@@ -3050,11 +3050,11 @@ public class DataManager : MonoBehaviour
                 var c4 = data[Mathf.CeilToInt(p.x) + sourceWidth * Mathf.CeilToInt(p.y)];
                 // p.x and p.y are full pixel coordinates rather than fractions, so Lerp clamps
                 // them to 0..1. The source itself is never modified.
-                data2[x + y * targetWidth] = Color.Lerp(Color.Lerp(c1, c2, p.y), Color.Lerp(c3, c4, p.y), p.x);
+                resultData[x + y * targetWidth] = Color.Lerp(Color.Lerp(c1, c2, p.y), Color.Lerp(c3, c4, p.y), p.x);
             }
         }
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, false);
-        result.SetPixels32(data2);
+        result.SetPixels32(resultData);
         result.Apply(true);
         return result;
     }
