@@ -744,8 +744,7 @@ public class DataManager : MonoBehaviour
     /// Inverse of the scaling: 125 becomes 1.25.
     /// </summary>
     static public decimal GetValueDecimalFromInt100(int iVal){
-        decimal ret = (decimal)iVal / 100;
-        return ret;
+        return (decimal)iVal / 100;
     }
     /// <summary>
     /// Picks a display format that keeps as many decimal places as the value needs. 3 gives "0.##",
@@ -895,10 +894,8 @@ public class DataManager : MonoBehaviour
             param[":p_MemoItemName"] = (string)dr["MemoItemName"];
             param[":p_MemoValue"] = (string)dr["MemoValue"];
             // The old database stores these times as REAL; they are truncated to whole seconds.
-            int dtI = (int)(double)dr["dtimeItemName"];
-            int dtV = (int)(double)dr["dtimeValue"];
-            param[":p_dtimeItemName"] = dtI;
-            param[":p_dtimeValue"] = dtV;
+            param[":p_dtimeItemName"] = (int)(double)dr["dtimeItemName"];
+            param[":p_dtimeValue"] = (int)(double)dr["dtimeValue"];
 
             sdb.ExecuteNonQuery(SQL_I_T_MEMOS_MIGRATION, param);
 
@@ -934,8 +931,7 @@ public class DataManager : MonoBehaviour
             param[":p_PriceTime"] = (int)dr["PriceTime"];
             param[":p_PriceStore"] = (string)dr["PriceStore"];
             param[":p_PriceValue"] = (string)dr["PriceValue"];
-            int dt = (int)(double)dr["dtimeStore"];
-            param[":p_dtimeStore"] = dt;
+            param[":p_dtimeStore"] = (int)(double)dr["dtimeStore"];
 
             sdb.ExecuteNonQuery(SQL_I_T_PRICES_MIGRATION, param);
 
@@ -972,8 +968,7 @@ public class DataManager : MonoBehaviour
             param[":p_HistNote"] = (string)dr["HistNote"];
             param[":p_HistIncDec"] = (string)dr["HistIncDec"];
             param[":p_HistNofPcs"] = (string)dr["HistNofPcs"];
-            int dt = (int)(double)dr["dtimeNote"];
-            param[":p_dtimeNote"] = dt;
+            param[":p_dtimeNote"] = (int)(double)dr["dtimeNote"];
 
             sdb.ExecuteNonQuery(SQL_I_T_HISTORIES_MIGRATION, param);
 
@@ -1098,8 +1093,7 @@ public class DataManager : MonoBehaviour
         {
             var param = new Dictionary<string, object>();
             param[":p_Numerative"] = (string)dr["Numerative"];
-            int dt = (int)(double)dr["dtime"];
-            param[":p_dtime"] = dt;
+            param[":p_dtime"] = (int)(double)dr["dtime"];
 
             sdb.ExecuteNonQuery(SQL_I_T_HIST_NUMERATIVE_MIGRATION, param);
 
@@ -1129,8 +1123,7 @@ public class DataManager : MonoBehaviour
         {
             var param = new Dictionary<string, object>();
             param[":p_DateLavel"] = (string)dr["DateLavel"];
-            int dt = (int)(double)dr["dtime"];
-            param[":p_dtime"] = dt;
+            param[":p_dtime"] = (int)(double)dr["dtime"];
 
             sdb.ExecuteNonQuery(SQL_I_T_HIST_DATELABEL_MIGRATION, param);
 
@@ -1160,8 +1153,7 @@ public class DataManager : MonoBehaviour
         {
             var param = new Dictionary<string, object>();
             param[":p_IconID"] = (int)dr["IconID"];
-            int dt = (int)(double)dr["dtime"];
-            param[":p_dtime"] = dt;
+            param[":p_dtime"] = (int)(double)dr["dtime"];
 
             sdb.ExecuteNonQuery(SQL_I_T_HIST_ICON_MIGRATION, param);
 
@@ -2916,8 +2908,7 @@ public class DataManager : MonoBehaviour
     {
         if(filename == string.Empty)
         {
-            var dt = System.DateTime.Now;
-            var stamp = dt.ToString("yyyyMMddHHmmss");
+            var stamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
             filename = stamp + ".png";
             // ストレージ書き込み時間が読み込み時間より微妙に遅いのでExistsチェックで対応
             if(SqliteDatabase.ExistsFileForAndroid(filename))
@@ -3742,8 +3733,7 @@ public class DataManager : MonoBehaviour
         int maxDay = DateTime.DaysInMonth(newYear, newMonth);
         if(maxDay < newDay)  // 31日の翌月のため、月末日に直す。
             newDay = maxDay;
-        int newYmd = newYear * 10000 + newMonth * 100 + newDay;
-        return newYmd;
+        return newYear * 10000 + newMonth * 100 + newDay;
     }
     /// <summary>
     /// Negative hour or minute keeps the original part. ampm is not read.
@@ -3758,13 +3748,11 @@ public class DataManager : MonoBehaviour
             newHour = hour;
         if(0 <= min)
             newMin = min;
-        int newHM = newHour * 100 + newMin;
-        return newHM;
+        return newHour * 100 + newMin;
     }
     public int GetYMDFromDatetime(DateTime dt)
     {
-        int ymd = dt.Year * 10000 + dt.Month * 100 + dt.Day;
-        return ymd;
+        return dt.Year * 10000 + dt.Month * 100 + dt.Day;
     }
 
     public void InitAd(){
