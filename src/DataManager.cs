@@ -1996,7 +1996,7 @@ public class DataManager : MonoBehaviour
             if(itemModel.flgDel)
             {  // 削除
                 // ItemType 0 is a single item; any other type is treated as a group.
-                if(itemModel.iItemType == 0){
+                if(itemModel.iItemType == GlobalDefine.DF_ITEMTYPE_ITEM){
                     delMultiItemIDs.Add(itemModel.iItemID);
                 }else{
                     var mdlFolder = GetCntModel(itemModel.iItemID);

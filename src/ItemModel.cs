@@ -47,7 +47,7 @@ public class ItemModel {
 	/// </summary>
 	public void SetDefaultValuesForGroup() {
 		// Folders get type 1. SetDefaultValues leaves iItemType unchanged.
-		iItemType		= 1;
+		iItemType		= GlobalDefine.DF_ITEMTYPE_FOLDER;
 		iIconID			= SettingData.Instance.defaultFolderIconID;
 		sDateLabel		= string.Empty;
 		sItemName		= string.Empty;
