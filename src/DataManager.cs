@@ -1563,7 +1563,7 @@ public class DataManager : MonoBehaviour
     /// </summary>
     void SetGroupPath(int id, string path)
     {
-        if(dicTree.ContainsKey(id)==true)
+        if(dicTree.ContainsKey(id))
         {
             TreeCntModel mdlFolder = dicTree[id];
             path = path + (path == string.Empty? string.Empty : " / ") + mdlFolder.sItemName;
