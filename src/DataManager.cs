@@ -1455,7 +1455,6 @@ public class DataManager : MonoBehaviour
         count = 0;
         foreach (DataRow dr in dataTable.Rows)
         {
-            int wItemID = (int)dr["ItemID"];
             ItemModel itemMdl = new ItemModel();
             int nPcs = (int)dr["NumberOfPieces"];
             int nAdv = (int)dr["AdvisoryNofPcs"];
