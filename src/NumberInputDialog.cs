@@ -132,9 +132,9 @@ public class NumberInputDialog : MonoBehaviour
 
         this.dialogMdl = dialogMdl;
         // Truncated to int: values are hundredths, so anything past two decimals is lost.
-        this.currentValue = (int)dialogMdl.iValue;
-        this.currentIncrDecrValue = (int)dialogMdl.iIncrDecr;
-        this.currentInputType = (int)dialogMdl.iType;
+        this.currentValue = dialogMdl.iValue;
+        this.currentIncrDecrValue = dialogMdl.iIncrDecr;
+        this.currentInputType = dialogMdl.iType;
 
         this.SetMinMaxValue(dialogMdl.mMin, dialogMdl.mMax);
 
