@@ -179,7 +179,7 @@ public class NumberInputDialog : MonoBehaviour
         this.canvBG.blocksRaycasts = true;
 
         // show dialog
-        LeanTween.alphaCanvas(this.canvBG, 1.0f, 0.15f);
+        LeanTween.alphaCanvas(this.canvBG, 1.0f, GlobalDefine.DF_ANITIME_DIALOG_SHOW);
     }
 
     //
@@ -187,7 +187,7 @@ public class NumberInputDialog : MonoBehaviour
     //
     private void HideDialog()
     {
-        LeanTween.alphaCanvas(this.canvBG, 0.0f, 0.15f).setOnComplete(() =>
+        LeanTween.alphaCanvas(this.canvBG, 0.0f, GlobalDefine.DF_ANITIME_DIALOG_HIDE).setOnComplete(() =>
         {
             // to disable interaction
             this.canvBG.interactable = false;
