@@ -1436,18 +1436,18 @@ public class InputItemController : MonoBehaviour
             case GlobalDefine.SubInfo.History:
             {
                 // "Show all" is offered only when the limited query came back with more than 30
-                // rows. The comparison is against OrgOffsetBottom, which also holds 30.
-                objShowAll.SetActive( isHistShowAll == false && OrgOffsetBottom < listHistModels.Count );
+                // rows. The comparison is against GlobalDefine.DF_HIST_LIST_LIMIT, which holds 30.
+                objShowAll.SetActive( isHistShowAll == false && GlobalDefine.DF_HIST_LIST_LIMIT < listHistModels.Count );
                 break;
             }
             case GlobalDefine.SubInfo.Price:
             {
-                objShowAll.SetActive( isPriceShowAll == false && OrgOffsetBottom < listPriceModels.Count );
+                objShowAll.SetActive( isPriceShowAll == false && GlobalDefine.DF_PRICE_LIST_LIMIT < listPriceModels.Count );
                 break;
             }
             case GlobalDefine.SubInfo.Memo:
             {
-                objShowAll.SetActive( isMemoShowAll == false && OrgOffsetBottom < listMemoModels.Count );
+                objShowAll.SetActive( isMemoShowAll == false && GlobalDefine.DF_MEMO_LIST_LIMIT < listMemoModels.Count );
                 break;
             }
         }
@@ -1650,10 +1650,10 @@ public class InputItemController : MonoBehaviour
             listHistModels = DataManager.Instance.SelectHistories(itemMdl.iItemID, ! isHistShowAll);
         }
 
-        // In the limited view, when the query returns more than OrgOffsetBottom (30) rows, the
+        // In the limited view, when the query returns more than DF_HIST_LIST_LIMIT (30) rows, the
         // first one is skipped. The extra row tells the code there is more to show without showing
         // it.
-        bool isSkipFirstRow = ! isHistShowAll && OrgOffsetBottom < listHistModels.Count;
+        bool isSkipFirstRow = ! isHistShowAll && GlobalDefine.DF_HIST_LIST_LIMIT < listHistModels.Count;
 
         foreach( HistModel histMdl in listHistModels )
         {
@@ -1698,7 +1698,7 @@ public class InputItemController : MonoBehaviour
             listPriceModels = DataManager.Instance.SelectPrices(itemMdl.iItemID, ! isPriceShowAll);
         }
 
-        bool isSkipFirstRow = ! isPriceShowAll && OrgOffsetBottom < listPriceModels.Count;
+        bool isSkipFirstRow = ! isPriceShowAll && GlobalDefine.DF_PRICE_LIST_LIMIT < listPriceModels.Count;
 
         foreach( PriceModel priceMdl in listPriceModels )
         {
@@ -1732,7 +1732,7 @@ public class InputItemController : MonoBehaviour
             listMemoModels = DataManager.Instance.SelectMemos(itemMdl.iItemID, ! isMemoShowAll);
         }
 
-        bool isSkipFirstRow = ! isMemoShowAll && OrgOffsetBottom < listMemoModels.Count;
+        bool isSkipFirstRow = ! isMemoShowAll && GlobalDefine.DF_MEMO_LIST_LIMIT < listMemoModels.Count;
 
         foreach( MemoModel memoMdl in listMemoModels )
         {
