@@ -225,11 +225,11 @@ public class HistEntryPopup : MonoBehaviour
     /// </summary>
     private String GetValueStringCalcPlusMinus(String s, Decimal mIncr)
     {
-        Decimal num = 0;
+        Decimal value = 0;
         s = s.Replace(SettingData.Instance.decimalPoint, ".");
-        decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out num);
-        num = DataManager.Instance.CheckMimMaxValueAndReturnValue(num, mIncr);
-        string strIncr = DataManager.Instance.ReplaceDecimalPoint(num.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
+        decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
+        value = DataManager.Instance.CheckMimMaxValueAndReturnValue(value, mIncr);
+        string strIncr = DataManager.Instance.ReplaceDecimalPoint(value.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
         return strIncr;
     }
 

@@ -607,13 +607,13 @@ public class InputItemController : MonoBehaviour
     /// Besides enabling Revert, this sets flgEdited. Passing false also resets the flag that Hide
     /// reports.
     /// </summary>
-    private void EnableRevertButton(bool iOn)
+    private void EnableRevertButton(bool isOn)
     {
-        flgEdited = iOn ? 1 : 0;
+        flgEdited = isOn ? 1 : 0;
 
         if ( ! IsDoneCancel() )
         {
-            btnRevert.interactable = iOn;
+            btnRevert.interactable = isOn;
         }
     }
 
@@ -2078,27 +2078,27 @@ public class InputItemController : MonoBehaviour
 
         BaseItemRow[] rows = tfListContent.GetComponentsInChildren<BaseItemRow>();
 
-        int largetCnt = -1;
+        int targetIndex = -1;
 
         for(int n = 0 ; n < rows.Length ; n ++)
         {
             if( y0IdxPos - ySizeTmp * (n + 1) < yPosDrag ) // 下端との比較
             {
-                largetCnt = n;
+                targetIndex = n;
                 break;
             }
         }
 
         // Dragging below the last row clamps to the last slot, so the index stays within
         // rows.Length - 1.
-        if( largetCnt == -1 ) // 末端より下にドラッグした場合は、末端としておく
+        if( targetIndex == -1 ) // 末端より下にドラッグした場合は、末端としておく
         {
-            largetCnt = rows.Length - 1;
+            targetIndex = rows.Length - 1;
         }
 
         // Rows are tweened only when the target slot changes, which keeps one tween per crossing
         // instead of one per drag event.
-        if( prevTargetIndex == largetCnt )
+        if( prevTargetIndex == targetIndex )
         {
             return;
         }
@@ -2106,9 +2106,9 @@ public class InputItemController : MonoBehaviour
         // Moving down shifts the rows between the old and new slot up by one slot. rows[n-1] is
         // used because the dragged row was moved to the end of the sibling list, so every later
         // row sits one index earlier.
-        if( prevTargetIndex < largetCnt ) // ドラッグ前より、下にドラッグしたら
+        if( prevTargetIndex < targetIndex ) // ドラッグ前より、下にドラッグしたら
         {
-            for(int n = prevTargetIndex + 1 ; n <= largetCnt ; n ++)
+            for(int n = prevTargetIndex + 1 ; n <= targetIndex ; n ++)
             {
                 RectTransform objRt = rows[n-1].GetComponent<RectTransform>();
                 // The target is the centre of slot n-1: the top edge minus (n-1) row heights minus
@@ -2118,19 +2118,19 @@ public class InputItemController : MonoBehaviour
                 // released.
                 hashIDForItemMoveAnime.Add(lId);
             }
-            prevTargetIndex = largetCnt;
+            prevTargetIndex = targetIndex;
 
             SetListEdited();
         }
-        else if( largetCnt < prevTargetIndex ) // ドラッグ前より上にドラッグしたら
+        else if( targetIndex < prevTargetIndex ) // ドラッグ前より上にドラッグしたら
         {
-            for(int n = largetCnt ; n < prevTargetIndex ; n ++)
+            for(int n = targetIndex ; n < prevTargetIndex ; n ++)
             {
                 RectTransform objRt = rows[n].GetComponent<RectTransform>();
                 int lId = LeanTween.moveY(objRt, y0IdxPos - ySizeTmp * (n+1) - ySizeTmp * 0.5f, animeTimeMoveItem ).id;
                 hashIDForItemMoveAnime.Add(lId);
             }
-            prevTargetIndex = largetCnt;
+            prevTargetIndex = targetIndex;
 
             SetListEdited();
         }

@@ -569,10 +569,10 @@ public class NumberInputDialog : MonoBehaviour
         bool isCurrentFirst = isIncrDecr ? this.isFirstIncrDecr : this.isFirst;
 
         // 今までの値、0スタート
-        string s = isCurrentFirst ? "0" : sText;
+        string sPrev = isCurrentFirst ? "0" : sText;
 
 
-        string n = string.Empty;    // 計算後の値
+        string sNew = string.Empty;    // 計算後の値
 
         // 初回入力は0クリア
         if (isIncrDecr)
@@ -588,34 +588,34 @@ public class NumberInputDialog : MonoBehaviour
 
         // A leading zero is replaced, so typing 5 gives "5" and not "05", while the dot gives
         // "0.".
-        if (s == "0")
+        if (sPrev == "0")
         {
             // 初期値で0の場合
             if (sVal == "0")
             {
-                n = "0";    // 0と入力
+                sNew = "0";    // 0と入力
             }
             else if (isDot)
             {
-                n = "0.";  // .
+                sNew = "0.";  // .
             }
             else
             {
-                n = sVal;   // others
+                sNew = sVal;   // others
             }
         }
         else
         {
             // add value
-            n = s + sVal;
+            sNew = sPrev + sVal;
         }
 
-        Debug.Log(n);
+        Debug.Log(sNew);
 
         decimal dec = 0;
 
         // If parsing fails, dec stays 0 and the value becomes zero.
-        decimal.TryParse(n, NumberStyles.Number, CultureInfo.InvariantCulture, out dec);
+        decimal.TryParse(sNew, NumberStyles.Number, CultureInfo.InvariantCulture, out dec);
 
         // Example: "12.34" gives 1234; more than two decimals cannot reach here because input is
         // blocked, and the rest is truncated toward zero.
@@ -642,13 +642,13 @@ public class NumberInputDialog : MonoBehaviour
 
             // Raw text is kept after a dot or a trailing ".0", which a formatted number would
             // drop.
-            this.SetIntIncrDecrValueToText(isDot || this.IsDotZero(n) ? n : string.Empty);
+            this.SetIntIncrDecrValueToText(isDot || this.IsDotZero(sNew) ? sNew : string.Empty);
         }
         else
         {
             this.currentValue = (int)val;
 
-            this.SetIntValueToText(isDot || this.IsDotZero(n) ? n : string.Empty);
+            this.SetIntValueToText(isDot || this.IsDotZero(sNew) ? sNew : string.Empty);
         }
     }
 
