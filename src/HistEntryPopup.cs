@@ -229,8 +229,7 @@ public class HistEntryPopup : MonoBehaviour
         s = s.Replace(SettingData.Instance.decimalPoint, ".");
         decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
         value = DataManager.Instance.CheckMimMaxValueAndReturnValue(value, mIncr);
-        string strIncr = DataManager.Instance.ReplaceDecimalPoint(value.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
-        return strIncr;
+        return DataManager.Instance.ReplaceDecimalPoint(value.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
     }
 
     /// <summary>

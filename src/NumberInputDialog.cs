@@ -619,9 +619,7 @@ public class NumberInputDialog : MonoBehaviour
 
         // Example: "12.34" gives 1234; more than two decimals cannot reach here because input is
         // blocked, and the rest is truncated toward zero.
-        decimal decDiv = dec * 100;
-
-        long val = (long)decDiv;
+        long val = (long)(dec * 100);
 
         // min max
         if (dec < this.minVal)
