@@ -46,7 +46,7 @@ public class HistEntryPopup : MonoBehaviour
         HidePopup();
 
         // Set only when ShowPopup arrived before Start, so the stored arguments are valid.
-        if (isShowStartEnd != false)
+        if (isShowStartEnd)
         {
             ShowPopup(histMdl, CallbackPopupOK, CallbackPopupCancel, canvCtrl, incrDecr);
         }
@@ -134,7 +134,7 @@ public class HistEntryPopup : MonoBehaviour
 
     private void CallbackDateOnOff(Boolean isOn)
     {
-        if (isOn == true)
+        if (isOn)
         {
             // A date of zero means unset; turning the toggle on fills in the current date and time
             // so the fields are never shown empty.
