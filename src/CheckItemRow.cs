@@ -23,9 +23,9 @@ public class CheckItemRow : MonoBehaviour {
 	/// <summary>
 	/// Values set before Start are kept and shown once Start runs.
 	/// </summary>
-	public void SetValues(bool isOn, string s, System.Action<bool> callActionSetValue) {
+	public void SetValues(bool isOn, string itemName, System.Action<bool> callActionSetValue) {
 		this.isOn = isOn;
-		this.sItemName = s;
+		this.sItemName = itemName;
 		this.callActionSetValue = callActionSetValue;
 
 		SetContent();

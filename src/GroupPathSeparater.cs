@@ -28,8 +28,8 @@ public class GroupPathSeparater : MonoBehaviour {
 		// Re-parented a frame after Start and kept in world position, then set last among the
 		// parent's children so it draws above the rows.
 		tfShortCutButton.SetParent(transform.parent, true);
-		int sibi = transform.parent.childCount + 1;
-		tfShortCutButton.SetSiblingIndex(sibi);
+		int sibIdx = transform.parent.childCount + 1;
+		tfShortCutButton.SetSiblingIndex(sibIdx);
 	}
 
 	public void SetValues(int itemID, string path, System.Action<int> callbackShortCut) {

@@ -203,23 +203,23 @@ public class InventoryCheckListController : MonoBehaviour
         DataManager.Instance.MakeGroupPathTree();
 
         // When only switching between list and grid, the items already loaded are reused, unless
-        // none are loaded yet or a reload has been asked for. num then stays at the cached count.
-        int num = listItem.Count;
+        // none are loaded yet or a reload has been asked for. cntCheck then stays at the cached count.
+        int cntCheck = listItem.Count;
         if (isSwitchList)
         {
             if (listItem.Count == 0 || isReloadDataBase)
             {
-                listItem = DataManager.Instance.SelectItemListForCheckList(out num, false);
+                listItem = DataManager.Instance.SelectItemListForCheckList(out cntCheck, false);
             }
         }
         else
         {
-            listItem = DataManager.Instance.SelectItemListForCheckList(out num, false);
+            listItem = DataManager.Instance.SelectItemListForCheckList(out cntCheck, false);
         }
 
         isReloadDataBase = false;
 
-        SetBadge(num);
+        SetBadge(cntCheck);
 
         DoSort();
 
@@ -273,10 +273,10 @@ public class InventoryCheckListController : MonoBehaviour
             foreach (ItemModel item in listItem)
             {
                 // 新しい行を生成
-                GameObject obj = Instantiate(prefabInventoryItemCell, tfContentGrid);
-                InventoryItemCell cell = obj.GetComponent<InventoryItemCell>();
+                GameObject objCell = Instantiate(prefabInventoryItemCell, tfContentGrid);
+                InventoryItemCell cell = objCell.GetComponent<InventoryItemCell>();
                 cell.SetValues(item, CallbackOnClickItemCell);
-                obj.name = item.iItemID.ToString();
+                objCell.name = item.iItemID.ToString();
                 counter += 1;
 
                 if (100 <= counter)
@@ -491,7 +491,7 @@ public class InventoryCheckListController : MonoBehaviour
     {
         SetActiveCaptureCanvasAndCamera(true);
 
-        var obj = Instantiate(tfContent.gameObject, rectCanvasForCapt.transform);
+        var objContentCpy = Instantiate(tfContent.gameObject, rectCanvasForCapt.transform);
 
         Vector2 screenMin = RectTransformUtility.WorldToScreenPoint(cameraForCapt, rectMinPos.position);
         Vector2 screenMax = RectTransformUtility.WorldToScreenPoint(cameraForCapt, rectMaxPos.position);
@@ -514,7 +514,7 @@ public class InventoryCheckListController : MonoBehaviour
         DestoryCaptureTexture();
         imgCapture.texture = destination;
 
-        Destroy(obj);
+        Destroy(objContentCpy);
         SetActiveCaptureCanvasAndCamera(false);
     }
 

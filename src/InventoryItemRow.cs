@@ -473,8 +473,8 @@ public class InventoryItemRow : MonoBehaviour
 			this.GetComponentInParent<InventoryListController>();
 		if (invCtrl != null) {
 			// The sibling index tells the controller which row is being dragged.
-			int i = this.transform.GetSiblingIndex();
-			invCtrl.SetGripMode(isGripMode, rectThis, i);
+			int sibIdx = this.transform.GetSiblingIndex();
+			invCtrl.SetGripMode(isGripMode, rectThis, sibIdx);
 		}
 	}
 

@@ -844,10 +844,10 @@ public class InventoryListController : MonoBehaviour
 
 	private void CountAndSetBadge()
 	{
-		int iCntDateAdv;
-		DataManager.Instance.SelectItemListForCheckList(out iCntDateAdv, true, 0);
+		int iCntCheck;
+		DataManager.Instance.SelectItemListForCheckList(out iCntCheck, true, 0);
 		CanvasController cc = GetComponentInParent<CanvasController>();
-		cc.SetBadgeNumber(iCntDateAdv);
+		cc.SetBadgeNumber(iCntCheck);
 	}
 
 	// コンテンツ上をドラッグ
@@ -1207,11 +1207,11 @@ public class InventoryListController : MonoBehaviour
 	}
 
 	private void SetNormalListPos(bool isAnime = false) {
-		RectTransform rrounder = SettingData.Instance.lastListThumb == 0 ? scrollRect.GetComponent<RectTransform>() : scrollRectGrid.GetComponent<RectTransform>();
+		RectTransform rTarget = SettingData.Instance.lastListThumb == 0 ? scrollRect.GetComponent<RectTransform>() : scrollRectGrid.GetComponent<RectTransform>();
 		Image tgtImgScrollRectBG = SettingData.Instance.lastListThumb == 0 ? imgScrollRectBG : imgScrollRectBGGrid;
 		CanvasGroup tgtCanvGp =  SettingData.Instance.lastListThumb == 0 ? canvGpOverForSlideMove : canvGpOverForSlideMoveGrid;
 		if (isAnime) {
-			LeanTween.moveX(rrounder, 0f, scrollSpeedRGrip).setOnComplete(() => {
+			LeanTween.moveX(rTarget, 0f, scrollSpeedRGrip).setOnComplete(() => {
 				GetComponent<GraphicRaycaster>().enabled = true;
 				tgtImgScrollRectBG.color = Color.clear;
 				DestoryCaptureTexture();
@@ -1219,7 +1219,7 @@ public class InventoryListController : MonoBehaviour
 				tgtCanvGp.gameObject.SetActive(false);
 			});
 		} else {
-			rrounder.anchoredPosition = new Vector2(0, rrounder.anchoredPosition.y);
+			rTarget.anchoredPosition = new Vector2(0, rTarget.anchoredPosition.y);
 			GetComponent<GraphicRaycaster>().enabled = true;
 			tgtImgScrollRectBG.color = Color.clear;
 			DestoryCaptureTexture();

@@ -739,14 +739,14 @@ public class InventorySearchController : MonoBehaviour
 
     #region 金額スピン
     // 日付未設定のスイッチ操作
-    private void CallbackOnClickSwitchNotSet(bool b)
+    private void CallbackOnClickSwitchNotSet(bool isOn)
     {
         // Turning "date not set" on clears both purchase-date bounds (0 means no bound). Turning
         // it off leaves the dates as they are.
-        optionMdl.isDateNotSet = b;
+        optionMdl.isDateNotSet = isOn;
         SetStateNotSet();
 
-        if (b)
+        if (isOn)
         {
             optionMdl.dateFrom = 0;
             optionMdl.dateTo = 0;
@@ -828,10 +828,10 @@ public class InventorySearchController : MonoBehaviour
     }
 
     // 金額＞オンオフボタン操作のコールバック
-    private void CallbackOnClickSwitchNum(bool b)
+    private void CallbackOnClickSwitchNum(bool isOn)
     {
-        optionMdl.flagNumFrom = b;
-        optionMdl.flagNumTo = b;
+        optionMdl.flagNumFrom = isOn;
+        optionMdl.flagNumTo = isOn;
 
         ChangeStateSwitchNum();
 
@@ -930,9 +930,9 @@ public class InventorySearchController : MonoBehaviour
     }
 
     // 日付(更新日) popup
-    private void ShowDateEntryPopup(int flag)
+    private void ShowDateEntryPopup(int dateOrUpdated)
     {
-        flgDateOrUpdated = flag;
+        flgDateOrUpdated = dateOrUpdated;
         Debug.Log("ShowDateEntryPopup():" + flgDateOrUpdated);
 
         objDateEntryPopup.SetActive(true);
