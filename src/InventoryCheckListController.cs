@@ -511,14 +511,14 @@ public class InventoryCheckListController : MonoBehaviour
         RenderTexture.active = null;
         Destroy(rt);
 
-        DestoryCaptureTexture();
+        DestroyCaptureTexture();
         imgCapture.texture = destination;
 
         Destroy(objContentCpy);
         SetActiveCaptureCanvasAndCamera(false);
     }
 
-    private void DestoryCaptureTexture()
+    private void DestroyCaptureTexture()
     {
         if (imgCapture.texture != null)
         {
@@ -779,7 +779,7 @@ public class InventoryCheckListController : MonoBehaviour
         int pages = 1 + (int)captSizeH / (int)area.height;
         Debug.Log("pages:" + pages);
 
-        List<Color[]> lstTexturePixcels = new List<Color[]>();
+        List<Color[]> lstTexturePixels = new List<Color[]>();
         int resizedWidth = 0;
         int resizedHeight = 0;
 
@@ -835,7 +835,7 @@ public class InventoryCheckListController : MonoBehaviour
                 // does not depend on the screen resolution.
                 Texture2D resizedTexture = DataManager.Instance.ScaleTexture(destination, (int)(destination.width / fR), (int)(destination.height / fR));
                 resizedTexture.Apply();
-                lstTexturePixcels.Add(resizedTexture.GetPixels());
+                lstTexturePixels.Add(resizedTexture.GetPixels());
                 resizedWidth = resizedTexture.width;
                 resizedHeight += resizedTexture.height;
 
@@ -852,16 +852,16 @@ public class InventoryCheckListController : MonoBehaviour
             }
 
             textureResultScaledTmp = new Texture2D(resizedWidth, resizedHeight, TextureFormat.RGB24, false);
-            List<Color> allPixcels = new List<Color>();
+            List<Color> allPixels = new List<Color>();
             // ReadPixels and GetPixels order rows from the bottom up, so pages are joined in
             // reverse. That puts the first page, the top of the list, at the top of the final
             // image.
-            for (int n = lstTexturePixcels.Count - 1; 0 <= n; n--)
+            for (int n = lstTexturePixels.Count - 1; 0 <= n; n--)
             {
-                allPixcels.AddRange(lstTexturePixcels[n]);
+                allPixels.AddRange(lstTexturePixels[n]);
             }
 
-            textureResultScaledTmp.SetPixels(allPixcels.ToArray());
+            textureResultScaledTmp.SetPixels(allPixels.ToArray());
             textureResultScaledTmp.Apply();
         }
 

@@ -32,7 +32,7 @@ public class InventoryItemCell : MonoBehaviour
 
     private const float BG_ALPHA = 0.92f;
     private const float BG_DATE_ALPHA = 0.80f;
-    private const float BG_DATECAPTE_ALPHA = 0.80f;
+    private const float BG_DATECAPT_ALPHA = 0.80f;
 
 
     public ItemModel itemData;
@@ -184,7 +184,7 @@ public class InventoryItemCell : MonoBehaviour
                 {
                     this.dateCapt.SetActive(true);
                     this.SetImageBG(this.textDateCapt, this.imageDateCaptBG,
-                        InventoryItemCell.BG_DATECAPTE_ALPHA, true);
+                        InventoryItemCell.BG_DATECAPT_ALPHA, true);
                 }
             }
 

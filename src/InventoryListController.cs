@@ -564,7 +564,7 @@ public class InventoryListController : MonoBehaviour
 		Destroy(renderTexture);
 
 		// Frees the previous capture texture before the new one replaces it.
-		DestoryCaptureTexture();
+		DestroyCaptureTexture();
 
 		imgCapture.texture = tex;
 
@@ -572,7 +572,7 @@ public class InventoryListController : MonoBehaviour
 		SetActiveCaptureCanvasAndCamera(false);
 	}
 
-	private void DestoryCaptureTexture()
+	private void DestroyCaptureTexture()
 	{
 		if (imgCapture.texture != null) {
 			Destroy(imgCapture.texture);
@@ -638,7 +638,7 @@ public class InventoryListController : MonoBehaviour
 	{
 		ChangeEditMode(true);
 		isEdited = false;
-		SetEnableButtonSwitchListhThumbAndSort(false);
+		SetEnableButtonSwitchListThumbAndSort(false);
 		if (SettingData.Instance.lastListThumb == 0) {
 			InventoryItemRow[] arrInvRow = tfContent.GetComponentsInChildren<InventoryItemRow>();
 			foreach (InventoryItemRow row in arrInvRow) {
@@ -656,7 +656,7 @@ public class InventoryListController : MonoBehaviour
 	public void OnClickEditDone()
 	{
 		ChangeEditMode(false);
-		SetEnableButtonSwitchListhThumbAndSort(true);
+		SetEnableButtonSwitchListThumbAndSort(true);
 		if (SettingData.Instance.lastListThumb == 0) {
 			InventoryItemRow[] arrInvRow = tfContent.GetComponentsInChildren<InventoryItemRow>();
 			foreach (InventoryItemRow row in arrInvRow) {
@@ -732,7 +732,7 @@ public class InventoryListController : MonoBehaviour
 		LeanTween.moveX(rTarget, 0f, GlobalDefine.DF_ANITIME_MOVE_PAGE).setEaseOutQuad().setOnComplete(() => {
 			// The background tween is stopped here because it runs longer than the page move.
 			LeanTween.cancel(animeIDForBGImage);
-			DestoryCaptureTexture();
+			DestroyCaptureTexture();
 			imgCapture.gameObject.SetActive(false);
 			GetComponent<GraphicRaycaster>().enabled = true;
 			imgScrollRectBG.color = Color.clear;
@@ -777,7 +777,7 @@ public class InventoryListController : MonoBehaviour
 		rImage.anchoredPosition = new Vector2(0, rImage.anchoredPosition.y);
 
 		LeanTween.moveX(rImage, rImage.rect.width, GlobalDefine.DF_ANITIME_MOVE_OVPAGE).setOnComplete(() => {
-			DestoryCaptureTexture();
+			DestroyCaptureTexture();
 			imgCapture.gameObject.SetActive(false);
 		});
 		imgCapture.color = Color.white;
@@ -1108,7 +1108,7 @@ public class InventoryListController : MonoBehaviour
 		btnSwithThumb.gameObject.SetActive(!isListState);
 	}
 
-	private void SetEnableButtonSwitchListhThumbAndSort(bool isOn) {
+	private void SetEnableButtonSwitchListThumbAndSort(bool isOn) {
 		btnSwitchList.interactable = isOn;
 		btnSwithThumb.interactable = isOn;
 		chgbtnSort.SetInteractable(isOn);
@@ -1214,7 +1214,7 @@ public class InventoryListController : MonoBehaviour
 			LeanTween.moveX(rTarget, 0f, scrollSpeedRGrip).setOnComplete(() => {
 				GetComponent<GraphicRaycaster>().enabled = true;
 				tgtImgScrollRectBG.color = Color.clear;
-				DestoryCaptureTexture();
+				DestroyCaptureTexture();
 				imgCapture.gameObject.SetActive(false);
 				tgtCanvGp.gameObject.SetActive(false);
 			});
@@ -1222,7 +1222,7 @@ public class InventoryListController : MonoBehaviour
 			rTarget.anchoredPosition = new Vector2(0, rTarget.anchoredPosition.y);
 			GetComponent<GraphicRaycaster>().enabled = true;
 			tgtImgScrollRectBG.color = Color.clear;
-			DestoryCaptureTexture();
+			DestroyCaptureTexture();
 			imgCapture.gameObject.SetActive(false);
 			tgtCanvGp.gameObject.SetActive(false);
 		}
