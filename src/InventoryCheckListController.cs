@@ -261,7 +261,7 @@ public class InventoryCheckListController : MonoBehaviour
 
                 // At most 100 rows or cells are built. isLimit below counts only the non-group
                 // items, so group headers do not count toward the message.
-                if (100 <= counter)
+                if (GlobalDefine.DF_CHECK_LIST_LIMIT <= counter)
                 {
                     break;
                 }
@@ -279,14 +279,14 @@ public class InventoryCheckListController : MonoBehaviour
                 objCell.name = item.iItemID.ToString();
                 counter += 1;
 
-                if (100 <= counter)
+                if (GlobalDefine.DF_CHECK_LIST_LIMIT <= counter)
                 {
                     break;
                 }
             }
         }
 
-        if (100 < CountListItemsNoGroup())
+        if (GlobalDefine.DF_CHECK_LIST_LIMIT < CountListItemsNoGroup())
         {
             isLimit = true;
         }
@@ -301,7 +301,7 @@ public class InventoryCheckListController : MonoBehaviour
         int result = 0;
         foreach (var mdl in listItem)
         {
-            if (mdl.iItemType == 1) continue;
+            if (mdl.iItemType == GlobalDefine.DF_ITEMTYPE_FOLDER) continue;
             result += 1;
         }
         return result;
@@ -713,7 +713,7 @@ public class InventoryCheckListController : MonoBehaviour
         // quantity with the item's decimal places and its unit.
         foreach (var model in listItem)
         {
-            if (model.iItemType == 1)
+            if (model.iItemType == GlobalDefine.DF_ITEMTYPE_FOLDER)
             {
                 continue;
             }

@@ -403,7 +403,7 @@ public class InventorySearchController : MonoBehaviour
                 // At most 100 rows or cells are built. Group header rows are not counted. For
                 // example, 250 matches draw the first 100 entries.
                 cnt++;
-                if (100 <= cnt)
+                if (GlobalDefine.DF_SEARCH_LIST_LIMIT <= cnt)
                 {
                     break;
                 }
@@ -419,7 +419,7 @@ public class InventorySearchController : MonoBehaviour
                 objCell.name = item.iItemID.ToString();
 
                 cnt++;
-                if (100 <= cnt)
+                if (GlobalDefine.DF_SEARCH_LIST_LIMIT <= cnt)
                 {
                     break;
                 }
@@ -427,7 +427,7 @@ public class InventorySearchController : MonoBehaviour
         }
         // The limit message depends on how many non-group items were found, not on how many rows
         // were drawn. With exactly 100 items, everything fits and no message is shown.
-        if (100 < CountListItemsNoGroup())
+        if (GlobalDefine.DF_SEARCH_LIST_LIMIT < CountListItemsNoGroup())
         {
             isLimit = true;
         }
@@ -482,7 +482,7 @@ public class InventorySearchController : MonoBehaviour
 
         foreach (var item in listItem)
         {
-            if (item.iItemType == 1) continue;
+            if (item.iItemType == GlobalDefine.DF_ITEMTYPE_FOLDER) continue;
 
             cnt++;
         }
