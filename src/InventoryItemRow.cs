@@ -383,7 +383,7 @@ public class InventoryItemRow : MonoBehaviour
 		}
 		// Only a type-1 row with children asks for confirmation, and only when the setting is on;
 		// otherwise the row is deleted at once.
-		if (SettingData.Instance.isDeleteConfirm == true &&
+		if (SettingData.Instance.isDeleteConfirm &&
 		    itemData.iItemType == GlobalDefine.DF_ITEMTYPE_FOLDER &&
 		    CheckExistItemsInThisGroup()) 
 		{

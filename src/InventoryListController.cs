@@ -292,7 +292,7 @@ public class InventoryListController : MonoBehaviour
     int CountListItems() {
 		int iCnt = 0;
 		foreach (ItemModel item in listItem) {
-			if (item.flgDel == true) {
+			if (item.flgDel) {
 				continue;
 			}
 			iCnt++;

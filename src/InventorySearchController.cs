@@ -234,7 +234,7 @@ public class InventorySearchController : MonoBehaviour
         { // アクティブでない
             if (isResultShown)
             { // 検索結果表示状態
-                if (DataManager.Instance.isResetSerchResult == true)
+                if (DataManager.Instance.isResetSerchResult)
                 {
                     ShowSearchOptions(false);
                 }
@@ -294,9 +294,6 @@ public class InventorySearchController : MonoBehaviour
             // SetValues runs after the slide has started, so the rows are built while the result
             // panel is moving in.
             SetValues();
-        }
-        else
-        {
         }
     }
 
@@ -392,7 +389,7 @@ public class InventorySearchController : MonoBehaviour
                 InventoryItemRowShortCut _row = objRow.GetComponent<InventoryItemRowShortCut>();
                 // The last flag is true for any sort other than parent/child order. Those views
                 // have no group headers, so each row has to carry its own group context.
-                _row.SetValues(item, CallbackOnClickItem, CallbackOnClickShortCut, SettingData.Instance.lastSortIndexSearch==0?false:true);
+                _row.SetValues(item, CallbackOnClickItem, CallbackOnClickShortCut, SettingData.Instance.lastSortIndexSearch != 0);
                 objRow.name = item.iItemID.ToString();
 
                 var rectOfRow = objRow.GetComponent<RectTransform>();
@@ -467,7 +464,7 @@ public class InventorySearchController : MonoBehaviour
 
         foreach (var item in listItem)
         {
-            if (item.flgDel == true) continue;
+            if (item.flgDel) continue;
 
             cnt++;
         }
@@ -685,7 +682,7 @@ public class InventorySearchController : MonoBehaviour
     // リスト・サムネイル表示切り替えスイッチの表示状態の設定
     private void SetSwitchListThumb()
     {
-        var isList = (SettingData.Instance.lastListThumbSearch == 0 ? true : false);
+        var isList = (SettingData.Instance.lastListThumbSearch == 0);
 
         btnSwitchList.gameObject.SetActive(isList);
         btnSwithThumb.gameObject.SetActive(!isList);
@@ -985,7 +982,7 @@ public class InventorySearchController : MonoBehaviour
         // picked earlier.
         if (flgDateOrUpdated == 0)
         {
-            if(btnOnOffFromDate.isOn == true)
+            if(btnOnOffFromDate.isOn)
             {
                 this.optionMdl.dateFrom = tmpFromDateYMD;
             }
@@ -994,7 +991,7 @@ public class InventorySearchController : MonoBehaviour
                 this.optionMdl.dateFrom = 0;
             }
 
-            if (btnOnOffToDate.isOn == true)
+            if (btnOnOffToDate.isOn)
             {
                 this.optionMdl.dateTo = tmpToDateYMD;
             }
@@ -1007,7 +1004,7 @@ public class InventorySearchController : MonoBehaviour
         }
         else
         {
-            if (btnOnOffFromDate.isOn == true)
+            if (btnOnOffFromDate.isOn)
             {
                 this.optionMdl.upDateFrom = tmpFromDateYMD;
             }
@@ -1016,7 +1013,7 @@ public class InventorySearchController : MonoBehaviour
                 this.optionMdl.upDateFrom = 0;
             }
 
-            if (btnOnOffToDate.isOn == true)
+            if (btnOnOffToDate.isOn)
             {
                 this.optionMdl.upDateTo = tmpToDateYMD;
             }
