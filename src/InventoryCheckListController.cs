@@ -718,8 +718,7 @@ public class InventoryCheckListController : MonoBehaviour
                 continue;
             }
 
-            string strTmp = string.Format("{0}\t{1} {2}", model.sItemName, DataManager.Instance.ReplaceDecimalPoint(model.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(model.mIncrDecr), CultureInfo.InvariantCulture)), model.sNumerative);
-            sb.AppendLine(strTmp);
+            sb.AppendLine(string.Format("{0}\t{1} {2}", model.sItemName, DataManager.Instance.ReplaceDecimalPoint(model.mNumberOfPieces.ToString(DataManager.GetFormatByAfterDotLen(model.mIncrDecr), CultureInfo.InvariantCulture)), model.sNumerative));
         }
         shareTextTmp = sb.ToString();
         Debug.Log(shareTextTmp);
