@@ -755,13 +755,13 @@ public class InventoryListController : MonoBehaviour
 	/// </summary>
 	public void MoveGroupOut()
 	{
-		ScrollRect tgtscrollRect = SettingData.Instance.lastListThumb == 0 ? scrollRect : scrollRectGrid;
+		ScrollRect tgtScrollRect = SettingData.Instance.lastListThumb == 0 ? scrollRect : scrollRectGrid;
 		Image tgtImgScrollRectBG = SettingData.Instance.lastListThumb == 0 ? imgScrollRectBG : imgScrollRectBGGrid;
 		CanvasGroup tgtCanvGp =  SettingData.Instance.lastListThumb == 0 ? canvGpOverForSlideMove : canvGpOverForSlideMoveGrid;
 
 		GetComponent<GraphicRaycaster>().enabled = false;
 
-		RectTransform rTarget = tgtscrollRect.GetComponent<RectTransform>();
+		RectTransform rTarget = tgtScrollRect.GetComponent<RectTransform>();
 		Vector2 pos = rTarget.anchoredPosition;
 		pos.x = -rTarget.rect.width * 0.3f;
 		rTarget.anchoredPosition = pos;
@@ -797,13 +797,13 @@ public class InventoryListController : MonoBehaviour
 	/// </summary>
 	private void MoveGroupOutForSlide()
 	{
-		ScrollRect tgtscrollRect = SettingData.Instance.lastListThumb == 0 ? scrollRect : scrollRectGrid;
+		ScrollRect tgtScrollRect = SettingData.Instance.lastListThumb == 0 ? scrollRect : scrollRectGrid;
 		Image tgtImgScrollRectBG = SettingData.Instance.lastListThumb == 0 ? imgScrollRectBG : imgScrollRectBGGrid;
 		CanvasGroup tgtCanvGp =  SettingData.Instance.lastListThumb == 0 ? canvGpOverForSlideMove : canvGpOverForSlideMoveGrid;
 
 		GetComponent<GraphicRaycaster>().enabled = false;
 
-		RectTransform rTarget = tgtscrollRect.GetComponent<RectTransform>();
+		RectTransform rTarget = tgtScrollRect.GetComponent<RectTransform>();
 		Vector2 pos = rTarget.anchoredPosition;
 		pos.x = -rTarget.rect.width * 0.3f;
 		rTarget.anchoredPosition = pos;
