@@ -363,10 +363,10 @@ public class AppManager : MonoBehaviour
             // character, so any name of two or more characters that starts with T or t is counted.
             DataTable dt = db.ExecuteQuery("SELECT count(*) AS cnt FROM sqlite_master WHERE type='table' AND tbl_name LIKE 'T_%';", null);
 
-            foreach (DataRow row1 in dt.Rows)
+            foreach (DataRow row in dt.Rows)
             {
                 // A count(*) query always returns one row, so this loop decides on its first row.
-                int count = (int)row1["cnt"];
+                int count = (int)row["cnt"];
                 Debug.Log("cnt:" + count);
                 // The database is accepted only if it has exactly 15 such tables. Fewer or more
                 // both fail.
@@ -730,11 +730,11 @@ public class AppManager : MonoBehaviour
             {
                 isCheckingPassCode = false;
 
-                int num = 0;
+                int enteredCode = 0;
                 // Compares the value as a number, so "0042" matches a stored passCode of 42.
                 // TryParse leaves 0 if parsing fails.
-                int.TryParse(sbPassCode.ToString(), out num);
-                if(num == SettingData.Instance.passCode)
+                int.TryParse(sbPassCode.ToString(), out enteredCode);
+                if(enteredCode == SettingData.Instance.passCode)
                 {
                     LeanTween.alphaCanvas(canvScreeLock, 0, 0.5f)
                         .setOnComplete(() => {

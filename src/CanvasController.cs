@@ -172,15 +172,15 @@ public class CanvasController : MonoBehaviour {
                 // A reminder is scheduled only for a date whose warning count is above both zero
                 // and the highest count seen so far. Counts that stay the same or drop produce no
                 // new reminder.
-                int tmpCurrentWarnings = nowWarnings;
+                int highestWarnings = nowWarnings;
                 foreach( int date in notifyDateList ) {
                     int warningsAtNotify = 0;
                     DataManager.Instance.SelectItemListForCheckList( out warningsAtNotify, true, date );
 
-                    if( 0 < warningsAtNotify && tmpCurrentWarnings < warningsAtNotify ) {
+                    if( 0 < warningsAtNotify && highestWarnings < warningsAtNotify ) {
                         // 現在値以上のデータの有効通知は加算する
                         countNewWarnings ++;
-                        tmpCurrentWarnings = warningsAtNotify;
+                        highestWarnings = warningsAtNotify;
 
                         DateTime dtNotify = DataManager.Instance.GetDatetimeWithYYYYMMDDandHHMM( date, SettingData.Instance.iNotificationTime );
 

@@ -348,12 +348,12 @@ public class ColorManager : MonoBehaviour
         // The theme ID doubles as the column index into every role's colour array.
         id = settingData.GetThemeColorID();
 
-        int iCol;
-        iCol = (int)clType;
+        int iRow;
+        iRow = (int)clType;
         // Guards only the upper bounds: an enum value past the last row, or a theme ID past the
         // role's configured colours, yields Color.clear. A negative theme ID is not checked here,
         // and an unassigned array field would fail on Length.
-        if ((iCol >= clList.Length) || (id >= clList[iCol].Length))
+        if ((iRow >= clList.Length) || (id >= clList[iRow].Length))
         {
             return Color.clear;
         }
@@ -362,7 +362,7 @@ public class ColorManager : MonoBehaviour
         // Rows are roles and columns are themes, so each role's array in the Inspector needs one
         // entry per theme. For example, with theme ID 2 and a role array of length 2, the lookup
         // returns clear instead of a colour.
-        col = clList[iCol][id];
+        col = clList[iRow][id];
         return col;
     }
 }

@@ -114,8 +114,8 @@ public class NewDBDialog : MonoBehaviour
     {
         // Icon file names are taken from the freshly synced DB, so that DB must already be in
         // place.
-        List<string> ssl = DataManager.Instance.SelectOrgIconFilenameList();
-        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncImages, ssl.ToArray()));
+        List<string> iconFileNames = DataManager.Instance.SelectOrgIconFilenameList();
+        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncImages, iconFileNames.ToArray()));
     }
 
     /// <summary>
@@ -289,10 +289,10 @@ public class NewDBDialog : MonoBehaviour
     /// The sync waits for the own icons and the database file.
     /// </summary>
     private void LocalToiCloud() {
-        List<string> ssl = DataManager.Instance.SelectOrgIconFilenameList();
-        ssl.Add(DataManager.DBName);
+        List<string> syncFileNames = DataManager.Instance.SelectOrgIconFilenameList();
+        syncFileNames.Add(DataManager.DBName);
         this.SetiCloudUse(true);
-        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncForLocalToiCloud, ssl.ToArray()));
+        StartCoroutine(AppManager.Instance.WaitForSyncDBFile(this.OnCompleteSyncForLocalToiCloud, syncFileNames.ToArray()));
     }
 
     private void OnCompleteSyncForLocalToiCloud() {

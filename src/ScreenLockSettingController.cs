@@ -196,13 +196,13 @@ public class ScreenLockSettingController : MonoBehaviour {
 		Debug.Log("CallbackNumberDialogChoose:" + dialogMdl.iValue);
 
 		// Converts back from the scaled value, so 123400 becomes 1234.
-		decimal d = DataManager.GetValueDecimalFromInt100 (dialogMdl.iValue);
+		decimal enteredCode = DataManager.GetValueDecimalFromInt100 (dialogMdl.iValue);
 
 		// A negative entry has its sign dropped rather than being rejected.
-		if (d < 0) d *= -1;
+		if (enteredCode < 0) enteredCode *= -1;
 
 		// The cast to int drops any fractional part the dialog allowed.
-		SettingData.Instance.SetAndSaveKeyPassCode((int)d);
+		SettingData.Instance.SetAndSaveKeyPassCode((int)enteredCode);
 		this.textPasscode.text = SettingData.Instance.passCode.ToString ("D4");
 	}
 

@@ -68,9 +68,9 @@ public class TextLocalizer : MonoBehaviour
 			// locale for enlish on UI prefab
 			if(useScalingX) {
 				RectTransform rect = GetComponent<RectTransform>();
-				float s = AppManager.IsJP ? scaleXJp : scaleXEn;
+				float scaleX = AppManager.IsJP ? scaleXJp : scaleXEn;
 				Vector3 vec = rect.localScale;
-				vec.x = s;
+				vec.x = scaleX;
 				rect.localScale = vec;
 			}
 		}
