@@ -72,7 +72,7 @@ public class AppManager : MonoBehaviour
     /// Only one pending callback is kept, so a second LoadSceneAdditive before the first scene
     /// loads replaces the first callback.
     /// </summary>
-    private System.Action<GameObject> callbackLoadSceneAdditve;
+    private System.Action<GameObject> callbackLoadSceneAdditive;
     private bool isCheckingPassCode;
 
     //==============================================================
@@ -522,7 +522,7 @@ public class AppManager : MonoBehaviour
     //==============================================================
     public void LoadSceneAdditive(string sceneName, System.Action<GameObject> callbackLoaded)
     {
-        callbackLoadSceneAdditve = callbackLoaded;
+        callbackLoadSceneAdditive = callbackLoaded;
         // The handler removes itself on the first sceneLoaded event, so any other scene load that
         // happens first will take the callback.
         SceneManager.sceneLoaded += OnLoadSceneAdditiveCallback; //コールバックを登録
@@ -541,7 +541,7 @@ public class AppManager : MonoBehaviour
             // handle null.
             go = goArray[0];
         }
-        callbackLoadSceneAdditve(go);
+        callbackLoadSceneAdditive(go);
     }
 
     public void UnloadSceneAdditived(string sceneName)
