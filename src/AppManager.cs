@@ -670,9 +670,7 @@ public class AppManager : MonoBehaviour
 
     private bool IsFileDownloadedAll(string[] filenames)
     {
-        bool IsCompleted = true;
-
-        return IsCompleted;
+        return true;
     }
     //==============================================================
     //--------------------------------------------------------------

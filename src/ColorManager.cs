@@ -334,8 +334,7 @@ public class ColorManager : MonoBehaviour
     /// </summary>
     public Color GetColor(ColorType clType)
     {
-        SettingData settingData;
-        settingData = SettingData.Instance;
+        SettingData settingData = SettingData.Instance;
         // Without settings there is no theme to choose, so callers get a fully transparent colour
         // rather than an exception.
         if (settingData == null)
@@ -344,12 +343,10 @@ public class ColorManager : MonoBehaviour
             return Color.clear;
         }
 
-        int id;
         // The theme ID doubles as the column index into every role's colour array.
-        id = settingData.GetThemeColorID();
+        int id = settingData.GetThemeColorID();
 
-        int iRow;
-        iRow = (int)clType;
+        int iRow = (int)clType;
         // Guards only the upper bounds: an enum value past the last row, or a theme ID past the
         // role's configured colours, yields Color.clear. A negative theme ID is not checked here,
         // and an unassigned array field would fail on Length.
@@ -358,11 +355,9 @@ public class ColorManager : MonoBehaviour
             return Color.clear;
         }
 
-        Color col;
         // Rows are roles and columns are themes, so each role's array in the Inspector needs one
         // entry per theme. For example, with theme ID 2 and a role array of length 2, the lookup
         // returns clear instead of a colour.
-        col = clList[iRow][id];
-        return col;
+        return clList[iRow][id];
     }
 }

@@ -339,8 +339,7 @@ public class NewDBDialog : MonoBehaviour
         if (File.Exists(oldDBpath) || this.isOldDBIniCloud)
         {
             // if old data exists
-            int total = DataManager.Instance.CountTotalRowsMigrationTable();
-            this.maxStep += total;
+            this.maxStep += DataManager.Instance.CountTotalRowsMigrationTable();
         }
         else
         {

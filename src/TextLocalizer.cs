@@ -42,8 +42,7 @@ public class TextLocalizer : MonoBehaviour
 				if(sJapanese != string.Empty) {
 					if(sKey == string.Empty) {
 						// The ◆ marker stands for a line break in the serialized strings.
-						string s = sJapanese.Replace("◆", "\n");
-						text.text = s;
+						text.text = sJapanese.Replace("◆", "\n");
 					}
 					text.fontSize = fontSizeJp;
 				}
@@ -51,8 +50,7 @@ public class TextLocalizer : MonoBehaviour
             else
             {
 				if(sKey == string.Empty) {
-					string s = sEnglish.Replace("◆", "\n");
-					text.text = s;
+					text.text = sEnglish.Replace("◆", "\n");
 				}
 				text.fontSize = fontSizeEn;
 			}
