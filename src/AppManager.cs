@@ -163,7 +163,7 @@ public class AppManager : MonoBehaviour
     private void Start()
     {
         // A missing key counts as first run, because the default 1 is anything but 0.
-        isFirstRun = (PlayerPrefs.GetInt("FlagFirstRun", 1) == 0) ? false: true;
+        isFirstRun = PlayerPrefs.GetInt("FlagFirstRun", 1) != 0;
         objSyncMessage.SetActive(false);
         canvScreeLock.gameObject.SetActive(false);
 

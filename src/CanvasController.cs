@@ -71,7 +71,7 @@ public class CanvasController : MonoBehaviour {
 	}
 
     void OnSyncCheckCompleted() {
-        if( AppManager.Instance.IsCorrectTableCount() == false ) {
+        if( !AppManager.Instance.IsCorrectTableCount() ) {
             AppManager.Instance.ShowNoDBError();
             return;
         }
@@ -134,7 +134,7 @@ public class CanvasController : MonoBehaviour {
     }
 
     void OnApplicationPause(bool pauseStatus) {
-        if( pauseStatus == true ) {
+        if( pauseStatus ) {
             // Backgraund
             SetBadgeAndNotification();
         } else {

@@ -68,7 +68,7 @@ public class DispSettingGridController : MonoBehaviour {
     }
 
     void SetContent() {
-        if( this.isStarted == false ) return;
+        if( !this.isStarted ) return;
 
         // Rows are rebuilt on each call. Destroy takes effect at the end of the frame, so old and
         // new rows exist together until then.

@@ -154,7 +154,7 @@ public class SaveLocationMngController : MonoBehaviour {
 
 		// A stored value of anything other than zero counts as using iCloud; a missing key reads
 		// as local.
-		this.isUseICloud = ((PlayerPrefs.GetInt ("UseICloud", 0) == 0) ? false : true);
+		this.isUseICloud = (PlayerPrefs.GetInt ("UseICloud", 0) != 0);
 
 		if (AppManager.IsJP) {
 			this.objButtonMsgJp.SetActive (true);

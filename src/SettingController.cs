@@ -337,7 +337,7 @@ public class SettingController : MonoBehaviour {
 	#region　CallbackSegNewItem
 	void CallbackSegNewItem ( int n ) {
 		// Index 0 maps to true (new items at the head); every other index maps to false.
-		SettingData.Instance.SetAndSaveKeyNewOrderHead ( (segNewItem.selectedIndex == 0 ? true : false ) );
+		SettingData.Instance.SetAndSaveKeyNewOrderHead ( segNewItem.selectedIndex == 0 );
 	}
 	#endregion
 
