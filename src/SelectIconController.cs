@@ -252,13 +252,13 @@ public class SelectIconController : MonoBehaviour {
 			}
 			int nTgtID = 0;
 			for(int i = 0 ; i < 23 ; i++) {
-				GameObject objNew = Instantiate(prefabCategoryCell, tfCategoryContent) as GameObject;
+				GameObject objNew = Instantiate(prefabCategoryCell, tfCategoryContent);
 				IconCategoryCell t = objNew.GetComponent<IconCategoryCell>();
 				t.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("IconCategory_" + (i + 1)), CallbackOnClickCategoryCell);
 				nTgtID++;
 			}
 
-			GameObject objNew2 = Instantiate(prefabCategoryCell, tfCategoryContent) as GameObject;
+			GameObject objNew2 = Instantiate(prefabCategoryCell, tfCategoryContent);
 			IconCategoryCell t2 = objNew2.GetComponent<IconCategoryCell>();
 			t2.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("Download old version icons"), CallbackOnClickOldIconLinkCell, true);
 		}
@@ -281,7 +281,7 @@ public class SelectIconController : MonoBehaviour {
 			Texture2D t = DataManager.Instance.GetIconTextureWithID(nTgtID, true);
 			if(t != null) {
 				if(2 < t.width) {
-					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent) as GameObject;
+					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = nTgtID.ToString();
 					IconImageCell n = objNew.GetComponent<IconImageCell>();
 					n.SetValues(nTgtID, t, CallbackOnClickPresetIcon);
@@ -324,7 +324,7 @@ public class SelectIconController : MonoBehaviour {
 			Texture2D t = DataManager.Instance.GetTextureFromFilepath(p.Value, true);
 			if(t != null) {
 				if(2 < t.width) {
-					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent) as GameObject;
+					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = p.Key.ToString();
 					IconImageCell n = objNew.GetComponent<IconImageCell>();
 					n.SetValues(p.Key, t, CallbackOnClickOrgIcon);
@@ -379,7 +379,7 @@ public class SelectIconController : MonoBehaviour {
 			Texture2D t = DataManager.Instance.GetIconTextureWithID(id, true);			
 			if(t != null) {
 				if(2 < t.width) {
-					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent) as GameObject;
+					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = id.ToString();
 					IconImageCell n = objNew.GetComponent<IconImageCell>();
 					n.SetValues(id, t, CallbackOnClickRecentIcon);

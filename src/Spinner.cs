@@ -95,7 +95,7 @@ public class Spinner : MonoBehaviour {
 	float InstantinateItem(int val, string lbl, bool isDummy, float y) {
 		float ret = y;
 
-		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform) as GameObject;
+		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform);
 		tmpObj.name = val.ToString();
 
 		RectTransform rectItem = tmpObj.GetComponent<RectTransform>();

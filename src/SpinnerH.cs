@@ -94,7 +94,7 @@ public class SpinnerH : MonoBehaviour {
 	float InstantinateItem(int val, string lbl, bool isDummy, float x) {
 		float ret = x;
 
-		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform) as GameObject;
+		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform);
 		tmpObj.name = val.ToString();
 
 		RectTransform rectItem = tmpObj.GetComponent<RectTransform>();
