@@ -26,7 +26,7 @@ public class SafeAreaLayoutGroup : MonoBehaviour
             // on a 2436 screen gives 0.548.
             heightRatio = cs.referenceResolution.y / Screen.height;
             y *= heightRatio;
-            float b = (float)132;  //下部余白
+            float b = 132;  //下部余白
             b = b * cs.referenceResolution.y / Screen.height;
         }
 

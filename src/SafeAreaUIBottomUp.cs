@@ -18,7 +18,7 @@ public class SafeAreaUIBottomUp : MonoBehaviour
                 trans = trans.parent;
             }
             CanvasScaler cs = trans.GetComponent<CanvasScaler>();
-            float b = (float)132;  //下部余白
+            float b = 132;  //下部余白
             b = b * cs.referenceResolution.y / Screen.height;
         }
     }

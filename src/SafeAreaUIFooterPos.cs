@@ -19,7 +19,7 @@ public class SafeAreaUIFooterPos: MonoBehaviour
                 trans = trans.parent;
             }
             CanvasScaler cs = trans.GetComponent<CanvasScaler>();
-            float b = (float)132;  //下部余白
+            float b = 132;  //下部余白
             // Ratio of reference height to screen height, used to convert the pixel margin to
             // canvas units.
             heightRatio = cs.referenceResolution.y / Screen.height;

@@ -18,7 +18,7 @@ public class SafeAreaUIResize : MonoBehaviour
             }
             CanvasScaler cs = trans.GetComponent<CanvasScaler>();
             float y = 30; //上部余白
-            float b = (float)132;  //下部余白
+            float b = 132;  //下部余白
             // Both margins are converted from pixels to reference units of the nearest
             // CanvasScaler.
             y = y * cs.referenceResolution.y / Screen.height;
