@@ -253,14 +253,14 @@ public class SelectIconController : MonoBehaviour {
 			int nTgtID = 0;
 			for(int i = 0 ; i < 23 ; i++) {
 				GameObject objNew = Instantiate(prefabCategoryCell, tfCategoryContent);
-				IconCategoryCell t = objNew.GetComponent<IconCategoryCell>();
-				t.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("IconCategory_" + (i + 1)), CallbackOnClickCategoryCell);
+				IconCategoryCell cell = objNew.GetComponent<IconCategoryCell>();
+				cell.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("IconCategory_" + (i + 1)), CallbackOnClickCategoryCell);
 				nTgtID++;
 			}
 
-			GameObject objNew2 = Instantiate(prefabCategoryCell, tfCategoryContent);
-			IconCategoryCell t2 = objNew2.GetComponent<IconCategoryCell>();
-			t2.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("Download old version icons"), CallbackOnClickOldIconLinkCell, true);
+			GameObject objOldIconLink = Instantiate(prefabCategoryCell, tfCategoryContent);
+			IconCategoryCell oldIconLinkCell = objOldIconLink.GetComponent<IconCategoryCell>();
+			oldIconLinkCell.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("Download old version icons"), CallbackOnClickOldIconLinkCell, true);
 		}
 	}
 	void SetPresetIconContent() {
@@ -283,8 +283,8 @@ public class SelectIconController : MonoBehaviour {
 				if(2 < t.width) {
 					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = nTgtID.ToString();
-					IconImageCell n = objNew.GetComponent<IconImageCell>();
-					n.SetValues(nTgtID, t, CallbackOnClickPresetIcon);
+					IconImageCell cell = objNew.GetComponent<IconImageCell>();
+					cell.SetValues(nTgtID, t, CallbackOnClickPresetIcon);
 				} else {
 					Destroy(t);
 					Debug.Log("BREAKKKKKK:" + nTgtID);
@@ -326,8 +326,8 @@ public class SelectIconController : MonoBehaviour {
 				if(2 < t.width) {
 					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = p.Key.ToString();
-					IconImageCell n = objNew.GetComponent<IconImageCell>();
-					n.SetValues(p.Key, t, CallbackOnClickOrgIcon);
+					IconImageCell cell = objNew.GetComponent<IconImageCell>();
+					cell.SetValues(p.Key, t, CallbackOnClickOrgIcon);
 				} else {
 					Destroy(t);
 				}
@@ -381,8 +381,8 @@ public class SelectIconController : MonoBehaviour {
 				if(2 < t.width) {
 					GameObject objNew = Instantiate(prefabIconImageCell, tfIconsContent);
 					objNew.name = id.ToString();
-					IconImageCell n = objNew.GetComponent<IconImageCell>();
-					n.SetValues(id, t, CallbackOnClickRecentIcon);
+					IconImageCell cell = objNew.GetComponent<IconImageCell>();
+					cell.SetValues(id, t, CallbackOnClickRecentIcon);
 				} else {
 					Destroy(t);
 				}
@@ -493,8 +493,8 @@ public class SelectIconController : MonoBehaviour {
 	void ClearAllCheck() {
 		hashsetSelectedIconIDs.Clear();
 		hashsetUsedIconIDs.Clear();
-		foreach(IconImageCell i in tfIconsContent.GetComponentsInChildren<IconImageCell>()) {
-			i.SetCheck(false);
+		foreach(IconImageCell cell in tfIconsContent.GetComponentsInChildren<IconImageCell>()) {
+			cell.SetCheck(false);
 		}
 	}
 
