@@ -32,31 +32,31 @@ public class MutableSegmentController : MonoBehaviour
     /// </summary>
     public void SetItemValues(string[] aryText, int initialSelectedIndex)
     {
-        int num = 0;
+        int shownCount = 0;
         if (aryText != null)
         {
             foreach (var text in aryText)
             {
-                if (num < listSegItems.Count)
+                if (shownCount < listSegItems.Count)
                 {
-                    listSegItems[num].gameObject.SetActive(true);
-                    listSegItems[num].SetValues(num, text);
+                    listSegItems[shownCount].gameObject.SetActive(true);
+                    listSegItems[shownCount].SetValues(shownCount, text);
                 }
                 else
                 {
                     var obj = Instantiate(prefabSegItem, tfContent);
                     var segItem  = obj.GetComponent<SegmentItem>();
-                    segItem.SetValues(num, text);
+                    segItem.SetValues(shownCount, text);
                     listSegItems.Add(segItem);
                 }
                 // The callback is set again on reused items, so a pooled item always points at
                 // this controller.
-                listSegItems[num].SetOnClickCallback(OnClickSegmentItem);
-                num++;
+                listSegItems[shownCount].SetOnClickCallback(OnClickSegmentItem);
+                shownCount++;
             }
         }
 
-        for (int i = num; i < listSegItems.Count; i++)
+        for (int i = shownCount; i < listSegItems.Count; i++)
         {
             // Surplus items stay in the pool but are hidden. SetSelectedItem stops at the first
             // hidden one.

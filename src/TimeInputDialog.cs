@@ -217,9 +217,9 @@
             // to 1 - 23
             List<int> vals = new List<int>();
             List<string> labels = new List<string>();
-            int c = (is12hours) ? 1 : 0;
+            int start = (is12hours) ? 1 : 0;
             int end = (is12hours) ? 12 : 23;
-            for (int i = c; i <= end; i++) {
+            for (int i = start; i <= end; i++) {
                 vals.Add(i);
                 labels.Add(i.ToString());
             }
