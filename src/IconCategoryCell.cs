@@ -23,10 +23,10 @@ public class IconCategoryCell : MonoBehaviour
         this.SetContent();
     }
 
-    public void SetValues(int id, string s, System.Action<int> callbackOnClick, bool isLink = false)
+    public void SetValues(int id, string sName, System.Action<int> callbackOnClick, bool isLink = false)
     {
         this.id = id;
-        this.sName = s;
+        this.sName = sName;
         this.isLink = isLink;
 
         this.callbackOnClick = callbackOnClick;
