@@ -71,14 +71,14 @@ public class Spinner : MonoBehaviour {
 			// With wrap on, a copy of the last value goes first, so scrolling up past the top
 			// shows it.
 			if(i == 0 && csToggler.verticalWrap) {
-				posY = InstantinateItem(listValues[listValues.Count-1], 
+				posY = InstantiateItem(listValues[listValues.Count-1], 
 				                        listLabels[listValues.Count-1], true, posY);
 			}
 
-			posY = InstantinateItem(listValues[i], listLabels[i], false, posY);
+			posY = InstantiateItem(listValues[i], listLabels[i], false, posY);
 
 			if(i == listValues.Count - 1 && csToggler.verticalWrap) {
-				posY = InstantinateItem(listValues[0], listLabels[0], true, posY);
+				posY = InstantiateItem(listValues[0], listLabels[0], true, posY);
 			}
 		}
 
@@ -92,7 +92,7 @@ public class Spinner : MonoBehaviour {
 		csToggler.CenterOnToggled();
 	}
 	
-	float InstantinateItem(int val, string lbl, bool isDummy, float y) {
+	float InstantiateItem(int val, string lbl, bool isDummy, float y) {
 		float ret = y;
 
 		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform);

@@ -71,14 +71,14 @@ public class SpinnerH : MonoBehaviour {
 		float posX = 0;
 		for (int i=0; i < listValues.Count; i++) {
 			if(i == 0 && csToggler.horizontalWrap) {
-				posX = InstantinateItem(listValues[listValues.Count-1], 
+				posX = InstantiateItem(listValues[listValues.Count-1], 
 				                        listLabels[listValues.Count-1], true, posX);
 			}
 
-			posX = InstantinateItem(listValues[i], listLabels[i], false, posX);
+			posX = InstantiateItem(listValues[i], listLabels[i], false, posX);
 
 			if(i == listValues.Count - 1 && csToggler.horizontalWrap) {
-				posX = InstantinateItem(listValues[0], listLabels[0], true, posX);
+				posX = InstantiateItem(listValues[0], listLabels[0], true, posX);
 			}
 		}
 
@@ -91,7 +91,7 @@ public class SpinnerH : MonoBehaviour {
 		csToggler.CenterOnToggled();
 	}
 	
-	float InstantinateItem(int val, string lbl, bool isDummy, float x) {
+	float InstantiateItem(int val, string lbl, bool isDummy, float x) {
 		float ret = x;
 
 		GameObject tmpObj = GameObject.Instantiate(prefabSpinItem, rectContent.transform);
