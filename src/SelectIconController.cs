@@ -750,8 +750,7 @@ public class SelectIconController : MonoBehaviour {
 	}
 
 	Texture2D MakeTrimTexture(Texture2D baseTexture) {
-		Texture2D t = DataManager.Instance.AlphaAddTexture(baseTexture, texForTrim, false);
-		return t;
+		return DataManager.Instance.AlphaAddTexture(baseTexture, texForTrim, false);
 	}
 
 	Texture2D MakeTrimTextureMini(Texture2D baseTexture) {
@@ -841,10 +840,8 @@ public class SelectIconController : MonoBehaviour {
 		Debug.Log("vLayoutGp:" + vLayoutGp.padding);
 		Debug.Log("pos:" + pos);
 		Debug.Log("size:" + size);
-		float fH = vLayoutGp.padding.top + vLayoutGp.padding.bottom;
-		size.y = -fH;
-		float fY = vLayoutGp.padding.top - vLayoutGp.padding.bottom;
-		pos.y = -(fY) * 0.5f;
+		size.y = -(vLayoutGp.padding.top + vLayoutGp.padding.bottom);
+		pos.y = -(vLayoutGp.padding.top - vLayoutGp.padding.bottom) * 0.5f;
 		rectGrip.anchoredPosition = pos;
 		rectGrip.sizeDelta = size;
 	}
