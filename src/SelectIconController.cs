@@ -251,7 +251,7 @@ public class SelectIconController : MonoBehaviour {
 				Destroy(child.gameObject);
 			}
 			int nTgtID = 0;
-			for(int i = 0 ; i < 23 ; i++) {
+			for(int i = 0 ; i < GlobalDefine.DF_ICON_CATEGORY_NUM ; i++) {
 				GameObject objNew = Instantiate(prefabCategoryCell, tfCategoryContent);
 				IconCategoryCell cell = objNew.GetComponent<IconCategoryCell>();
 				cell.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("IconCategory_" + (i + 1)), CallbackOnClickCategoryCell);

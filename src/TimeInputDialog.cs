@@ -231,7 +231,7 @@
                 if (12 < tmpH) {
                     tmpH -= 12;
                 }
-                spinHour.SetValues(vals.ToArray(), labels.ToArray(), tmpH, 100, CallbackSpinEnded);
+                spinHour.SetValues(vals.ToArray(), labels.ToArray(), tmpH, spinWidth, CallbackSpinEnded);
             } else {
                 spinHour.SetValues(vals.ToArray(), labels.ToArray(), currentDateTime.Hour, spinWidth, CallbackSpinEnded);
             }
