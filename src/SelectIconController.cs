@@ -254,7 +254,7 @@ public class SelectIconController : MonoBehaviour {
 			for(int i = 0 ; i < GlobalDefine.DF_ICON_CATEGORY_NUM ; i++) {
 				GameObject objNew = Instantiate(prefabCategoryCell, tfCategoryContent);
 				IconCategoryCell cell = objNew.GetComponent<IconCategoryCell>();
-				cell.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString("IconCategory_" + (i + 1)), CallbackOnClickCategoryCell);
+				cell.SetValues(nTgtID + 1, DataManager.Instance.GetLocalString(GlobalDefine.DF_ICON_CATEGORY_KEY + (i + 1)), CallbackOnClickCategoryCell);
 				nTgtID++;
 			}
 
@@ -573,7 +573,7 @@ public class SelectIconController : MonoBehaviour {
 		btnOrgIconAddEditPopOK.interactable = false;
 		if(targetIconIDForAddEdit == 0) {
 			SetOrgIconAddEditPopTitle(true);
-			textFileName.text = "---";
+			textFileName.text = GlobalDefine.DF_NONE_STRVALUE;
 			rawImageThumb.color = ColorManager.Instance.GetColor(ColorManager.ColorType.Mark);
 			rawImageThumb.texture = null;
 			segTrimShape.SetSelectedItem(SettingData.Instance.lastOrgIconShape);
