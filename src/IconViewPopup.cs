@@ -26,7 +26,7 @@ public class IconViewPopup : MonoBehaviour
         isStarted = true;
         HidePopup();
 
-        if (isShowStartEnd != false)
+        if (isShowStartEnd)
         {
             ShowPopup(itemMdl, OnClickChangeIcon);
         }

@@ -110,7 +110,7 @@ public class Spinner : MonoBehaviour {
 
 		Toggle itemToggle = tmpObj.GetComponent<Toggle>();
 		if(isDummy) {
-			if(isDummy) tmpObj.name += "_dummy";
+			tmpObj.name += "_dummy";
 			// Wrap copies lose their Toggle, so they never join the group or become the selected
 			// value.
 			GameObject.Destroy(itemToggle);

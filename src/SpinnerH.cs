@@ -108,7 +108,7 @@ public class SpinnerH : MonoBehaviour {
 
 		Toggle itemToggle = tmpObj.GetComponent<Toggle>();
 		if(isDummy) {
-			if(isDummy) tmpObj.name += "_dummy";
+			tmpObj.name += "_dummy";
 			GameObject.Destroy(itemToggle);
 		} else {
 			itemToggle.group = tglGroup;
