@@ -2523,7 +2523,7 @@ public class DataManager : MonoBehaviour
         return listNotifyDate;
     }
     //増減値を適用した時にマイナス記号最大値を超えた少数を表示させて入力したときのエラーを回避
-    public decimal CheckMimMaxValueAndReturnValue(decimal mVal, decimal mIncr)
+    public decimal CheckMinMaxValueAndReturnValue(decimal mVal, decimal mIncr)
     {
         decimal mResult = mVal + mIncr;
         if(mResult <= -GlobalDefine.DF_MAXVALUE){  // マイナス値最大値に判定か同じ場合

@@ -228,7 +228,7 @@ public class HistEntryPopup : MonoBehaviour
         Decimal value = 0;
         s = s.Replace(SettingData.Instance.decimalPoint, ".");
         decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
-        value = DataManager.Instance.CheckMimMaxValueAndReturnValue(value, mIncr);
+        value = DataManager.Instance.CheckMinMaxValueAndReturnValue(value, mIncr);
         return DataManager.Instance.ReplaceDecimalPoint(value.ToString(DataManager.GetFormatByAfterDotLen(mIncr), CultureInfo.InvariantCulture));
     }
 

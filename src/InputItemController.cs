@@ -875,12 +875,12 @@ public class InputItemController : MonoBehaviour
     }
 
     /// <summary>
-    /// The new value is clamped by CheckMimMaxValueAndReturnValue. The step may be fractional, as
+    /// The new value is clamped by CheckMinMaxValueAndReturnValue. The step may be fractional, as
     /// mIncrDecr is decimal.
     /// </summary>
     public void OnClickCurrentPlus()
     {
-        itemMdl.mNumberOfPieces = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mNumberOfPieces, itemMdl.mIncrDecr);
+        itemMdl.mNumberOfPieces = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mNumberOfPieces, itemMdl.mIncrDecr);
         SetCurrentAreaValue();
 
         SetModifyDateTime();
@@ -897,7 +897,7 @@ public class InputItemController : MonoBehaviour
     }
     public void OnClickCurrentMinus()
     {
-        itemMdl.mNumberOfPieces = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mNumberOfPieces, - itemMdl.mIncrDecr);
+        itemMdl.mNumberOfPieces = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mNumberOfPieces, - itemMdl.mIncrDecr);
         SetCurrentAreaValue();
 
         SetModifyDateTime();
@@ -914,7 +914,7 @@ public class InputItemController : MonoBehaviour
     }
     public void OnClickAttentionPlus()
     {
-        itemMdl.mAdvisoryNofPcs = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mAdvisoryNofPcs, itemMdl.mIncrDecr);
+        itemMdl.mAdvisoryNofPcs = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mAdvisoryNofPcs, itemMdl.mIncrDecr);
         SetAttentionAreaValue();
 
         SetModifyDateTime();
@@ -929,7 +929,7 @@ public class InputItemController : MonoBehaviour
 
     public void OnClickAttentionMinus()
     {
-        itemMdl.mAdvisoryNofPcs = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mAdvisoryNofPcs, - itemMdl.mIncrDecr);
+        itemMdl.mAdvisoryNofPcs = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mAdvisoryNofPcs, - itemMdl.mIncrDecr);
         SetAttentionAreaValue();
 
         SetModifyDateTime();
@@ -944,7 +944,7 @@ public class InputItemController : MonoBehaviour
 
     public void OnClickWarningPlus()
     {
-        itemMdl.mWarningNofPcs = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mWarningNofPcs, itemMdl.mIncrDecr);
+        itemMdl.mWarningNofPcs = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mWarningNofPcs, itemMdl.mIncrDecr);
         SetWarningAreaValue();
 
         SetModifyDateTime();
@@ -958,7 +958,7 @@ public class InputItemController : MonoBehaviour
     }
     public void OnClickWarningMinus()
     {
-        itemMdl.mWarningNofPcs = DataManager.Instance.CheckMimMaxValueAndReturnValue(itemMdl.mWarningNofPcs, - itemMdl.mIncrDecr);
+        itemMdl.mWarningNofPcs = DataManager.Instance.CheckMinMaxValueAndReturnValue(itemMdl.mWarningNofPcs, - itemMdl.mIncrDecr);
         SetWarningAreaValue();
 
         SetModifyDateTime();
