@@ -21,8 +21,8 @@ public class GripEventRecver : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     /// LeanTween id of the pending long-press check; 0 means none is pending.
     /// </summary>
     private int             idTimerLongPress;
-    private bool            isGriped;
-    private bool            isDraged;
+    private bool            isGripped;
+    private bool            isDragged;
 
     // Start is called before the first frame update
     void Start()
@@ -69,7 +69,7 @@ public class GripEventRecver : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             idTimerLongPress = 0;
             if (isDown)         // 離されていない
             {
-                isGriped = true;
+                isGripped = true;
                 if (CallbackOnGripItem != null) CallbackOnGripItem(true);
             }
         }).id;
@@ -82,9 +82,9 @@ public class GripEventRecver : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         Debug.Log("OnPointerUp");
         isDown = false;
         // PointerUp(ドラッグなし)時は明示的にオフにする
-        if (isGriped && !isDraged)
+        if (isGripped && !isDragged)
         {
-            isGriped = false;
+            isGripped = false;
             if (CallbackOnGripItem != null) CallbackOnGripItem(false);
         }
     }
@@ -95,13 +95,13 @@ public class GripEventRecver : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     public void OnPointerUpInScroll()
     {
         Debug.Log("OnPointerUpInScroll");
-        isGriped = false;
-        isDraged = false;
+        isGripped = false;
+        isDragged = false;
         if (CallbackOnGripItem != null) CallbackOnGripItem(false);
     }
 
     public void SetDragingFlag()
     {
-        isDraged = true;
+        isDragged = true;
     }
 }

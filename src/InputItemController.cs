@@ -2225,7 +2225,7 @@ public class InputItemController : MonoBehaviour
 
         if( rectScrollViewPort != null )
         {
-            StartCoroutine(CallSizeFiltterScaled(ScrollBottom, rectScrollViewPort, tgtPosY));
+            StartCoroutine(CallSizeFilterScaled(ScrollBottom, rectScrollViewPort, tgtPosY));
         }
         yield return null;
     }
@@ -2256,7 +2256,7 @@ public class InputItemController : MonoBehaviour
     /// Waits until the viewport height stops changing between frames, so the layout has settled,
     /// then calls the callback with that stable height.
     /// </summary>
-    IEnumerator CallSizeFiltterScaled(System.Action<float, float> callback, RectTransform rectTf, float tgtPosY)
+    IEnumerator CallSizeFilterScaled(System.Action<float, float> callback, RectTransform rectTf, float tgtPosY)
     {
         float pre = rectTf.rect.height;
 
@@ -2275,7 +2275,7 @@ public class InputItemController : MonoBehaviour
 
     void ScrollDelay(float posY)
     {
-        StartCoroutine(CallSizeFiltterScaled(DoScroll, rectScrollViewPort, posY));
+        StartCoroutine(CallSizeFilterScaled(DoScroll, rectScrollViewPort, posY));
     }
 
     void DoScroll(float height, float tgtPosY)

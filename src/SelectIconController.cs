@@ -271,7 +271,7 @@ public class SelectIconController : MonoBehaviour {
 		objBtnEdit.SetActive(false);
 
 		foreach (Transform child in tfIconsContent) {
-			if(SkipDestoryItem(child.name)) continue;
+			if(SkipDestroyItem(child.name)) continue;
 			Destroy(child.gameObject);
 		}
 		SetButtonAddAndPager(false);
@@ -302,7 +302,7 @@ public class SelectIconController : MonoBehaviour {
 		ChangeEditMode(false);
 
 		foreach (Transform child in tfIconsContent) {
-			if(SkipDestoryItem(child.name)) continue;
+			if(SkipDestroyItem(child.name)) continue;
 			Destroy(child.gameObject);
 		}
 		SetButtonAddAndPager(true);
@@ -364,7 +364,7 @@ public class SelectIconController : MonoBehaviour {
 		objBtnEdit.SetActive(false);
 
 		foreach (Transform child in tfIconsContent) {
-			if(SkipDestoryItem(child.name)) continue;
+			if(SkipDestroyItem(child.name)) continue;
 			Destroy(child.gameObject);
 		}
 		SetButtonAddAndPager(false);
@@ -406,7 +406,7 @@ public class SelectIconController : MonoBehaviour {
 		btnPagePrev.transform.parent.gameObject.SetActive(orgIconPageOffset != 0);
 	}
 
-	bool SkipDestoryItem(string nm) {
+	bool SkipDestroyItem(string nm) {
 		if(nm == btnAdd.transform.parent.name) return true;
 		if(nm == btnPageNext.transform.parent.name) return true;
 		if(nm == btnPagePrev.transform.parent.name) return true;

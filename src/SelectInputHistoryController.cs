@@ -69,7 +69,7 @@ public class SelectInputHistoryController : MonoBehaviour {
 		rectDialog.anchoredPosition = new Vector2 (0, -rectDialog.rect.height);
 	}
 
-	void SetBGSizeOrginal() {
+	void SetBGSizeOriginal() {
 		RectTransform rect = canvBG.GetComponent<RectTransform> ();
 		rect.sizeDelta = new Vector2(rect.sizeDelta.x, orgBGHeight);
 	}
@@ -106,7 +106,7 @@ public class SelectInputHistoryController : MonoBehaviour {
 		canvBG.interactable = true;
 		canvBG.blocksRaycasts = true;
 
-		SetBGSizeOrginal ();
+		SetBGSizeOriginal ();
 
 		Vector2 pos = rectDialog.anchoredPosition;
 		pos.y = -rectDialog.rect.height;
@@ -129,7 +129,7 @@ public class SelectInputHistoryController : MonoBehaviour {
 
 		// Grow the backdrop first so it covers the area the sheet slides through; it stays
 		// raycast-blocking until the fade ends.
-		SetBGSizeOrginal ();
+		SetBGSizeOriginal ();
 
 		LeanTween.moveY (rectDialog, -rectDialog.rect.height,
 			         GlobalDefine.DF_ANITIME_DIALOG_MOVE)

@@ -911,7 +911,7 @@ public class TabNotesController : MonoBehaviour
             yield return null;
         }
 
-        if (rectScrollViewPort != null) StartCoroutine(CallSizeFiltterScaled(ScrollBottom, rectScrollViewPort, tgtPosY));
+        if (rectScrollViewPort != null) StartCoroutine(CallSizeFilterScaled(ScrollBottom, rectScrollViewPort, tgtPosY));
         yield return null;
     }
 
@@ -930,7 +930,7 @@ public class TabNotesController : MonoBehaviour
         }
     }
 
-    private IEnumerator CallSizeFiltterScaled(System.Action<float, float> callback, RectTransform rectTf, float tgtPosY)//縮む後の大きさをcallback
+    private IEnumerator CallSizeFilterScaled(System.Action<float, float> callback, RectTransform rectTf, float tgtPosY)//縮む後の大きさをcallback
     {
         float height = rectTf.rect.height;
         yield return null;
@@ -949,7 +949,7 @@ public class TabNotesController : MonoBehaviour
 
     private void ScrollDelay(float posY)
     {
-        StartCoroutine(CallSizeFiltterScaled(DoScroll, rectScrollViewPort, posY));
+        StartCoroutine(CallSizeFilterScaled(DoScroll, rectScrollViewPort, posY));
     }
 
     private void DoScroll(float height, float tgtPosY)

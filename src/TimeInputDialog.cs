@@ -71,7 +71,7 @@
 		/// <summary>
 		/// 背景をオリジナルサイズにする
 		/// </summary>
-		private void	SetBGSizeOrginal() {
+		private void	SetBGSizeOriginal() {
 			var rect = canvBG.GetComponent<RectTransform>();
 			rect.sizeDelta = new Vector2(rect.sizeDelta.x, orgBGHeight);
 		}
@@ -130,7 +130,7 @@
 				canvBG.alpha		 = 0f;
 				canvBG.interactable	 = true;
 				canvBG.blocksRaycasts= true;
-                SetBGSizeOrginal();
+                SetBGSizeOriginal();
                 objHeader.SetActive(true);
 				// The background fades in first, then the dialog slides up. Only after the slide
 				// does the background shrink.
@@ -164,7 +164,7 @@
 			if (isBGOn) {
 				// The background was shrunk after the show, so it is restored to full height
 				// before sliding down.
-				SetBGSizeOrginal ();
+				SetBGSizeOriginal ();
 
 				LeanTween.moveY(rectDialog, -rectDialog.rect.height, GlobalDefine.DF_ANITIME_DIALOG_MOVE).setOnComplete(() => {
 					LeanTween.alphaCanvas(canvBG, 0f, GlobalDefine.DF_ANITIME_DIALOG_HIDE).setOnComplete(() => {
