@@ -341,7 +341,7 @@ public class CanvasController : MonoBehaviour {
         objDialogItemRegistLimit.SetActive( false );
     }
 
-    public void SetInventoryListReflesh() {
+    public void SetInventoryListRefresh() {
         // 条件が一致するアイテムリストの再読み込みをさせるフラグ
         canvList.GetComponent<InventoryListController>().isRefleshList = true;
     }

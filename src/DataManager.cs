@@ -3805,18 +3805,18 @@ public class DataManager : MonoBehaviour
         Debug.Log("Interstitial Failed to load: " + args.Message);
         isAdMobBanrLoaded = false;
     }
-    public void OnAdMobInterstisialsLoaded(object sender, EventArgs args){
-        Debug.Log("OnAdMobInterstisialsLoaded");
+    public void OnAdMobInterstitialsLoaded(object sender, EventArgs args){
+        Debug.Log("OnAdMobInterstitialsLoaded");
     }
-    public void OnAdMobInterstisialsOpen(object sender, EventArgs args){
-        Debug.Log("OnAdMobInterstisialsOpen");
+    public void OnAdMobInterstitialsOpen(object sender, EventArgs args){
+        Debug.Log("OnAdMobInterstitialsOpen");
     }
     /// <summary>
     /// Loads the next interstitial as soon as one closes, so one is ready when the next display
     /// time comes.
     /// </summary>
-    public void OnAdMobInterstisialsClose(object sender, EventArgs args){
-        Debug.Log("OnAdMobInterstisialsClose");
+    public void OnAdMobInterstitialsClose(object sender, EventArgs args){
+        Debug.Log("OnAdMobInterstitialsClose");
         isAdMobInsteClosed = true;
         RequestAdMobInterstitial();
     }
@@ -3869,9 +3869,9 @@ public class DataManager : MonoBehaviour
         // this object.
         if(isAdMobInsteClosed)
         {
-            admobInste.OnAdLoaded -= this.OnAdMobInterstisialsLoaded;
-            admobInste.OnAdOpening -= this.OnAdMobInterstisialsOpen;
-            admobInste.OnAdClosed -= this.OnAdMobInterstisialsClose;
+            admobInste.OnAdLoaded -= this.OnAdMobInterstitialsLoaded;
+            admobInste.OnAdOpening -= this.OnAdMobInterstitialsOpen;
+            admobInste.OnAdClosed -= this.OnAdMobInterstitialsClose;
             isAdMobInsteClosed = false;  // ONADCLOSEDをはさまないで次に移行するとclosedがTrueになり二重にインスタンスが作られてしまう
         }
         if(admobInste != null)
@@ -3881,9 +3881,9 @@ public class DataManager : MonoBehaviour
         }
 
         admobInste = new InterstitialAd(admobUnitIDInste);
-        admobInste.OnAdLoaded += OnAdMobInterstisialsLoaded;
-        admobInste.OnAdOpening += OnAdMobInterstisialsOpen;
-        admobInste.OnAdClosed += OnAdMobInterstisialsClose;
+        admobInste.OnAdLoaded += OnAdMobInterstitialsLoaded;
+        admobInste.OnAdOpening += OnAdMobInterstitialsOpen;
+        admobInste.OnAdClosed += OnAdMobInterstitialsClose;
 
         AdRequest request = new AdRequest.Builder()
             .TagForChildDirectedTreatment(true)

@@ -555,7 +555,7 @@ public class InventoryCheckListController : MonoBehaviour
     private void SetRefreshFlagOn()
     {
         var canvCtrl = GetComponentInParent<CanvasController>();
-        canvCtrl.SetInventoryListReflesh();
+        canvCtrl.SetInventoryListRefresh();
     }
 
     public void OnClickSwitchListThumb(int sw)

@@ -655,7 +655,7 @@ public class InventorySearchController : MonoBehaviour
     // リストのリフレッシュフラグを立てる
     private void SetRefreshFlagOn()
     {
-        canvCtrl.SetInventoryListReflesh();
+        canvCtrl.SetInventoryListRefresh();
     }
     #endregion
 

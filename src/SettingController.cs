@@ -214,7 +214,7 @@ public class SettingController : MonoBehaviour {
 
 	#region	CallbackOnClickConfirmDelete
 	void CallbackOnClickSwitchConfirmDelete( bool b ) {
-		SettingData.Instance.SetAndSaveKeyDelConfrim (  b  );
+		SettingData.Instance.SetAndSaveKeyDelConfirm (  b  );
 	}
 	#endregion
 
@@ -537,7 +537,7 @@ public class SettingController : MonoBehaviour {
 	/// </summary>
 	void SetRefreshFlagOn() {
 		CanvasController ctrl = GetComponentInParent<CanvasController>();
-		ctrl.SetInventoryListReflesh ();
+		ctrl.SetInventoryListRefresh ();
 	}
 
 	#region MoveLeft, MoveBack

@@ -17,7 +17,7 @@ public class SettingData : MonoBehaviour {
 	private const string KeyDfltFldrIconID = "KeyDfltFldrIconID";
 	private const string KeyDfltNumerative = "KeyDfltNumerative";
 	private const string KeyDfltFewerMore = "KeyDfltFewerMore";
-	private const string KeyDelConfrim = "KeyDelConfrim";
+	private const string KeyDelConfirm = "KeyDelConfrim";
 	private const string KeyThemeColor = "KeyThemeColor";
 	private const string KeyScreenLock = "KeykcoLneercS";
 	private const string KeyPassCode = "KeyEdocwp";
@@ -309,7 +309,7 @@ public class SettingData : MonoBehaviour {
 
 		value = PlayerPrefs.GetInt("KEY_DELETE_CONFIRM", -1);
 		if(0 <= value) {
-			SetAndSaveKeyDelConfrim(value == 1);
+			SetAndSaveKeyDelConfirm(value == 1);
 		}
 
 		// Old HIDE flags are inverted: a stored 0 (not hidden) becomes display = true.
@@ -402,7 +402,7 @@ public class SettingData : MonoBehaviour {
 		// Codes: 0 default, 1 unselected, 2 fewer, 3 more.
 		defaultFewerOrMore = GetInt(KeyDfltFewerMore, 0);// default:0, 未選択:1, 少なめ:2, 多め:3
 
-		isDeleteConfirm = GetInt(KeyDelConfrim, 1) == 1;
+		isDeleteConfirm = GetInt(KeyDelConfirm, 1) == 1;
 		
 		themeColorID = GetInt(KeyThemeColor, 0);
 
@@ -534,9 +534,9 @@ public class SettingData : MonoBehaviour {
 
 
 
-	public void SetAndSaveKeyDelConfrim(bool val) {
+	public void SetAndSaveKeyDelConfirm(bool val) {
 		isDeleteConfirm = val;
-		SetValue<int>(KeyDelConfrim, isDeleteConfirm ? 1 : 0);
+		SetValue<int>(KeyDelConfirm, isDeleteConfirm ? 1 : 0);
 	}
 
 
