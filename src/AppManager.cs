@@ -264,7 +264,7 @@ public class AppManager : MonoBehaviour
             if (SA.IOSNative.StoreKit.SK_StoreReviewController.IsAvaliable)
             {
                 //StoreKitによるReviewの表示：2週間以内には表示されないらしい -> SettingData.Instance.storeReviewYMDの期限でチェック
-                SA.IOSNative.StoreKit.SK_StoreReviewController.RrequestReview();
+                SA.IOSNative.StoreKit.SK_StoreReviewController.RequestReview();
                 // Pushes the next allowed request 14 days ahead. The date is saved only when
                 // StoreKit reports it is available, so an unavailable check is retried on the next
                 // call.

@@ -32,7 +32,7 @@ namespace SA.IOSNative.StoreKit
 	public static class SK_StoreReviewController
 	{
 		public static bool IsAvaliable => true;
-		public static void RrequestReview() => Console.WriteLine("[store] review asked");
+		public static void RequestReview() => Console.WriteLine("[store] review asked");
 	}
 }
 
