@@ -131,7 +131,6 @@ public class NumberInputDialog : MonoBehaviour
         this.gameObject.SetActive(true);
 
         this.dialogMdl = dialogMdl;
-        // Truncated to int: values are hundredths, so anything past two decimals is lost.
         this.currentValue = dialogMdl.iValue;
         this.currentIncrDecrValue = dialogMdl.iIncrDecr;
         this.currentInputType = dialogMdl.iType;
