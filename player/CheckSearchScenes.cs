@@ -13,14 +13,14 @@ public static partial class Scenes
 		// CanvasController.cs:371-382: the badge number lives in the badge, which hides at 0.
 		Set("CanvasController.textBadge", new Spec { Under = "objBadge" });
 		Set("CanvasController.rectBadgeImageBG", new Spec { Under = "objBadge" });
-		// The rows of both tabs: InventoryCheckListController.cs:238-286, InventorySearchController.cs:378-425.
+		// The rows of both tabs: InventoryCheckListController.cs:238-286, InventorySearchController.cs:375-422.
 		foreach (string tab in new[] { "InventoryCheckListController", "InventorySearchController" })
 		{
 			Set(tab + ".prefabInventoryItemRowShtCut", Prefab<InventoryItemRowShortCut>("OnClick"));
 			Set(tab + ".prefabInventoryItemCell", Prefab<InventoryItemCell>("OnClick",
 				"imageItemCnt", "imageAdvCnt", "imageWarnCnt", "imageDateAdvCntBG", "imageDateWarnCntBG"));
 			Set(tab + ".prefabGroupPath", new Spec { With = new[] { typeof(GroupPathSeparater) } });
-			// Each view's content lives in its scroll view (shown one at a time, :190-196 / :321-330).
+			// Each view's content lives in its scroll view (shown one at a time, :190-196 / :318-327).
 			Set(tab + ".tfContentGrid", new Spec { Under = "scrollRectGrid", With = new[] { typeof(GridLayoutGroup) }, Then = ScreenWide });
 		}
 		// InventoryItemRowShortCut.cs:123, GroupPathSeparater.cs:49: the shortcut buttons.
@@ -40,9 +40,9 @@ public static partial class Scenes
 
 	static void AddCheckTabSpecs()
 	{
-		// InventoryCheckListController.cs:740: the content's layout group, whose padding the capture
+		// InventoryCheckListController.cs:739: the content's layout group, whose padding the capture
 		// changes. Both contents are as wide as the screen (rows take the width, :257; the capture
-		// scales by it, :764).
+		// scales by it, :763).
 		Set("InventoryCheckListController.tfContent", new Spec
 		{
 			Under = "scrollRect", With = new[] { typeof(VerticalLayoutGroup) }, Then = ScreenWide
@@ -50,7 +50,7 @@ public static partial class Scenes
 		// InventoryCheckListController.cs:327-328 hides the parent of these two counts.
 		Set("InventoryCheckListController.textCurGpAdvs", new Spec { Under = "objCurGpAdvs" });
 		Set("InventoryCheckListController.textCurGpWarns", new Spec { Under = "objCurGpWarns" });
-		// InventoryCheckListController.cs:757-759: the capture area runs from rectMinPos to rectMaxPos.
+		// InventoryCheckListController.cs:756-758: the capture area runs from rectMinPos to rectMaxPos.
 		Set("InventoryCheckListController.rectMaxPos", new Spec { Then = go => go.transform.anchoredPosition = new Vector2(Screen.width, 1100) });
 		// InventoryCheckListController.cs:330: the limit message.
 		Set("InventoryCheckListController.objLimitMessage", LimitMessage(null));
@@ -88,26 +88,26 @@ public static partial class Scenes
 	static void AddSearchTabSpecs()
 	{
 		const string isc = "InventorySearchController.";
-		// InventorySearchController.cs:148-149, 1222: each scroll view has an Image (its background).
+		// InventorySearchController.cs:148-149, 1219: each scroll view has an Image (its background).
 		Set(isc + "scrollRect", new Spec { With = new[] { typeof(Image) } });
 		Set(isc + "scrollRectGrid", new Spec { With = new[] { typeof(Image) } });
-		// InventorySearchController.cs:252-300: the options and the results are two panels, shown one at a time.
+		// InventorySearchController.cs:252-297: the options and the results are two panels, shown one at a time.
 		foreach (string f in new[] { "textNumOfResults", "chgbtnSort" })
 			Set(isc + f, new Spec { Under = "rectResult" });
-		// InventorySearchController.cs:507: the limit message.
+		// InventorySearchController.cs:504: the limit message.
 		Set(isc + "objLimitMessage", LimitMessage("rectResult"));
-		// InventorySearchController.cs:666-691: the switch shown in the list view goes to the grid, and back; :189 scroll to top.
+		// InventorySearchController.cs:663-688: the switch shown in the list view goes to the grid, and back; :189 scroll to top.
 		Set(isc + "btnSwitchList", Tap<InventorySearchController>("OnClickSwitchListThumb", under: "rectResult", argument: 1));
 		Set(isc + "btnSwithThumb", Tap<InventorySearchController>("OnClickSwitchListThumb", under: "rectResult", argument: 0));
 		Set(isc + "rectResult", new Spec { Then = go => TapChild(go.transform, "btnScrollTop", go.GetComponentInParent<InventorySearchController>(), "OnClickScrollTop") });
-		// InventorySearchController.cs:252-300, 696-736: the header's back (results), title, clear and search (options).
+		// InventorySearchController.cs:252-297, 693-733: the header's back (results), title, clear and search (options).
 		Set(isc + "objBack", Tap<InventorySearchController>("OnClickBack", "Back"));
 		Set(isc + "objClear", Tap<InventorySearchController>("OnClickClear", "Clear"));
 		Set(isc + "objSearch", Tap<InventorySearchController>("OnClickSearch"));
 		Set(isc + "objTitle", new Spec { Then = go => { Label(go.transform, "Search Options"); HeaderFirst(go.transform.parent); } });
-		// The options, one captioned row each (the fields go under them): name and its history (:850, :870),
-		// date range (:914) and "not set" (:741), quantity range (:758-764) and its switch (:826), notes and
-		// shop with their histories (:856-909), updated range (:923).
+		// The options, one captioned row each (the fields go under them): name and its history (:847, :867),
+		// date range (:911) and "not set" (:738), quantity range (:755-761) and its switch (:823), notes and
+		// shop with their histories (:853-906), updated range (:920).
 		Set(isc + "rectSearchOptions", new Spec { Then = SearchOptionRows });
 		foreach (var (f, row) in new[] { ("textDateFrom", "btnDateArea"), ("textDateTo", "btnDateArea"), ("textNumFrom", "btnNumFrom"),
 			("textNumTo", "btnNumTo"), ("textUpDateFrom", "btnUpDateArea"), ("textUpDateTo", "btnUpDateArea") })
@@ -118,11 +118,11 @@ public static partial class Scenes
 				Under = row,
 				Then = go => go.GetComponent<InputField>().onEndEdit.AddPersistentListener(go.GetComponentInParent<InventorySearchController>(), method)
 			});
-		// InventorySearchController.cs:1066, 826: the "not set" and quantity switches flip on a tap.
+		// InventorySearchController.cs:1063, 823: the "not set" and quantity switches flip on a tap.
 		Set(isc + "btnOnOffNotSet", new Spec { Under = "rowDate", Then = Switch });
 		Set(isc + "btnOnOffNum", new Spec { Under = "rowQuantity", Then = Switch });
-		// InventorySearchController.cs:937, 976: the date popup is authored hidden and holds its parts;
-		// :981, 1070: its Cancel and OK.
+		// InventorySearchController.cs:934, 973: the date popup is authored hidden and holds its parts;
+		// :978, 1067: its Cancel and OK.
 		Set(isc + "objDateEntryPopup", new Spec
 		{
 			Active = false,
@@ -137,7 +137,7 @@ public static partial class Scenes
 			Set(isc + f, new Spec { Under = "objDateEntryPopup" });
 		foreach (string f in new[] { "btnOnOffFromDate", "btnOnOffToDate" })
 			Set(isc + f, new Spec { Under = "objDateEntryPopup", Then = Switch });
-		// InventorySearchController.cs:1136-1160: each bound's date is a button (tinted when picked) that opens the calendar.
+		// InventorySearchController.cs:1133-1157: each bound's date is a button (tinted when picked) that opens the calendar.
 		Set(isc + "imgBtnFromDate", SearchDateButton("OnClickFromDateButton", "textDateFromDate"));
 		Set(isc + "imgBtnToDate", SearchDateButton("OnClickToDateButton", "textDateToDate"));
 	}
@@ -178,6 +178,6 @@ public static partial class Scenes
 	static void ScreenWide(GameObject go) => go.transform.sizeDelta = new Vector2(Screen.width, go.transform.sizeDelta.y);
 
 	/// <summary>The limit message: a text that takes DataManager's "Upper limit error message" when shown
-	/// (TextLocalizer.cs:80-90).</summary>
+	/// (TextLocalizer.cs:78-88).</summary>
 	static Spec LimitMessage(string under) => new Spec { Under = under, Then = go => Localized(go, "Upper limit error message") };
 }

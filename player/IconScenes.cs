@@ -18,11 +18,11 @@ public static partial class Scenes
 		// image cell's check mark is its own object, IconImageCell.cs:85).
 		Set("SelectIconController.prefabCategoryCell", Prefab<IconCategoryCell>("OnClick"));
 		Set("SelectIconController.prefabIconImageCell", Prefab<IconImageCell>("OnClick"));
-		// SelectIconController.cs:160/189/774 colour objIcons' Image; the category list and the icon
+		// SelectIconController.cs:160/189/773 colour objIcons' Image; the category list and the icon
 		// grid show and hide with objCategory and objIcons (:244/268/299).
 		Set("SelectIconController.objIcons", new Spec { With = new[] { typeof(Image) } });
 		Set("SelectIconController.tfCategoryContent", new Spec { Under = "objCategory" });
-		// SelectIconController.cs:836 reads the grid's padding; :393-413 move and show the cells that
+		// SelectIconController.cs:835 reads the grid's padding; :393-413 move and show the cells that
 		// hold the add and pager buttons, which stay in the grid (:409-414).
 		Set("SelectIconController.tfIconsContent", new Spec
 		{
@@ -84,7 +84,7 @@ public static partial class Scenes
 				TapChild(go.transform.parent, "btnChangeIcon", popup, "OnClickChangeIconButton", "Change Icon");
 			},
 		});
-		// SelectIconController.cs:752/758, DataManager.cs:3064-3076: the circle masks must be
+		// SelectIconController.cs:752/757, DataManager.cs:3054-3066: the circle masks must be
 		// 512x512 and 128x128 (blank placeholder art: opaque, so they trim nothing).
 		Set("SelectIconController.texForTrim", new Spec { Value = OpaqueTexture(512) });
 		Set("SelectIconController.texForTrimMini", new Spec { Value = OpaqueTexture(128) });

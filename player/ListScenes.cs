@@ -174,13 +174,13 @@ public static partial class Scenes
 		Set("InputItemController.textChangeToGroupName", new Spec { Under = "objChangeTo" });
 		Set("InputItemController.prefabGroupTreeItemRow", Prefab<GroupTreeItemRow>("OnClick"));
 		// HistEntryPopup.cs:99, PriceEntryPopup.cs:124, MemoEntryPopup.cs:114, IconViewPopup.cs:54:
-		// each popup shows and hides its objPopup, which holds the rest; HistEntryPopup.cs:238-250,
+		// each popup shows and hides its objPopup, which holds the rest; HistEntryPopup.cs:237-249,
 		// PriceEntryPopup.cs:194-204, MemoEntryPopup.cs:156-174: their cancel and OK.
 		Set("InputItemController.popupHistEntry", new Spec { Then = Popup<HistEntryPopup>("Hist") });
 		Set("InputItemController.popupPriceEntry", new Spec { Then = Popup<PriceEntryPopup>("Price") });
 		Set("InputItemController.popupMemoEntry", new Spec { Then = Popup<MemoEntryPopup>("Memo") });
 		Set("InputItemController.popupIconView", new Spec { Then = Gather("objPopup") });
-		// HistEntryPopup.cs:170-212, 299: the date and time buttons, the steppers, the notes' history.
+		// HistEntryPopup.cs:170-212, 298: the date and time buttons, the steppers, the notes' history.
 		Set("HistEntryPopup.btnOnOffDateTime", new Spec { Then = go => { Switch(go); Caption(go, "Date-Time :"); } });
 		Set("HistEntryPopup.imgBtnDate", Tap<HistEntryPopup>("OnClickDateButton"));
 		Set("HistEntryPopup.imgBtnTime", Tap<HistEntryPopup>("OnClickTimeButton"));
@@ -220,18 +220,18 @@ public static partial class Scenes
 				TapChild(go.transform, "btnClose", cc, "OnClickLimitDialogClose", "Close");
 			}
 		});
-		// NumberInputDialog.cs:218, 290-320: the input types number, suffix, step; what each shows.
+		// NumberInputDialog.cs:217, 289-319: the input types number, suffix, step; what each shows.
 		Set("NumberInputDialog.segmentInputType", new Spec { Then = NamedSegments(("segNumber", "Number"), ("segSuffix", "Suffix"), ("segStep", "Incr/Decr")) });
 		Set("NumberInputDialog.textValue", new Spec { Under = "objDisplayNumber" });
 		Set("NumberInputDialog.objDisplayIncrDecr", new Spec { Then = go => Label(go.transform, "Increase / Decrease") });
 		Set("NumberInputDialog.textIncrDecr", new Spec { Under = "objDisplayIncrDecr" });
 		Set("NumberInputDialog.btnMoreFewer", Tap<NumberInputDialog>("OnClickMoreFewer"));
 		Set("NumberInputDialog.textMoreFewer", new Spec { Under = "btnMoreFewer" });
-		// NumberInputDialog.cs:415-532: the keys 0-9, the dot (its label is textDot), clear, +/-; cancel and OK.
+		// NumberInputDialog.cs:414-531: the keys 0-9, the dot (its label is textDot), clear, +/-; cancel and OK.
 		Set("NumberInputDialog.objContentNumber", new Spec { Then = NumberKeys });
 		Set("NumberInputDialog.textDot", new Spec { Under = "btnDot" });
-		// NumberInputDialog.cs:666: the suffix is taken when its editing ends.
-		// NumberInputDialog.cs:701: the suffix's history.
+		// NumberInputDialog.cs:663: the suffix is taken when its editing ends.
+		// NumberInputDialog.cs:698: the suffix's history.
 		Set("NumberInputDialog.inputSuffix", new Spec
 		{
 			Under = "objContentSuffix",
@@ -305,7 +305,7 @@ public static partial class Scenes
 		}
 	}
 
-	/// <summary>The number dialog's keys (NumberInputDialog.cs:415-532).</summary>
+	/// <summary>The number dialog's keys (NumberInputDialog.cs:414-531).</summary>
 	static void NumberKeys(GameObject go)
 	{
 		var dialog = go.GetComponentInParent<NumberInputDialog>();

@@ -32,7 +32,7 @@ public static partial class Scenes
 
 	static readonly FieldInfo localizerKey = typeof(TextLocalizer).GetField("sKey", BindingFlags.Instance | BindingFlags.NonPublic);
 
-	/// <summary>A TextLocalizer on the object's Text that shows a localized key (TextLocalizer.cs:79-90).</summary>
+	/// <summary>A TextLocalizer on the object's Text that shows a localized key (TextLocalizer.cs:77-88).</summary>
 	static void Localized(GameObject go, string key)
 	{
 		bool active = go.activeSelf;

@@ -93,8 +93,8 @@ public static partial class Scenes
 			TapChild(go.transform, "btnSetInitValue", ctrl, "OnClickSetInitValue", "Set initial values");
 		} });
 
-		// AppManager.cs:684-764: the lock screen's title, its digit buttons (each passes its digit) and
-		// delete button; the wrong-code message (:747; its code markers are in the boot table).
+		// AppManager.cs:682-762: the lock screen's title, its digit buttons (each passes its digit) and
+		// delete button; the wrong-code message (:745; its code markers are in the boot table).
 		Set("AppManager.canvScreeLock", new Spec { Then = go =>
 		{
 			var app = go.GetComponentInParent<AppManager>();
