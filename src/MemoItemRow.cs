@@ -103,8 +103,8 @@ public class MemoItemRow : BaseItemRow
 		InputItemController invCtrl = 
 			this.GetComponentInParent<InputItemController>();
 		if (invCtrl != null) {
-			int i = this.transform.GetSiblingIndex();
-			invCtrl.SetGripMode(isGripMode, rectThis, i);
+			int sibIdx = this.transform.GetSiblingIndex();
+			invCtrl.SetGripMode(isGripMode, rectThis, sibIdx);
 		}
 	}
 

@@ -104,8 +104,8 @@ public class PriceItemRow : BaseItemRow
 		InputItemController invCtrl = 
 			this.GetComponentInParent<InputItemController>();
 		if (invCtrl != null) {
-			int i = this.transform.GetSiblingIndex();
-			invCtrl.SetGripMode(isGripMode, rectThis, i);
+			int sibIdx = this.transform.GetSiblingIndex();
+			invCtrl.SetGripMode(isGripMode, rectThis, sibIdx);
 		}
 	}
 

@@ -103,8 +103,8 @@ public class TabMemoItemRow : BaseItemRow
 		TabNotesController invCtrl = 
 			this.GetComponentInParent<TabNotesController>();
 		if (invCtrl != null) {
-			int i = this.transform.GetSiblingIndex();
-			invCtrl.SetGripMode(isGripMode, rectThis, i);
+			int sibIdx = this.transform.GetSiblingIndex();
+			invCtrl.SetGripMode(isGripMode, rectThis, sibIdx);
 		}
 	}
 
